@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[AddComponentMenu("NodeSystem/CutsceneNode")]
+public class CutsceneNode : NodeBase {
+	public override void Process () {
+	}
+}

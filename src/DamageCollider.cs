@@ -1,0 +1,60 @@
+/*
+ * Tags hit zones on characters and vehicles. Awake moves each zone to the DamageCollider layer,
+ * tags non-vehicle zones muscle and adds it to a static list, which OnDestroy shrinks and any
+ * level load empties. The editor draws the sphere collider red for Body and orange otherwise.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DamageCollider : MonoBehaviour {
+    public DamageColliderType type = DamageColliderType.Body;
+    public Actor actor {
+        get;
+        set;
+    }
+    public Transform trans {
+        get;
+        private set;
+    }
+
+    public static List<DamageCollider> assitantDamageCollider = new List<DamageCollider>();
+    private void Awake() {
+        gameObject.layer = LayerMask.NameToLayer("DamageCollider");
+
+        trans = transform;
+        assitantDamageCollider.Add(this);
+
+        if (type != DamageColliderType.Vehicle) {
+            tag = "muscle";
+        }
+    }
+
+    SphereCollider sphereCollider;
+    public void OnDrawGizmos() {
+        if (sphereCollider == null) {
+            sphereCollider = GetComponent<SphereCollider>();
+        }
+
+        if (sphereCollider) {
+            if (type == DamageColliderType.Body) {
+                Gizmos.color = new Color(1, 0, 0, 0.3f);
+            } else {
+                Gizmos.color = new Color(1, 0.5f, 0, 0.3f);
+            }
+
+            float scale_m = transform.lossyScale.magnitude;
+            Gizmos.DrawSphere(transform.TransformPoint(sphereCollider.center), sphereCollider.radius);
+        }
+    }
+
+    private void OnDestroy() {
+        assitantDamageCollider.Remove(this);
+    }
+    private void OnLevelWasLoaded(int level) {
+        // Every instance clears the whole shared list, so zones that survive the load are dropped
+        // from it too.
+        assitantDamageCollider.Clear();
+    }
+
+    public bool HasBonus = true;
+}

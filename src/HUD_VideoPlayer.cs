@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.Video;
+using UnityEngine.UI;
+using Talmeto;
+public class HUD_VideoPlayer:MonoBehaviour
+{
+	public VideoPlayer videoPlayer;
+	static HUD_VideoPlayer P;
+    public Animator _animator;
+
+	void Awake ()
+	{
+		P = this;
+	}
+
+	public static void Play(VideoClip clip)
+	{
+		// Hides the game HUD canvas while the video plays; Stop turns it back on.
+		GAME_HUD.instance.GetComponent<Canvas>().enabled =false;
+		// Each call adds the handler again, so it runs once for every earlier Play.
+		P.videoPlayer.prepareCompleted += VideoPlayer_prepareCompleted;
+
+        P.videoPlayer.enabled = true;
+		P.videoPlayer.clip = clip;
+		P.videoPlayer.Play ();
+        P._animator.SetBool("show", true);
+    }
+	static void VideoPlayer_prepareCompleted (VideoPlayer source)
+	{
+		if (P.videoPlayer!=null) {
+		}
+	}
+    public void EStop()
+    {
+        Stop();
+    }
+    public static void Stop ()
+	{
+        GAME_HUD.instance.GetComponent<Canvas>().enabled=true;
+		// Disabling the player and clearing the clip also make IsPlaying return false.
+		P.videoPlayer.enabled = false;
+		P.videoPlayer.clip = null;
+		P.videoPlayer.Stop ();
+
+        P._animator.SetBool("show", false);
+    }
+
+	public static bool IsPlaying()
+	{
+		// True only while the player is playing and a clip is assigned.
+		return P.videoPlayer.isPlaying && P.videoPlayer.clip;
+	}
+
+	public static void OnGamePasue(bool state)
+	{
+		// Only a video that is playing is paused; a stopped one is never resumed.
+		if (P.videoPlayer.isPlaying)
+		{
+
+			if(state)
+				P.videoPlayer.Pause();
+			else
+				P.videoPlayer.Play();
+
+		}
+	}
+}

@@ -1,0 +1,77 @@
+using Coffee.UIExtensions;
+using System;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.UI;
+
+
+public class scPauseMenu : MonoBehaviour
+{
+	[Header("Sound Sourse")]
+	public AudioSource musicMenu;
+
+	public AudioMixer audioGameHud;
+
+	public AudioMixer audioGameMain;
+
+	public Slider CameraSensitivityImage;
+
+	[Header("Sound")]
+	public Toggle Sound;
+
+	[Header("Music")]
+	public Toggle Music;
+
+    [HideInInspector]
+	public float cameraSensitivity;
+
+	public void BackToMainMenu()
+	{
+		gameObject.SetActive(false);
+		GameClass.current.LevelIsDone = false;
+		scInGameMenu.Instance.ShowFinalResult();
+    }
+
+
+	private void Awake()
+	{
+		bool flag = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeyMusicOnState));
+		Music.isOn = flag;
+		bool flag2 = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeySoundOnState));
+		Sound.isOn = flag2;
+		float num = PlayerPrefs.GetFloat(SaveData.KeyCameraSensitivity);
+		CameraSensitivityImage.value = num;
+    }
+
+    public void Resume()
+	{
+		GameManager.UnPause();
+    }
+
+    public void ChangeSound()
+    {
+        bool isOn = Sound.isOn;
+        PlayerPrefs.SetInt(SaveData.KeySoundOnState, Convert.ToInt32(isOn));
+        audioGameHud.SetFloat("volumeFX", (float)(isOn ? 0 : -80));
+        audioGameMain.SetFloat("volumeFX", (float)(isOn ? 0 : -80));
+
+    }
+
+    public void ChangeMusic()
+    {
+        bool isOn = Music.isOn;
+        PlayerPrefs.SetInt(SaveData.KeyMusicOnState, Convert.ToInt32(isOn));
+        audioGameHud.SetFloat("volumeMusic", (float)(isOn ? 0 : -80));
+        audioGameMain.SetFloat("volumeMusic", (float)(isOn ? 0 : -80));
+        this.musicMenu.mute = !isOn;
+
+    }
+
+    public void ChangeCameraSensitivity()
+    {
+        float value = this.CameraSensitivityImage.value;
+        PlayerPrefs.SetFloat(SaveData.KeyCameraSensitivity, value);
+        PlayerPrefs.Save();
+        InputSystem.ControlSensitivity = value;
+    }
+}
