@@ -4,5 +4,6 @@
 public enum CoverType
 {
     CoverPoint,
-    CoverLine
+    CoverLine,
+    Rotator
 }

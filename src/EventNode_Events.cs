@@ -27,4 +27,5 @@ public enum EventNode_Events
     OnFighting,
     OnHitRpgBullet,
     OnHitBullet,
+    OnLoadLevel,
 }

@@ -203,7 +203,7 @@ public class GameManager : MonoBehaviour
 						component.actor.Damage(new Bullet
 						{
 							ray = ray,
-							damage = ((!headShot || component.type != DamageCollider.Type.Head) ? damage : (damage * 1.5f)),
+							damage = ((!headShot || component.type != DamageColliderType.Head) ? damage : (damage * 1.5f)),
 							from = fromActor,
 							damageCollider = component
 						});
@@ -213,7 +213,7 @@ public class GameManager : MonoBehaviour
 						}
 						if (headShot)
 						{
-							if (component.type == DamageCollider.Type.Head)
+							if (component.type == DamageColliderType.Head)
 							{
 								if (component.HasBonus)
 								{

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using Talmeto;
 public class HUD_ItemCounter:MonoBehaviour
 {
 	public static HUD_ItemCounter instance;

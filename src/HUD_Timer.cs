@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using Talmeto;
 public class HUD_Timer:MonoBehaviour
 {
 	public Text text;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.UI;
-using Talmeto;
 public class HUD_VideoPlayer:MonoBehaviour
 {
 	public VideoPlayer videoPlayer;

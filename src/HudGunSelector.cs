@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Talmeto;
 
 public class HudGunSelector:MonoBehaviour
 {

@@ -12,12 +12,52 @@ public class InputKeyNode : NodeBase {
     public Transform targetTransform;
     public Mode mode = Mode.Simple;
     public float radius = 1f;
+    public KeyCode key = KeyCode.Mouse0;
 
 
     public override void Process() {
+        isWorking = true;
     }
 
+    /// <summary>
+    /// A waiting node whose mode holds takes currentActive and keeps it while the mode holds, so
+    /// one key press passes on only one node.
+    /// </summary>
     void Update() {
+        if (!isWorking)
+            return;
+        var ready = IsReady();
+        if (currentActive == null && ready)
+            currentActive = this;
+        if (currentActive != this)
+            return;
+        if (!ready) {
+            currentActive = null;
+        } else if (Input.GetKeyDown(key)) {
+            currentActive = null;
+            EndProcess(false);
+        }
+    }
+
+    void OnDisable() {
+        if (currentActive == this)
+            currentActive = null;
+    }
+
+    /// <summary>
+    /// Simple holds anywhere, Position within radius of targetTransform, PositionAndOriantation
+    /// also with the player's view within 30 degrees of it, Off never.
+    /// </summary>
+    bool IsReady() {
+        if (mode == Mode.Off)
+            return false;
+        if (mode == Mode.Simple)
+            return true;
+        var player = FPSPlayer.instance;
+        if (player == null || targetTransform == null || Vector3.Distance(player.transform.position, targetTransform.position) > radius)
+            return false;
+        var look = player.camLink != null ? player.camLink.transform : player.transform;
+        return mode == Mode.Position || Vector3.Angle(look.forward, targetTransform.position - look.position) < 30f;
     }
 
     void OnDrawGizmos() {

@@ -35,6 +35,10 @@ public class LanguageManager : MonoBehaviour
         public string fr_value;
     }
     public List<Items> items;
+    /// <summary>
+    /// Stored language codes 0-4, as LanguageText switches on them.
+    /// </summary>
+    public enum Language { en, fa, fa09, fa_us, fa_us09 }
 
     public static string Translate(string key)
     {

@@ -38,6 +38,6 @@ public class Level_FirstVideo : MonoBehaviour
 	{
 		PlayerPrefs.SetInt("FirstVideo", 1);
 		PlayerPrefs.Save();
-		SceneManager.LoadScene("Menus");
+		SceneManager.LoadScene("MainMenus");
 	}
 }

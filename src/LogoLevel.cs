@@ -15,7 +15,7 @@ public class LogoLevel : MonoBehaviour
 		}
 		else
 		{
-			SceneManager.LoadScene("Menus");
+			SceneManager.LoadScene("MainMenus");
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class NodeBase : MonoBehaviour {
 	/// Call the specified from Node.
 	/// </summary>
 	/// <param name="_from">from Node</param>
-	public bool Call(NodeBase _from){
+	public bool Call(NodeBase _from = null){
 		var doit =  CanCalled();
 		if(doit){
 			isCalled = true;

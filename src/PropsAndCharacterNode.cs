@@ -11,10 +11,18 @@ public class PropsAndCharacterNode : NodeBase {
 
 	public bool asChild = true;
 	/// <summary>
-	/// Process does nothing and never calls EndProcess, so control does not pass on from this node.
+	/// Puts a copy of perfab, named propsName, on the bone of the character that variable holds,
+	/// offset from the bone; then passes on, also when there is no character, bone or perfab.
 	/// </summary>
 	public override void Process() {
-		
-
+		var anim = variable != null && variable._object != null && perfab != null ? variable._object.GetComponentInChildren<Animator>() : null;
+		var b = anim != null ? anim.GetBoneTransform(bone) : null;
+		if (b != null) {
+			var props = Instantiate(perfab, b.TransformPoint(offsetPos), b.rotation * Quaternion.Euler(offsetRot));
+			props.name = propsName;
+			if (asChild)
+				props.transform.SetParent(b, true);
+		}
+		EndProcess(false);
 	}
 }

@@ -148,11 +148,11 @@ public class SaveData {
     public static string UserName
     {
         // Reading returns AMGAPI.nickname. Assigning only sends the name to AMGAPI.SetNickname,
-        // and the outcome arrives in the callback. On SUCCESS the callback calls
+        // and the outcome arrives in the callback. On Success the callback calls
         // MainMenu.Instance.Read_Data, so MainMenu.Instance must exist when the callback fires.
         get { return AMGAPI.nickname; }set { AMGAPI.SetNickname (value,(AMGAPI.Status x)=>
                                                {
-                                                if (x.status==AMGAPI.ResultStatus.SUCCESS)
+                                                if (x.status==AMGAPI.ResultStatus.Success)
                                                 {
                                                     Debug.Log("Taghir nam ba movafaghiyat anjam shod");
                                                     MainMenu.Instance.Read_Data();

@@ -38,5 +38,8 @@ public class scInGamePowerItems : MonoBehaviour
     private static scInGamePowerItems P;
     public static void DeActiveAll()
     {
+        if (P != null && P.slots != null)
+            foreach (scInGamePowerItem I in P.slots)
+                I.DeActive();
     }
 }

@@ -1,0 +1,36 @@
+// Stand-in for the Unity engine: Resources.Load returns what the host registered under that name.
+using System;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		public static Object Load(string path)
+		{
+			return Host.prefabs.TryGetValue(path, out Object o) ? o : null;
+		}
+
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			Object o = Load(path);
+			if (o is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance)) return go.GetComponent(systemTypeInstance);
+			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+	}
+
+	public partial class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Host.FindMethod(type, "OnEnable", 0)?.Invoke(so, null);
+			return so;
+		}
+	}
+}

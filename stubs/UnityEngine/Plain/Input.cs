@@ -1,0 +1,72 @@
+// Stand-in for the Unity engine (plain): Input reads what the host or a test sets (keys, axes, mouse, tilt).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	/// <summary>Unity's values for the keys the game reads.</summary>
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftShift = 304, LeftControl = 306,
+		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
+		Joystick1Button0 = 350, Joystick1Button5 = 355, Joystick1Button6 = 356, Joystick1Button7 = 357
+	}
+
+	public static partial class Input
+	{
+		class KeyState { public bool held; public int downFrame = -10, upFrame = -10; public bool downSeen, upSeen; }
+
+		static readonly Dictionary<KeyCode, KeyState> keys = new Dictionary<KeyCode, KeyState>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+		public static Vector3 mousePosition { get; set; }
+		public static Vector3 acceleration { get; set; }
+
+		/// <summary>Host API (not Unity's): presses or releases a key (mouse buttons are Mouse0..). GetKeyDown/GetKeyUp
+		/// answer true during the frame this is called in, or the next frame when nothing read it in this one.</summary>
+		public static void SetKey(KeyCode key, bool down)
+		{
+			KeyState s = State(key);
+			if (s.held == down) return;
+			s.held = down;
+			if (down) { s.downFrame = Time.frameCount; s.downSeen = false; }
+			else { s.upFrame = Time.frameCount; s.upSeen = false; }
+		}
+
+		/// <summary>Host API (not Unity's): the value GetAxis and GetAxisRaw return for the named axis.</summary>
+		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+
+		/// <summary>Host API (not Unity's): releases every key and zeroes the axes, mouse and tilt.</summary>
+		public static void Clear() { keys.Clear(); axes.Clear(); mousePosition = Vector3.zero; acceleration = Vector3.zero; }
+
+		public static bool GetKey(KeyCode key) { return keys.TryGetValue(key, out KeyState s) && s.held; }
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return keys.TryGetValue(key, out KeyState s) && Edge(s.downFrame, ref s.downSeen);
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return keys.TryGetValue(key, out KeyState s) && Edge(s.upFrame, ref s.upSeen);
+		}
+
+		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
+		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+
+		static bool Edge(int frame, ref bool seenInThatFrame)
+		{
+			int now = Time.frameCount;
+			if (now == frame) { seenInThatFrame = true; return true; }
+			return now == frame + 1 && !seenInThatFrame;
+		}
+
+		static KeyState State(KeyCode key)
+		{
+			if (!keys.TryGetValue(key, out KeyState s)) keys[key] = s = new KeyState();
+			return s;
+		}
+	}
+}
