@@ -125,6 +125,7 @@ namespace UnityEngine
 			pendingScene = null; pendingOperation = null; building = 0;
 			SceneManagement.SceneManager.activeName = null;
 			Time.ResetAll();
+			Input.Clear();
 		}
 
 		internal static void Report(Exception e)
