@@ -77,13 +77,13 @@ public class KeniyaAPI : MonoBehaviour
         form.AddField("BestScore", SaveData.BestScore(SaveData.Level) - StartTotalKill);
 
 
-        // The request is built and disposed inside this block but never sent.
         using (var w = UnityWebRequest.Post(Url, form))
         {
             w.SetRequestHeader("Content-Type", "application/json");
             w.SetRequestHeader("Accept", "application/json");
             w.SetRequestHeader("gameId", "com.examplestudio.infinitywar");
             w.SetRequestHeader("Authorization", "Bearer <jwt-user-token-read-from-sharedprefs-here>");
+            w.SendWebRequest();
         }
     }
 

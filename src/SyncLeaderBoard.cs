@@ -27,6 +27,17 @@ public class SyncLeaderBoard : MonoBehaviour
         if (GameClass.current.inLevel)
         {
             instanc.Sync_Leader_Board();
+            // The finished level's results are handed on once: XP, the ammo left, the task gains
+            // and the level's best kill count.
+            GameClass.current.inLevel = false;
+            SaveData.Current_Xp += GameClass.current.xp;
+            foreach (var w in GameClass.current.WeaponList)
+                w.CurrentBullet = w.CurrenBulletInGame;
+            Task_Data.P.OnGain(Task_Data.type_tasks.kill, GameClass.current.kill);
+            Task_Data.P.OnGain(Task_Data.type_tasks.Headshot, GameClass.current.headShot);
+            if (GameClass.current.kill > SaveData.BestScore(GameClass.current.level))
+                SaveData.SetBestScore(GameClass.current.level, GameClass.current.kill);
+            MainMenu.Instance.Read_Data();
         }
 
         StartCoroutine(_CheckInternet(

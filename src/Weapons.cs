@@ -227,6 +227,7 @@ public class Weapons : MonoBehaviour
                 // coin display updates.
                 MainMenu.Instance.Read_Data();
                 GameData.instance.weapons_menu.weapon[Item].IsOwned = true;
+                Task_Data.P.OnGain(GameData.instance.weapons_menu.weapon[Item].Object_weapon.task_type1, 1);
                 // This runs inside the Item < 4 branch, so Item is never 4 here. Weapons always
                 // get DefultBulletWeapons.
                 if (Item == 4)
@@ -258,6 +259,7 @@ public class Weapons : MonoBehaviour
                 SaveData.Coin = SaveData.Coin - coin;
                 MainMenu.Instance.Read_Data();
                 GameData.instance.weapons_menu.equipment[Id].IsOwned = true;
+                Task_Data.P.OnGain(GameData.instance.weapons_menu.equipment[Id].Object_Equipment.task_type1, 1);
                 GameData.instance.weapons_menu.equipment[Id].CurrentBullet = SaveData.DefultBulletEquipment;
 
                 Init();
@@ -290,6 +292,7 @@ public class Weapons : MonoBehaviour
                 MainMenu.Instance.Read_Data();
                 level = level + 1;
                 GameData.instance.weapons_menu.weapon[Item].CurrentUpgrade = level;
+                Task_Data.P.OnGain(GameData.instance.weapons_menu.weapon[Item].Object_weapon.task_type2, 1);
 
                 Init();
                 ItemClick(Item);
@@ -311,6 +314,7 @@ public class Weapons : MonoBehaviour
                 MainMenu.Instance.Read_Data();
                 level = level + 1;
                 GameData.instance.weapons_menu.equipment[Id].CurrentUpgrade = level;
+                Task_Data.P.OnGain(GameData.instance.weapons_menu.equipment[Id].Object_Equipment.task_type2, 1);
 
                 Init();
                 ItemClick(Item);
