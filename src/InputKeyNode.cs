@@ -20,22 +20,23 @@ public class InputKeyNode : NodeBase {
     }
 
     /// <summary>
-    /// A waiting node whose mode holds takes currentActive and keeps it while the mode holds, so
-    /// one key press passes on only one node.
+    /// A waiting node whose mode holds takes a free currentActive and keeps it while the mode holds;
+    /// only from the next frame on does the key pass it on, so one key press passes on one node.
     /// </summary>
     void Update() {
         if (!isWorking)
             return;
         var ready = IsReady();
-        if (currentActive == null && ready)
-            currentActive = this;
-        if (currentActive != this)
-            return;
-        if (!ready) {
-            currentActive = null;
-        } else if (Input.GetKeyDown(key)) {
-            currentActive = null;
-            EndProcess(false);
+        if (currentActive == null) {
+            if (ready)
+                currentActive = this;
+        } else if (currentActive == this) {
+            if (!ready) {
+                currentActive = null;
+            } else if (Input.GetKeyDown(key)) {
+                currentActive = null;
+                EndProcess(false);
+            }
         }
     }
 
