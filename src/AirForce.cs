@@ -31,7 +31,8 @@ public class AirForce:MonoBehaviour
 		yield return new WaitForSeconds (delay);
 		if (strikeAudio)
 			SoundFxManager.Play (strikeAudio);
-		GameCamera.Shake (new Vector3 (3f, 0f, 2f), 10f, 30f, 2f);
+		if (GameCamera.instance)
+			GameCamera.Shake (new Vector3 (3f, 0f, 2f), 10f, 30f, 2f);
 		Vector3 center = FPSPlayer.instance ? FPSPlayer.instance.transform.position : Vector3.zero;
 		// A copy, since a death may change the live list.
 		foreach (Actor actor in new List<Actor> (Actor.GetAllActors ())) {

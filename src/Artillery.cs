@@ -48,7 +48,8 @@ public class Artillery:MonoBehaviour
 				Instantiate (explosionPerfab, point, Quaternion.identity);
 			if (explosionAudio)
 				SoundFxManager.Play (explosionAudio, Random.Range (0.9f, 1.1f));
-			GameCamera.SoftShake (0.5f);
+			if (GameCamera.instance)
+				GameCamera.SoftShake (0.5f);
 			foreach (Actor actor in enemies) {
 				float d = Vector3.Distance (point, actor.transform.position);
 				if (d < blastRadius && IsEnemy (actor))
