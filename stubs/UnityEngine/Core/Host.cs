@@ -81,11 +81,12 @@ namespace UnityEngine
 			Time.time += Time.scaledDelta;
 			Time.timeSinceLevelLoad += Time.scaledDelta;
 
+			foreach (MonoBehaviour b in Live()) if (!b.started) { b.started = true; CallStart(b); }
 			Time.inFixedStep = true;
 			while (Time.fixedDeltaTime > 0f && Time.fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
 				Time.fixedTime += Time.fixedDeltaTime;
-				foreach (MonoBehaviour b in Live()) Call(b, "FixedUpdate");
+				foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "FixedUpdate");
 				Resume(Coroutine.Phase.Fixed);
 			}
 			Time.inFixedStep = false;
