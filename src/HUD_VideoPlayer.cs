@@ -52,8 +52,8 @@ public class HUD_VideoPlayer:MonoBehaviour
 
 	public static void OnGamePasue(bool state)
 	{
-		// Only a video that is playing is paused; a stopped one is never resumed.
-		if (P.videoPlayer.isPlaying)
+		// A playing video is paused and a paused one resumes; a stopped one is never resumed.
+		if (P.videoPlayer.isPlaying || P.videoPlayer.isPaused)
 		{
 
 			if(state)

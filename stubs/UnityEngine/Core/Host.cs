@@ -292,7 +292,11 @@ namespace UnityEngine
 
 		internal static void LoadSceneNow(string name)
 		{
-			if (!scenes.TryGetValue(name, out Action builder)) throw new ArgumentException("Scene '" + name + "' is not registered by the host.");
+			if (name == null || !scenes.TryGetValue(name, out Action builder))
+			{
+				Debug.LogError("Scene '" + name + "' couldn't be loaded because it is not registered by the host.");
+				return;
+			}
 			FlushDestroy();
 			foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray()) DestroyNow(go);
 			timed.RemoveAll(t => true);
