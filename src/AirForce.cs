@@ -41,7 +41,7 @@ public class AirForce:MonoBehaviour
 		}
 	}
 
-	static bool IsEnemy (Actor actor)
+	public static bool IsEnemy (Actor actor)
 	{
 		return actor != null && !actor.isDeath && actor.actorTag != "Fps" && actor.actorTag != "Irani";
 	}
@@ -50,7 +50,7 @@ public class AirForce:MonoBehaviour
 	/// Damages the actor as a shot from the player coming from source; a kill counts for the
 	/// player.
 	/// </summary>
-	static void Hit (Actor actor, float amount, Vector3 source)
+	public static void Hit (Actor actor, float amount, Vector3 source)
 	{
 		Vector3 target = actor.GetHeadPoint ();
 		actor.Damage (new Bullet {

@@ -37,7 +37,7 @@ public class Artillery:MonoBehaviour
 		for (int i = 0; i < shells; i++) {
 			var enemies = new List<Actor> ();
 			foreach (Actor actor in Actor.GetAllActors ()) {
-				if (IsEnemy (actor))
+				if (AirForce.IsEnemy (actor))
 					enemies.Add (actor);
 			}
 			if (enemies.Count == 0)
@@ -52,32 +52,10 @@ public class Artillery:MonoBehaviour
 				GameCamera.SoftShake (0.5f);
 			foreach (Actor actor in enemies) {
 				float d = Vector3.Distance (point, actor.transform.position);
-				if (d < blastRadius && IsEnemy (actor))
-					Hit (actor, damage * (1f - d / blastRadius), point);
+				if (d < blastRadius && AirForce.IsEnemy (actor))
+					AirForce.Hit (actor, damage * (1f - d / blastRadius), point);
 			}
 			yield return new WaitForSeconds (interval);
 		}
-	}
-
-	static bool IsEnemy (Actor actor)
-	{
-		return actor != null && !actor.isDeath && actor.actorTag != "Fps" && actor.actorTag != "Irani";
-	}
-
-	/// <summary>
-	/// Damages the actor as a shot from the player coming from the blast; a kill counts for the
-	/// player.
-	/// </summary>
-	static void Hit (Actor actor, float amount, Vector3 source)
-	{
-		Vector3 target = actor.GetHeadPoint ();
-		actor.Damage (new Bullet {
-			ray = new Ray (source, (target - source).normalized),
-			damage = amount,
-			from = FPSPlayer.instance,
-			damageCollider = actor.GetComponentInChildren<DamageCollider> ()
-		});
-		if (actor.isDeath)
-			GameClass.current.kill++;
 	}
 }
