@@ -221,8 +221,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The prefabs the game loads with Resources.Load: "MCI" (Api_Zalvonex, its Url on the stand-in server),
-	/// "MTN" (the subscription intro), "RewardOP" (the daily reward) and "Results" (the level's result,
-	/// continue and pause menus: scInGameMenu, scContinue, scPauseMenu).
+	/// "MTN" (the subscription intro) and "RewardOP" (the daily reward); the level registers "Results".
 	/// </summary>
 	static void RegisterPrefabs()
 	{
@@ -254,30 +253,6 @@ public static partial class Scenes
 			Host.RegisterPrefab("MTN", mtn);
 
 			Host.RegisterPrefab("RewardOP", Host.NewPrefab("RewardOP", typeof(RewardOP)));
-
-			GameObject results = Host.NewPrefab("Results", typeof(RectTransform), typeof(Canvas), typeof(AudioSource));
-			scInGameMenu menu = results.AddComponent<scInGameMenu>();
-			menu.musicMenu = results.GetComponent<AudioSource>();
-			menu.musicMenu.clip = AudioClip.Create("ResultsMusic", 60f);
-			menu.FinalResult = Page("FinalResult", results.transform);
-			menu.FinalResult.AddComponent<MenuLevel>();
-			Btn("btnMenu", menu.FinalResult.transform);
-			menu.ContinueMenu = Page("ContinueMenu", results.transform);
-			scContinue cont = menu.ContinueMenu.AddComponent<scContinue>();
-			cont.txtRequiredGem = Label("txtRequiredGem", menu.ContinueMenu.transform);
-			cont.btnContinue = Btn("btnContinue", menu.ContinueMenu.transform);
-			Btn("btnGiveUp", menu.ContinueMenu.transform);
-			menu.PauseMenu = Page("PauseMenu", results.transform);
-			scPauseMenu pause = menu.PauseMenu.AddComponent<scPauseMenu>();
-			pause.musicMenu = menu.musicMenu;
-			pause.audioGameHud = MixerHud;
-			pause.audioGameMain = MixerMain;
-			pause.CameraSensitivityImage = Ui("CameraSensitivity", menu.PauseMenu.transform, typeof(Slider)).GetComponent<Slider>();
-			pause.CameraSensitivityImage.minValue = 0.5f;
-			pause.CameraSensitivityImage.maxValue = 5f;
-			pause.Sound = Ui("Sound", menu.PauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
-			pause.Music = Ui("Music", menu.PauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
-			Host.RegisterPrefab("Results", results);
 		});
 	}
 

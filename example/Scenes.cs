@@ -17,15 +17,8 @@ public static partial class Scenes
 		Host.RegisterScene("MainMenus", MainMenus);
 		Host.RegisterScene("Loader", Loader);
 		Host.RegisterScene("Jungle", Jungle);
-		Layers();
+		JungleScene.SetLayers();
 		RegisterPrefabs();
-	}
-
-	/// <summary>The layers the game looks up by name (the project's tag and layer settings).</summary>
-	static void Layers()
-	{
-		LayerMask.SetLayerName(8, "Triggers");
-		LayerMask.SetLayerName(9, "DamageCollider");
 	}
 
 	// ---------------------------------------------------------------- Logo
