@@ -477,8 +477,6 @@ public static class JungleScene
 		gateNode = Child("WaitLevelDone", mission.transform, Vector3.right, typeof(EventNode)).GetComponent<EventNode>();
 		gateNode.eventType = EventNode_Events.CustomEvent;
 		gateNode.customEventName = LevelDoneEvent;
-		// Not oneWork: a oneWork EventNode reached through a line is already "called" and never passes on.
-		gateNode.oneWork = false;
 		levelDoneNode = Child("LevelDone", mission.transform, Vector3.right * 2f, typeof(MissionNode)).GetComponent<MissionNode>();
 		levelDoneNode.type = MissionNode.MissionNodeType.LevelDone;
 		startNode.nextLines.Add(new NextLineNode { node = gateNode });

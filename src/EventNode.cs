@@ -161,7 +161,7 @@ public class EventNode : NodeBase {
 
     void CustomEnd() {
 		if (isWorking) {
-			if (CanCalled()) {
+			if (!oneWork || !oneWorkFlag) {
                 if (autoListen || !oneWork) {
                     isWorking = true;
                     EndProcess(true);
