@@ -1,0 +1,90 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The power-item buttons of the level's HUD (job 21): bound from the loadout's equipment, each tap
+/// spends one and runs its effect for its time, and the revive stops them all.</summary>
+public class PowerItemTests : GameTest
+{
+	static scInGamePowerItem Item(string name)
+	{
+		return JungleScene.powerItems.GetComponentsInChildren<scInGamePowerItem>(true).First(i => i.itemName == name);
+	}
+
+	[Fact]
+	public void EveryItemRunsItsEffectForItsTimeThenTurnsOffAndHidesItsButton()
+	{
+		FPSPlayer p = PlayerTests.StartLevel();
+		ImageEffectManager effects = Object.FindObjectOfType<ImageEffectManager>();
+		scInGamePowerItem[] items = JungleScene.PowerItemNames.Select(Item).ToArray();
+		Assert.All(items, i => Assert.True(i.gameObject.activeSelf && i.TotalItem.text == "1"));
+		Human enemy = JungleScene.MakeSoldier(new Vector3(5f, 0f, 10f), Vector3.zero, "Khareji", "Soldier", "Nobody");
+		FPSAnimSystem anim = p.GetComponent<FPSAnimSystem>();
+		FPSPlayer.GetCurrentWeapon().currentMagazin = 5;
+
+		foreach (scInGamePowerItem i in items) i.Use();
+		Host.Run(2f);
+		Assert.All(items, i => Assert.Equal("0", i.TotalItem.text));
+		Assert.Equal(0.4f, GameManager.P.timeScale);
+		Assert.True(ShieldPowerup.IsActive() && NoReloadedPowerup.IsActive());
+		Assert.True(effects.temperatureEffectRenderer.enabled);
+		// The grenade's radius is the item's time (value 5 × upgrade 0 + 1).
+		Assert.Equal(1f, Object.FindObjectOfType<Grenade>().radius);
+		// Auto aim turns the view to the enemy, 26.6° to the right.
+		Assert.InRange(anim.yAngle, 20f, 30f);
+		Assert.False(enemy.isDeath);
+		// No reload: the magazine fills at once.
+		FPSPlayer.Reload();
+		Assert.Equal(12, FPSPlayer.GetCurrentWeapon().currentMagazin);
+
+		// Slow motion stretches the 5 s timers: air support and artillery have struck by now.
+		Host.Run(14f);
+		Assert.True(enemy.isDeath);
+		Assert.All(items, i => Assert.False(i.gameObject.activeSelf));
+		Assert.Equal(1f, GameManager.P.timeScale);
+		Assert.False(ShieldPowerup.IsActive() || NoReloadedPowerup.IsActive());
+		Assert.False(effects.temperatureEffectRenderer.enabled || effects.nightVisionEffectRenderer.enabled);
+		anim.yAngle = 0f;
+		JungleScene.MakeSoldier(new Vector3(-5f, 0f, 10f), Vector3.zero, "Khareji", "Soldier", "Nobody");
+		Host.Run(1f);
+		Assert.Equal(0f, anim.yAngle);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void ATapWhileRunningIsIgnoredTheReviveStopsItAndTheLastOneHidesTheButton()
+	{
+		GameClass.StartGame();
+		JungleScene.Loadout();
+		GameClass.current.EquipmentList[4].CurrentBullet = 2;
+		Host.LoadFirstScene("Jungle");
+		Host.Run(0.5f);
+		scInGamePowerItem shield = Item("Sheild");
+		Assert.Equal("2", shield.TotalItem.text);
+
+		shield.Use();
+		Host.Step(0.02f);
+		shield.Use();
+		Host.Run(1f);
+		Assert.Equal("1", shield.TotalItem.text);
+		Assert.InRange(shield.Filler.fillAmount, 0.7f, 0.9f);
+
+		// The revive stops every running item; its own shield stays on for 6 s.
+		GameManager.SaveMe();
+		Host.Step(0.02f);
+		Assert.Equal(0f, shield.Filler.fillAmount);
+		Host.Run(6.5f);
+		Assert.False(ShieldPowerup.IsActive());
+		Assert.True(shield.gameObject.activeSelf);
+
+		// The last one: spent, run, and then there is no button left to tap.
+		shield.Use();
+		Host.Step(0.02f);
+		Assert.Equal("0", shield.TotalItem.text);
+		Assert.True(ShieldPowerup.IsActive());
+		Host.Run(5.5f);
+		Assert.False(ShieldPowerup.IsActive());
+		Assert.False(shield.gameObject.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+}
