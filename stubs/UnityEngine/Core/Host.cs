@@ -127,6 +127,7 @@ namespace UnityEngine
 			SceneManagement.SceneManager.activeName = null;
 			Time.ResetAll();
 			Input.Clear();
+			Screen.SetResolution(1920, 1080, true);
 		}
 
 		internal static void Report(Exception e)
