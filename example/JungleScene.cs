@@ -367,7 +367,7 @@ public static class JungleScene
 	{
 		var inGameMenu = root.GetComponent<scInGameMenu>();
 		inGameMenu.musicMenu = root.GetComponent<AudioSource>();
-		inGameMenu.FinalResult = UI("FinalResult", root.transform, typeof(Image));
+		inGameMenu.FinalResult = UI("FinalResult", root.transform, typeof(Image), typeof(MenuLevel));
 		Label("Title", inGameMenu.FinalResult.transform);
 		inGameMenu.FinalResult.SetActive(false);
 
