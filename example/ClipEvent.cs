@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Stands for an Animator clip with one animation event: <see cref="seconds"/> of game time after its
-/// object is enabled, it sends <see cref="function"/> to its own object with SendMessage, as Unity sends a
+/// object is enabled, it sends End to its own object with SendMessage, as Unity sends a
 /// clip event to every script on the Animator's object. A clip of 0 seconds sends its event at the end of
 /// the frame in which it was enabled. The clip does not advance while the Animator on the object is
 /// disabled, nor while <see cref="heldBy"/> is shown (a dialog over the clip).
@@ -12,7 +12,6 @@ using UnityEngine;
 public class ClipEvent : MonoBehaviour
 {
 	public float seconds;
-	public string function = "End";
 	public GameObject heldBy;
 
 	void OnEnable()
@@ -26,6 +25,6 @@ public class ClipEvent : MonoBehaviour
 		else yield return new WaitForEndOfFrame();
 		Animator animator = GetComponent<Animator>();
 		while ((animator && !animator.enabled) || (heldBy && heldBy.activeInHierarchy)) yield return null;
-		SendMessage(function);
+		SendMessage("End");
 	}
 }

@@ -24,8 +24,6 @@ public static class JungleScene
 	/// <summary>The power-up names scInGamePowerItem switches on, one slot each.</summary>
 	public static readonly string[] PowerItemNames = { "Grenade", "SlowMotion", "AirSupport", "Artillery", "Sheild", "NoReload", "NightVisionCamera", "TemperatureCamera", "AutoAim" };
 
-	public static GameManager gameManager;
-	public static InGameManager inGameManager;
 	public static ShareResources shareResources;
 	public static GameCamera gameCamera;
 	public static FPSPlayer player;
@@ -39,7 +37,7 @@ public static class JungleScene
 	public static Level level;
 	public static Mission mission;
 	/// <summary>Start -> gate (EventNode, CustomEvent <see cref="LevelDoneEvent"/>) -> LevelDone.</summary>
-	public static MissionNode startNode, levelDoneNode;
+	public static MissionNode startNode;
 	public static EventNode gateNode;
 	/// <summary>The Weapon prefab soldiers made by <see cref="MakeSoldier"/> carry.</summary>
 	public static GameObject soldierWeaponPrefab;
@@ -137,9 +135,8 @@ public static class JungleScene
 		font = new Font("Placeholder");
 
 		// Managers.
-		var managers = new GameObject("GameManager", typeof(GameManager), typeof(InGameManager), typeof(EventManager), typeof(EventSystem), typeof(InputSystem), typeof(DebugLog));
-		gameManager = managers.GetComponent<GameManager>();
-		inGameManager = managers.GetComponent<InGameManager>();
+		var managers = new GameObject("GameManager", typeof(GameManager), typeof(InGameManager), typeof(EventManager), typeof(EventSystem), typeof(InputSystem));
+		GameManager gameManager = managers.GetComponent<GameManager>();
 		gameManager.fireLayerMask = (1 << 0) | (1 << DamageColliderLayer) | (1 << GroundLayer);
 		gameManager.eyeLayerMask = (1 << 0) | (1 << GroundLayer);
 		gameManager.nameViewerMask = 1 << DamageColliderLayer;
@@ -170,8 +167,6 @@ public static class JungleScene
 		s.bullet_hitParticles = new List<ShareResources.HitParticleClass> {
 			new ShareResources.HitParticleClass { tag = "muscle", particlePerfabs = new List<GameObject> { Host.NewPrefab("BloodHit", typeof(ParticleSystem)) } } };
 		s.decals = new List<ShareResources.DecalClass>();
-		s.fireLinePerfab = Host.NewPrefab("FireLine");
-		s.footStepParticleSource = Host.NewPrefab("FootStepParticle", typeof(ParticleSystem));
 		s.sfxSourcePerfab = Host.NewPrefab("SfxSource", typeof(AudioSource), typeof(node_soundFx));
 		s.sfxVocalSourcePerfab = Host.NewPrefab("VocalSource", typeof(AudioSource));
 		s.camLinkSourcePerfab = Host.NewPrefab("CamLink", typeof(Camera), typeof(CamLink));
@@ -189,8 +184,6 @@ public static class JungleScene
 		s.carGroundLayerMask = (1 << 0) | (1 << GroundLayer);
 		s.waveToDifficulty = AnimationCurve.Linear(0f, 0f, 10f, 0.3f);
 		s.speedToSteerCar = AnimationCurve.Linear(0f, 1f, 30f, 0.3f);
-		s.zoomNumberToFov = AnimationCurve.Linear(1f, 60f, 8f, 8f);
-		s.fovToNumberZoom = AnimationCurve.Linear(8f, 8f, 60f, 1f);
 		soldierWeaponPrefab = Host.NewPrefab("AK", typeof(Weapon));
 		Weapon w = soldierWeaponPrefab.GetComponent<Weapon>();
 		w.type = Weapon.WeaponType.Medium;
@@ -203,9 +196,7 @@ public static class JungleScene
 		gameCamera = camObj.GetComponent<GameCamera>();
 		gameCamera.fpsCam = Child("FpsCamera", camObj.transform, Vector3.zero).gameObject.AddComponent<Camera>();
 		GameObject world = Child("WorldCamera", camObj.transform, Vector3.zero).gameObject;
-		world.tag = "MainCamera";
 		gameCamera.worldCam = world.AddComponent<Camera>();
-		world.AddComponent<AudioListener>();
 		gameCamera.beltCam = Child("BeltCamera", camObj.transform, Vector3.zero).gameObject.AddComponent<Camera>();
 
 		var effects = world.AddComponent<ImageEffectManager>();
@@ -243,112 +234,110 @@ public static class JungleScene
 
 	static GameObject BuildHud()
 	{
-		GameObject root = UI("GAME_HUD", null, typeof(Canvas), typeof(GAME_HUD));
+		GameObject root = Scenes.Ui("GAME_HUD", null, typeof(Canvas), typeof(GAME_HUD));
 		Transform r = root.transform;
 		GAME_HUD gh = root.GetComponent<GAME_HUD>();
-		gh.tutorial = UI("Tutorial", r);
-		gh.tiltTutorial = UI("TiltTutorial", r);
-		gh.standCrouch = UI("StandCrouch", r);
+		gh.tutorial = Scenes.Ui("Tutorial", r);
+		gh.tiltTutorial = Scenes.Ui("TiltTutorial", r);
+		gh.standCrouch = Scenes.Ui("StandCrouch", r);
 
-		var fade = UI("Fade", r, typeof(HUD_FadeSystem)).GetComponent<HUD_FadeSystem>();
+		var fade = Scenes.Ui("Fade", r, typeof(HUD_FadeSystem)).GetComponent<HUD_FadeSystem>();
 		fade.image = Img("Black", fade.transform);
 		fade.image.color = new Color(0f, 0f, 0f, 0f);
 
-		var dialogue = UI("Dialogue", r, typeof(HUD_Dialogue)).GetComponent<HUD_Dialogue>();
-		dialogue.panel = UI("Panel", dialogue.transform);
+		var dialogue = Scenes.Ui("Dialogue", r, typeof(HUD_Dialogue)).GetComponent<HUD_Dialogue>();
+		dialogue.panel = Scenes.Ui("Panel", dialogue.transform);
 		dialogue.text = Label("Text", dialogue.panel.transform);
 		dialogue.narratorText = Label("Narrator", dialogue.panel.transform);
 
-		var scope = UI("Scope", r, typeof(Animator), typeof(HUD_Scope)).GetComponent<HUD_Scope>();
-		scope.scope = UI("ScopeImage", scope.transform, typeof(Image));
+		var scope = Scenes.Ui("Scope", r, typeof(Animator), typeof(HUD_Scope)).GetComponent<HUD_Scope>();
+		scope.scope = Scenes.Ui("ScopeImage", scope.transform, typeof(Image));
 		scope.animator = scope.GetComponent<Animator>();
 
-		var cross = UI("CrossHair", r, typeof(HUD_CrossHair)).GetComponent<HUD_CrossHair>();
+		var cross = Scenes.Ui("CrossHair", r, typeof(HUD_CrossHair)).GetComponent<HUD_CrossHair>();
 		cross.parts = new Transform[] {
 			Child("Up", cross.transform, new Vector3(0f, 10f, 0f), typeof(RectTransform), typeof(Image)),
 			Child("Down", cross.transform, new Vector3(0f, -10f, 0f), typeof(RectTransform), typeof(Image)),
 			Child("Left", cross.transform, new Vector3(-10f, 0f, 0f), typeof(RectTransform), typeof(Image)),
 			Child("Right", cross.transform, new Vector3(10f, 0f, 0f), typeof(RectTransform), typeof(Image)) };
 
-		var locator = UI("Locator", r, typeof(HUD_LOCATOR_SYSTEM)).GetComponent<HUD_LOCATOR_SYSTEM>();
-		locator.container = (RectTransform)UI("Container", locator.transform).transform;
-		locator.sampleMarker = UI("Marker", locator.transform, typeof(Image));
+		var locator = Scenes.Ui("Locator", r, typeof(HUD_LOCATOR_SYSTEM)).GetComponent<HUD_LOCATOR_SYSTEM>();
+		locator.container = (RectTransform)Scenes.Ui("Container", locator.transform).transform;
+		locator.sampleMarker = Scenes.Ui("Marker", locator.transform, typeof(Image));
 		Label("Text", locator.sampleMarker.transform);
 
-		var names = UI("NameViewer", r, typeof(HUD_NameViewer)).GetComponent<HUD_NameViewer>();
-		names.panel = UI("Panel", names.transform);
+		var names = Scenes.Ui("NameViewer", r, typeof(HUD_NameViewer)).GetComponent<HUD_NameViewer>();
+		names.panel = Scenes.Ui("Panel", names.transform);
 		names.nameText = Label("Name", names.panel.transform);
 
-		var headShot = UI("HeadShot", r, typeof(HUD_HeadShot)).GetComponent<HUD_HeadShot>();
-		headShot.panel = UI("Panel", headShot.transform, typeof(Image));
+		var headShot = Scenes.Ui("HeadShot", r, typeof(HUD_HeadShot)).GetComponent<HUD_HeadShot>();
+		headShot.panel = Scenes.Ui("Panel", headShot.transform, typeof(Image));
 		headShot.comboText = Label("Combo", headShot.panel.transform);
 
-		var bars = UI("HealthBars", r, typeof(HUD_HEATHBAR_SYSTEM)).GetComponent<HUD_HEATHBAR_SYSTEM>();
-		bars.container = UI("Container", bars.transform).transform;
+		var bars = Scenes.Ui("HealthBars", r, typeof(HUD_HEATHBAR_SYSTEM)).GetComponent<HUD_HEATHBAR_SYSTEM>();
+		bars.container = Scenes.Ui("Container", bars.transform).transform;
 		bars.sampleBar = Img("Bar", bars.transform);
 
-		var blood = UI("DirectionBlood", r, typeof(HUD_DIRECTIONBLOOD)).GetComponent<HUD_DIRECTIONBLOOD>();
-		blood.container = (RectTransform)UI("Container", blood.transform).transform;
+		var blood = Scenes.Ui("DirectionBlood", r, typeof(HUD_DIRECTIONBLOOD)).GetComponent<HUD_DIRECTIONBLOOD>();
+		blood.container = (RectTransform)Scenes.Ui("Container", blood.transform).transform;
 		blood.sampleBlood = Img("Blood", blood.transform);
 
-		var timer = UI("Timer", r, typeof(Animator), typeof(HUD_Timer)).GetComponent<HUD_Timer>();
+		var timer = Scenes.Ui("Timer", r, typeof(Animator), typeof(HUD_Timer)).GetComponent<HUD_Timer>();
 		timer.text = Label("Text", timer.transform);
 
-		var wave = UI("Wave", r, typeof(Animator), typeof(HUD_Wave)).GetComponent<HUD_Wave>();
+		var wave = Scenes.Ui("Wave", r, typeof(Animator), typeof(HUD_Wave)).GetComponent<HUD_Wave>();
 		wave.text = Label("Text", wave.transform);
 		wave.timer = WaveTimer(wave.transform);
 
-		var swipe = UI("Swipe", r, typeof(Animator), typeof(HUD_Swipe)).GetComponent<HUD_Swipe>();
+		var swipe = Scenes.Ui("Swipe", r, typeof(Animator), typeof(HUD_Swipe)).GetComponent<HUD_Swipe>();
 		swipe.timer = WaveTimer(swipe.transform);
-		swipe.clockTransform = swipe.timer.transform;
-		swipe.aArrow = (RectTransform)UI("ArrowA", swipe.transform, typeof(Image)).transform;
-		swipe.bArrow = (RectTransform)UI("ArrowB", swipe.transform, typeof(Image)).transform;
+		swipe.aArrow = (RectTransform)Scenes.Ui("ArrowA", swipe.transform, typeof(Image)).transform;
+		swipe.bArrow = (RectTransform)Scenes.Ui("ArrowB", swipe.transform, typeof(Image)).transform;
 		swipe.expireDialugeColor = Color.red;
 
-		var items = UI("ItemCounter", r, typeof(HUD_ItemCounter)).GetComponent<HUD_ItemCounter>();
-		items.container = (RectTransform)UI("Container", items.transform).transform;
-		GameObject sample = UI("Item", items.container, typeof(Image), typeof(ItemCounter));
+		var items = Scenes.Ui("ItemCounter", r, typeof(HUD_ItemCounter)).GetComponent<HUD_ItemCounter>();
+		items.container = (RectTransform)Scenes.Ui("Container", items.transform).transform;
+		GameObject sample = Scenes.Ui("Item", items.container, typeof(Image), typeof(ItemCounter));
 		items.sampleItem = sample.GetComponent<ItemCounter>();
-		items.sampleItem.doneObject = UI("Done", sample.transform, typeof(Image));
-		items.sampleItem.faildObject = UI("Faild", sample.transform, typeof(Image));
+		items.sampleItem.doneObject = Scenes.Ui("Done", sample.transform, typeof(Image));
+		items.sampleItem.faildObject = Scenes.Ui("Faild", sample.transform, typeof(Image));
 
-		var gun = UI("GunSelector", r, typeof(HudGunSelector)).GetComponent<HudGunSelector>();
+		var gun = Scenes.Ui("GunSelector", r, typeof(HudGunSelector)).GetComponent<HudGunSelector>();
 		gun.icon = Img("Icon", gun.transform);
 		gun.gunName = Label("Name", gun.transform);
 		gun.ammoInfoText = Label("Ammo", gun.transform);
-		gun.slider = UI("Slider", gun.transform, typeof(Slider)).GetComponent<Slider>();
+		gun.slider = Scenes.Ui("Slider", gun.transform, typeof(Slider)).GetComponent<Slider>();
 
-		var video = UI("VideoPlayer", r, typeof(Animator), typeof(VideoPlayer), typeof(HUD_VideoPlayer)).GetComponent<HUD_VideoPlayer>();
+		var video = Scenes.Ui("VideoPlayer", r, typeof(Animator), typeof(VideoPlayer), typeof(HUD_VideoPlayer)).GetComponent<HUD_VideoPlayer>();
 		video.videoPlayer = video.GetComponent<VideoPlayer>();
 		video._animator = video.GetComponent<Animator>();
 
-		powerItems = UI("PowerItems", r, typeof(scInGamePowerItems)).GetComponent<scInGamePowerItems>();
+		powerItems = Scenes.Ui("PowerItems", r, typeof(scInGamePowerItems)).GetComponent<scInGamePowerItems>();
 		foreach (string n in PowerItemNames)
 		{
-			var item = UI(n, powerItems.transform, typeof(Button), typeof(scInGamePowerItem)).GetComponent<scInGamePowerItem>();
+			var item = Scenes.Ui(n, powerItems.transform, typeof(Button), typeof(scInGamePowerItem)).GetComponent<scInGamePowerItem>();
 			item.itemName = n;
 			item.TotalItem = Label("Total", item.transform);
-			item.Icon = Img("Icon", item.transform);
 			item.Filler = Img("Filler", item.transform);
 		}
 
-		var shield = UI("ShieldPowerup", r, typeof(ShieldPowerup)).GetComponent<ShieldPowerup>();
-		shield.shield = UI("Shield", shield.transform, typeof(Image));
+		var shield = Scenes.Ui("ShieldPowerup", r, typeof(ShieldPowerup)).GetComponent<ShieldPowerup>();
+		shield.shield = Scenes.Ui("Shield", shield.transform, typeof(Image));
 		shield.impactFlash = Img("Flash", shield.transform);
-		UI("SlowMotionPowerup", r, typeof(SlowMotionPowerup)).GetComponent<SlowMotionPowerup>().overlay = UI("Overlay", r.Find("SlowMotionPowerup"), typeof(Image));
-		UI("NoReloadedPowerup", r, typeof(NoReloadedPowerup)).GetComponent<NoReloadedPowerup>().icon = UI("Icon", r.Find("NoReloadedPowerup"), typeof(Image));
-		UI("AirForce", r, typeof(AirForce)).GetComponent<AirForce>().strikeAudio = AudioClip.Create("AirStrike", 2f);
-		var artillery = UI("Artillery", r, typeof(Artillery)).GetComponent<Artillery>();
+		Scenes.Ui("SlowMotionPowerup", r, typeof(SlowMotionPowerup)).GetComponent<SlowMotionPowerup>().overlay = Scenes.Ui("Overlay", r.Find("SlowMotionPowerup"), typeof(Image));
+		Scenes.Ui("NoReloadedPowerup", r, typeof(NoReloadedPowerup)).GetComponent<NoReloadedPowerup>().icon = Scenes.Ui("Icon", r.Find("NoReloadedPowerup"), typeof(Image));
+		Scenes.Ui("AirForce", r, typeof(AirForce)).GetComponent<AirForce>().strikeAudio = AudioClip.Create("AirStrike", 2f);
+		var artillery = Scenes.Ui("Artillery", r, typeof(Artillery)).GetComponent<Artillery>();
 		artillery.explosionAudio = AudioClip.Create("Explosion", 1.5f);
 		artillery.explosionPerfab = Host.NewPrefab("Explosion", typeof(ParticleSystem));
 
-		cheatManager = UI("CheatPanel", r, typeof(Image), typeof(CheatManager)).GetComponent<CheatManager>();
+		cheatManager = Scenes.Ui("CheatPanel", r, typeof(Image), typeof(CheatManager)).GetComponent<CheatManager>();
 		return root;
 	}
 
 	static Hud_wave_timer WaveTimer(Transform parent)
 	{
-		var t = UI("WaveTimer", parent, typeof(Animator), typeof(Hud_wave_timer)).GetComponent<Hud_wave_timer>();
+		var t = Scenes.Ui("WaveTimer", parent, typeof(Animator), typeof(Hud_wave_timer)).GetComponent<Hud_wave_timer>();
 		t.text = Label("Text", t.transform);
 		t.soundFx = AudioClip.Create("Tick", 0.2f);
 		return t;
@@ -357,8 +346,8 @@ public static class JungleScene
 	static void BuildInGameMenu()
 	{
 		// The same menu as the prefab scInGameMenu.Instance makes from Resources.Load("Results") when a scene has none.
-		Host.RegisterPrefab("Results", InGameMenu(Host.NewPrefab("Results", typeof(RectTransform), typeof(Canvas), typeof(AudioSource), typeof(scInGameMenu))).gameObject);
-		inGameMenu = InGameMenu(UI("InGameMenu", null, typeof(Canvas), typeof(AudioSource), typeof(scInGameMenu)));
+		Host.RegisterPrefab("Results", InGameMenu(Host.NewPrefab("Results", typeof(RectTransform), typeof(AudioSource), typeof(scInGameMenu))).gameObject);
+		inGameMenu = InGameMenu(Scenes.Ui("InGameMenu", null, typeof(AudioSource), typeof(scInGameMenu)));
 		continueMenu = inGameMenu.ContinueMenu.GetComponent<scContinue>();
 		pauseMenu = inGameMenu.PauseMenu.GetComponent<scPauseMenu>();
 	}
@@ -367,27 +356,27 @@ public static class JungleScene
 	{
 		var inGameMenu = root.GetComponent<scInGameMenu>();
 		inGameMenu.musicMenu = root.GetComponent<AudioSource>();
-		inGameMenu.FinalResult = UI("FinalResult", root.transform, typeof(Image), typeof(MenuLevel));
+		inGameMenu.FinalResult = Scenes.Ui("FinalResult", root.transform, typeof(Image), typeof(MenuLevel));
 		Label("Title", inGameMenu.FinalResult.transform);
 		inGameMenu.FinalResult.SetActive(false);
 
-		inGameMenu.ContinueMenu = UI("ContinueMenu", root.transform, typeof(Image), typeof(scContinue));
+		inGameMenu.ContinueMenu = Scenes.Ui("ContinueMenu", root.transform, typeof(Image), typeof(scContinue));
 		var continueMenu = inGameMenu.ContinueMenu.GetComponent<scContinue>();
 		continueMenu.txtRequiredGem = Label("RequiredGem", continueMenu.transform);
-		continueMenu.btnContinue = UI("Continue", continueMenu.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
-		UI("GiveUp", continueMenu.transform, typeof(Image), typeof(Button));
+		continueMenu.btnContinue = Scenes.Ui("Continue", continueMenu.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
+		Scenes.Ui("GiveUp", continueMenu.transform, typeof(Image), typeof(Button));
 		inGameMenu.ContinueMenu.SetActive(false);
 
-		inGameMenu.PauseMenu = UI("PauseMenu", root.transform, typeof(Image), typeof(AudioSource), typeof(scPauseMenu));
+		inGameMenu.PauseMenu = Scenes.Ui("PauseMenu", root.transform, typeof(Image), typeof(AudioSource), typeof(scPauseMenu));
 		var pauseMenu = inGameMenu.PauseMenu.GetComponent<scPauseMenu>();
 		pauseMenu.musicMenu = pauseMenu.GetComponent<AudioSource>();
 		pauseMenu.audioGameHud = new AudioMixer { name = "GameHud" };
 		pauseMenu.audioGameMain = shareResources.mainMixer;
-		pauseMenu.CameraSensitivityImage = UI("CameraSensitivity", pauseMenu.transform, typeof(Slider)).GetComponent<Slider>();
+		pauseMenu.CameraSensitivityImage = Scenes.Ui("CameraSensitivity", pauseMenu.transform, typeof(Slider)).GetComponent<Slider>();
 		pauseMenu.CameraSensitivityImage.minValue = 0.5f;
 		pauseMenu.CameraSensitivityImage.maxValue = 5f;
-		pauseMenu.Sound = UI("Sound", pauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
-		pauseMenu.Music = UI("Music", pauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
+		pauseMenu.Sound = Scenes.Ui("Sound", pauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
+		pauseMenu.Music = Scenes.Ui("Music", pauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
 		inGameMenu.PauseMenu.SetActive(false);
 		return inGameMenu;
 	}
@@ -453,7 +442,7 @@ public static class JungleScene
 		GameObject root = Child(name, hands, Vector3.zero).gameObject;
 		var w = new FPSPlayer.WeaponClass {
 			name = name, type = type, weaponId = id, animWeaponId = id, maxMagazin = magazine, maxAmmo = magazine * 10, rate = rate,
-			root = root, aimTransform = Child("Aim", root.transform, new Vector3(0f, 0.2f, 0.3f)), icon = new Sprite { name = name },
+			root = root, aimTransform = Child("Aim", root.transform, new Vector3(0f, 0.2f, 0.3f)), icon = Scenes.Art(name),
 			fireAudioClip = AudioClip.Create(name + "Fire", 0.3f), noAmmoClip = AudioClip.Create("NoAmmo", 0.2f),
 			walkAnimSettings = new FpsWeaponAnimGeneratorParams(), runAnimSettings = new FpsWeaponAnimGeneratorParams() };
 		if (type == Weapon.WeaponType.Snipe) { w.aimFov = 20f; w.aimFov_ZoomMax = 8f; }
@@ -477,7 +466,7 @@ public static class JungleScene
 		gateNode = Child("WaitLevelDone", mission.transform, Vector3.right, typeof(EventNode)).GetComponent<EventNode>();
 		gateNode.eventType = EventNode_Events.CustomEvent;
 		gateNode.customEventName = LevelDoneEvent;
-		levelDoneNode = Child("LevelDone", mission.transform, Vector3.right * 2f, typeof(MissionNode)).GetComponent<MissionNode>();
+		MissionNode levelDoneNode = Child("LevelDone", mission.transform, Vector3.right * 2f, typeof(MissionNode)).GetComponent<MissionNode>();
 		levelDoneNode.type = MissionNode.MissionNodeType.LevelDone;
 		startNode.nextLines.Add(new NextLineNode { node = gateNode });
 		gateNode.nextLines.Add(new NextLineNode { node = levelDoneNode });
@@ -492,26 +481,17 @@ public static class JungleScene
 		return go.transform;
 	}
 
-	static GameObject UI(string name, Transform parent, params Type[] types)
-	{
-		var all = new List<Type> { typeof(RectTransform) };
-		all.AddRange(types);
-		var go = new GameObject(name, all.ToArray());
-		if (parent != null) go.transform.SetParent(parent, false);
-		return go;
-	}
-
 	static Text Label(string name, Transform parent)
 	{
-		Text t = UI(name, parent, typeof(Text)).GetComponent<Text>();
+		Text t = Scenes.Ui(name, parent, typeof(Text)).GetComponent<Text>();
 		t.font = font;
 		return t;
 	}
 
 	static Image Img(string name, Transform parent)
 	{
-		Image i = UI(name, parent, typeof(Image)).GetComponent<Image>();
-		i.sprite = new Sprite { name = name };
+		Image i = Scenes.Ui(name, parent, typeof(Image)).GetComponent<Image>();
+		i.sprite = Scenes.Art(name);
 		return i;
 	}
 }

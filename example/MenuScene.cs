@@ -15,7 +15,6 @@ public static partial class Scenes
 	public static Setting Setting;
 	public static LanguageManager Language;
 	public static Message Message;
-	public static GameData Data;
 	public static Ctrl_Profile Profile;
 	public static Weapons Weapons;
 	public static Ctrl_Shop Shop;
@@ -23,8 +22,6 @@ public static partial class Scenes
 	public static Task_Data TaskData;
 	public static scLeaderBoard Leaderboard;
 	public static SyncLeaderBoard SyncBoard;
-	public static IAPManager Iap;
-	public static KeniyaAPI Keniya;
 
 	/// <summary>The two mixers of the project (assets shared by the menu and the level's pause menu).</summary>
 	public static AudioMixer MixerHud, MixerMain;
@@ -43,19 +40,18 @@ public static partial class Scenes
 		Language.faFont = new Font("fa");
 		LoadInto("language.json", Language);
 
-		Data = new GameObject("GameData").AddComponent<GameData>();
-		LoadGameData(Data);
+		GameData data = new GameObject("GameData").AddComponent<GameData>();
+		LoadGameData(data);
 
 		TaskData = new GameObject("Task_Data").AddComponent<Task_Data>();
 		LoadInto("tasks.json", TaskData);
 
-		Iap = new GameObject("IAPManager").AddComponent<IAPManager>();
+		new GameObject("IAPManager").AddComponent<IAPManager>();
 		new GameObject("InAppHelper").AddComponent<InAppHelper>();
 		new GameObject("AmaroidPanel").AddComponent<AmaroidPanel>();
-		Keniya = new GameObject("KeniyaAPI").AddComponent<KeniyaAPI>();
-		Keniya.Url = WebServer.IsRunning ? WebServer.KeniyaUrl : "";
+		new GameObject("KeniyaAPI").AddComponent<KeniyaAPI>().Url = WebServer.IsRunning ? WebServer.KeniyaUrl : "";
 
-		Transform canvas = Ui("Canvas", null, typeof(Canvas)).transform;
+		Transform canvas = Ui("Canvas", null).transform;
 
 		Menu = Ui("MenuManager", canvas).AddComponent<MenuManager>();
 		Menu.musicMenu = Menu.gameObject.AddComponent<AudioSource>();
@@ -73,7 +69,7 @@ public static partial class Scenes
 		Panel.txtLvl = Label("txtLvl", main.transform);
 		Panel.txtXp = Label("txtXp", main.transform);
 		Panel.txtXPC = Label("txtXPC", main.transform);
-		Panel.txtProfile = Label("txtProfile", main.transform, "keyprofile");
+		Label("txtProfile", main.transform, "keyprofile");
 		Panel.txtUserName = Label("txtUserName", main.transform);
 		Panel.sliderXp = Ui("sliderXp", main.transform, typeof(Slider)).GetComponent<Slider>();
 		GameObject energy = Ui("Energy", main.transform, typeof(TimerGenerator));
@@ -103,7 +99,7 @@ public static partial class Scenes
 		Profile.Mobile = Field("Mobile", profile.transform);
 		Profile.Email = Field("Email", profile.transform);
 		Profile.txtShowName = Label("txtShowName", profile.transform);
-		Profile.txtButtonSaveEdit = Label("Text", Btn("btnSave", profile.transform, () => Profile.ClickClose()).transform, "keysave");
+		Label("Text", Btn("btnSave", profile.transform, () => Profile.ClickClose()).transform, "keysave");
 		Profile.UnSub = Btn("UnSub", profile.transform, () => Profile.UnSubKardan()).gameObject;
 		Label("Text", Profile.UnSub.transform, "keyunsub");
 
@@ -136,10 +132,6 @@ public static partial class Scenes
 		Leaderboard = board.AddComponent<scLeaderBoard>();
 		Leaderboard.content = Ui("Content", board.transform).GetComponent<RectTransform>();
 		Leaderboard.item = LeaderboardRow();
-		Leaderboard.TimeTG = Ui("TimeTG", board.transform, typeof(ToggleGroup)).GetComponent<ToggleGroup>();
-		Check("All", Leaderboard.TimeTG.transform, Leaderboard.TimeTG, null).isOn = true;
-		Check("Month", Leaderboard.TimeTG.transform, Leaderboard.TimeTG, null);
-		Check("Week", Leaderboard.TimeTG.transform, Leaderboard.TimeTG, null);
 		Label("Title", board.transform, "keyleaderboard");
 
 		// ---- weapons and equipment: slots 0-3 weapons, 4 on equipment
@@ -147,9 +139,9 @@ public static partial class Scenes
 		Weapons = weapons.AddComponent<Weapons>();
 		Weapons.WeaponEquip = new List<GameObject>();
 		Transform list = Ui("List", weapons.transform).transform;
-		for (int i = 0; i < 4 + Data.weapons_menu.equipment.Count; i++)
+		for (int i = 0; i < 4 + data.weapons_menu.equipment.Count; i++)
 		{
-			string title = i < 4 ? Data.weapons_menu.weapon[i].Object_weapon.Name : Data.weapons_menu.equipment[i - 4].Object_Equipment.Name;
+			string title = i < 4 ? data.weapons_menu.weapon[i].Object_weapon.Name : data.weapons_menu.equipment[i - 4].Object_Equipment.Name;
 			int id = i;
 			Weapons.WeaponEquip.Add(WeaponSlot("Slot" + i, list, title, () => Weapons.ItemClick(id)));
 		}
@@ -216,7 +208,6 @@ public static partial class Scenes
 		}
 		foreach (var g in data.shop.PacksGoldIran) g.icon = Art(g.Name);
 		foreach (var g in data.shop.PacksGoldInternational) g.icon = Art(g.Name);
-		foreach (var l in data.level_data.Levels) { l.ObjectLevel.name = l.ObjectLevel.nameLevel; l.ObjectLevel.imageLevel = Art(l.ObjectLevel.nameLevel); }
 	}
 
 	/// <summary>
@@ -229,27 +220,22 @@ public static partial class Scenes
 		MixerMain = new AudioMixer { name = "GameMain" };
 		Host.Build(() =>
 		{
-			GameObject mci = Host.NewPrefab("MCI", typeof(RectTransform), typeof(Canvas));
+			GameObject mci = Host.NewPrefab("MCI", typeof(RectTransform));
 			Api_Zalvonex api = mci.AddComponent<Api_Zalvonex>();
 			api.Url = WebServer.IsRunning ? WebServer.MciUrl : "";
 			api.Object = Page("Object", mci.transform);
 			api.Sub = Page("Sub", api.Object.transform);
 			api.inputMobileNumber = Field("inputMobileNumber", api.Sub.transform);
-			Btn("btnCheck", api.Sub.transform);
 			api.Verfys = Page("Verfys", api.Object.transform);
 			api.inputVerfyCode = Field("inputVerfyCode", api.Verfys.transform);
 			api.txtNumberShow = Label("txtNumberShow", api.Verfys.transform);
-			Btn("btnVerfy", api.Verfys.transform);
-			Btn("btnBackToSub", api.Verfys.transform);
 			Host.RegisterPrefab("MCI", mci);
 
-			GameObject mtn = Host.NewPrefab("MTN", typeof(RectTransform), typeof(Canvas));
+			GameObject mtn = Host.NewPrefab("MTN", typeof(RectTransform));
 			MTN m = mtn.AddComponent<MTN>();
 			m.BG = Page("BG", mtn.transform);
 			m.Intro1 = Page("Intro1", m.BG.transform);
-			Btn("btnNext", m.Intro1.transform);
 			m.Intro2 = Page("Intro2", m.BG.transform);
-			Btn("btnAccept", m.Intro2.transform);
 			Host.RegisterPrefab("MTN", mtn);
 
 			Host.RegisterPrefab("RewardOP", Host.NewPrefab("RewardOP", typeof(RewardOP)));
@@ -277,7 +263,7 @@ public static partial class Scenes
 	{
 		Toggle t = Ui(name, parent, typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
 		t.group = group;
-		if (onChange != null) t.onValueChanged.AddListener(on => { if (on || group == null) onChange(); });
+		t.onValueChanged.AddListener(on => { if (on || group == null) onChange(); });
 		return t;
 	}
 

@@ -23,7 +23,6 @@ public static partial class Scenes
 
 	// ---------------------------------------------------------------- Logo
 	public static Ctrl_Logo CtrlLogo;
-	public static LogoLevel LogoLevel;
 
 	/// <summary>
 	/// The logo scene. The logo Animator's clip (a <see cref="ClipEvent"/> of 2 s on Ctrl_Logo's object)
@@ -38,7 +37,7 @@ public static partial class Scenes
 	/// </summary>
 	static void Logo()
 	{
-		GameObject root = Ui("Ctrl_Logo", null, typeof(Canvas), typeof(Animator));
+		GameObject root = Ui("Ctrl_Logo", null, typeof(Animator));
 		CtrlLogo = root.AddComponent<Ctrl_Logo>();
 		ClipEvent clip = root.AddComponent<ClipEvent>();
 		clip.seconds = 2f;
@@ -51,34 +50,28 @@ public static partial class Scenes
 		GameObject quit = Ui("Mssage_Quit", root.transform, typeof(Image));
 		quit.SetActive(false);
 		CtrlLogo.Mssage_Quit = quit;
-		Label("Text", quit.transform).text = "No internet connection.";
 		Btn("Quit", quit.transform, CtrlLogo.QuitGame);
 		Btn("TryAgain", quit.transform, CtrlLogo.TryAgain);
 
-		LogoLevel = title.AddComponent<LogoLevel>();
-		ClipEvent titleClip = title.AddComponent<ClipEvent>();
-		titleClip.seconds = 0f;
-		titleClip.heldBy = quit;
+		title.AddComponent<LogoLevel>();
+		title.AddComponent<ClipEvent>().heldBy = quit;
 	}
 
 	// ---------------------------------------------------------------- FirstVideo
-	public static VideoPlayer FirstVideoPlayer;
-
 	/// <summary>The first-launch video: Level_FirstVideo with a VideoPlayer whose clip lasts 3 s.</summary>
 	static void FirstVideo()
 	{
-		GameObject go = new GameObject("Level_FirstVideo", typeof(VideoPlayer), typeof(AudioSource));
-		FirstVideoPlayer = go.GetComponent<VideoPlayer>();
-		FirstVideoPlayer.clip = new VideoClip { name = "FirstVideo", length = 3.0 };
-		go.AddComponent<Level_FirstVideo>().videoPlayer = FirstVideoPlayer;
+		GameObject go = new GameObject("Level_FirstVideo", typeof(VideoPlayer));
+		VideoPlayer player = go.GetComponent<VideoPlayer>();
+		player.clip = new VideoClip { name = "FirstVideo", length = 3.0 };
+		go.AddComponent<Level_FirstVideo>().videoPlayer = player;
 	}
 
 	// ---------------------------------------------------------------- Loader
 	/// <summary>The scene between scenes: LevelLoader (loads the name LevelLoader.Load stored) and MenuLevel.</summary>
 	static void Loader()
 	{
-		GameObject go = Ui("Loader", null, typeof(Canvas));
-		Label("Loading", go.transform).text = "Loading...";
+		GameObject go = Ui("Loader", null);
 		go.AddComponent<LevelLoader>();
 		go.AddComponent<MenuLevel>();
 	}

@@ -19,7 +19,6 @@ public static class AMGAPI
     public class Status
     {
         public ResultStatus status;
-        public string message;
     }
 
     public class LeaderboardRow
@@ -140,7 +139,7 @@ public static class AMGAPI
 
     static Status Answer()
     {
-        return FailAll ? new Status { status = ResultStatus.Failed, message = "Server error" } : new Status { status = ResultStatus.Success, message = "" };
+        return new Status { status = FailAll ? ResultStatus.Failed : ResultStatus.Success };
     }
 
     static DateTime PeriodStart(LeaderboardType type)

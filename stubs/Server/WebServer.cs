@@ -16,13 +16,9 @@ namespace StandIn
     /// <summary>One request as the server saw it.</summary>
     public class Request
     {
-        public string Method;
-        public string Target;   // as on the request line (absolute form when sent through a proxy)
         public string Path;     // path without the query
         public string Host;
-        public Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public Dictionary<string, string> Fields = new Dictionary<string, string>();
-        public string Body = "";
     }
 
     /// <summary>
@@ -126,7 +122,7 @@ namespace StandIn
                         "\r\nContent-Length: " + data.Length + "\r\nConnection: close\r\n\r\n";
                     byte[] h = Encoding.ASCII.GetBytes(head);
                     stream.Write(h, 0, h.Length);
-                    if (req.Method != "HEAD") stream.Write(data, 0, data.Length);
+                    stream.Write(data, 0, data.Length);
                 }
                 catch (Exception) { }
             }
@@ -149,14 +145,15 @@ namespace StandIn
             string[] lines = Encoding.UTF8.GetString(head.ToArray()).Split("\r\n");
             string[] first = lines[0].Split(' ');
             if (first.Length < 3) return null;
-            var req = new Request { Method = first[0].ToUpperInvariant(), Target = first[1] };
+            var req = new Request();
+            var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 1; i < lines.Length; i++)
             {
                 int c = lines[i].IndexOf(':');
-                if (c > 0) req.Headers[lines[i].Substring(0, c).Trim()] = lines[i].Substring(c + 1).Trim();
+                if (c > 0) headers[lines[i].Substring(0, c).Trim()] = lines[i].Substring(c + 1).Trim();
             }
-            string target = req.Target;
-            req.Headers.TryGetValue("Host", out req.Host);
+            string target = first[1];   // absolute form when sent through a proxy
+            headers.TryGetValue("Host", out req.Host);
             if (target.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || target.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 var u = new Uri(target);
@@ -167,7 +164,7 @@ namespace StandIn
             req.Path = Uri.UnescapeDataString(q < 0 ? target : target.Substring(0, q));
 
             int len = 0;
-            if (req.Headers.TryGetValue("Content-Length", out string cl)) int.TryParse(cl, out len);
+            if (headers.TryGetValue("Content-Length", out string cl)) int.TryParse(cl, out len);
             var body = new byte[len];
             for (int got = 0; got < len;)
             {
@@ -175,46 +172,19 @@ namespace StandIn
                 if (r <= 0) break;
                 got += r;
             }
-            req.Body = Encoding.UTF8.GetString(body);
-            req.Headers.TryGetValue("Content-Type", out string ct);
-            ParseFields(req, ct ?? "");
-            return req;
-        }
-
-        static void ParseFields(Request req, string contentType)
-        {
-            int bi = contentType.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-            if (contentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase) && bi >= 0)
-            {
-                string boundary = "--" + contentType.Substring(bi + 9).Trim('"', ' ');
-                foreach (string part in req.Body.Split(boundary))
-                {
-                    int split = part.IndexOf("\r\n\r\n");
-                    if (split < 0) continue;
-                    string headers = part.Substring(0, split);
-                    int ni = headers.IndexOf("name=\"");
-                    if (ni < 0) continue;
-                    string name = headers.Substring(ni + 6, headers.IndexOf('"', ni + 6) - ni - 6);
-                    string value = part.Substring(split + 4);
-                    req.Fields[name] = value.EndsWith("\r\n") ? value.Substring(0, value.Length - 2) : value;
-                }
-                return;
-            }
             // WWWForm sends url-encoded fields (also when a caller labels the body application/json).
-            if (req.Body.TrimStart().StartsWith("{")) return;
-            foreach (string pair in req.Body.Split('&', StringSplitOptions.RemoveEmptyEntries))
+            foreach (string pair in Encoding.UTF8.GetString(body).Split('&', StringSplitOptions.RemoveEmptyEntries))
             {
                 int e = pair.IndexOf('=');
                 string k = WebUtility.UrlDecode(e < 0 ? pair : pair.Substring(0, e));
                 req.Fields[k] = e < 0 ? "" : WebUtility.UrlDecode(pair.Substring(e + 1));
             }
+            return req;
         }
 
         static bool IsLocal(string host)
         {
-            if (string.IsNullOrEmpty(host)) return true;
-            string h = host.StartsWith("[") ? host.Substring(0, host.IndexOf(']') + 1) : host.Split(':')[0];
-            return h == "127.0.0.1" || h == "localhost" || h == "[::1]";
+            return string.IsNullOrEmpty(host) || host.Split(':')[0] == "127.0.0.1";
         }
 
         static string Json(int result, string error) => JsonSerializer.Serialize(new { result, error });

@@ -56,7 +56,7 @@ namespace UnityEngine
 			if (parent != null) rt.SetParentSilently(parent, worldPositionStays || position.HasValue);
 			if (position.HasValue) rt.position = position.Value;
 			if (rotation.HasValue) rt.rotation = rotation.Value;
-			foreach (GameObject g in Host.Tree(root)) Host.Adopt(g, false);
+			foreach (GameObject g in Host.Tree(root)) Host.Adopt(g);
 			Host.WakeTree(root);
 			return original is GameObject ? root : (Object)map[original];
 		}

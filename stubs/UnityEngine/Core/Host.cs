@@ -81,7 +81,7 @@ namespace UnityEngine
 			Time.time += Time.scaledDelta;
 			Time.timeSinceLevelLoad += Time.scaledDelta;
 
-			foreach (MonoBehaviour b in Live()) if (!b.started) { b.started = true; CallStart(b); }
+			foreach (MonoBehaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start"); }
 			Time.inFixedStep = true;
 			while (Time.fixedDeltaTime > 0f && Time.fixedTime + Time.fixedDeltaTime <= Time.time)
 			{
@@ -91,7 +91,7 @@ namespace UnityEngine
 			}
 			Time.inFixedStep = false;
 
-			foreach (MonoBehaviour b in Live()) if (!b.started) { b.started = true; CallStart(b); }
+			foreach (MonoBehaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start"); }
 			foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "Update");
 			RunInvokes();
 			RunTimed();
@@ -189,12 +189,10 @@ namespace UnityEngine
 			if (!c.owner.IsAsset && c.owner.activeInHierarchy) Wake(c);
 		}
 
-		internal static void Adopt(GameObject go, bool wake)
+		internal static void Adopt(GameObject go)
 		{
 			objects.Add(go);
 			foreach (Component c in go.components) if (c is MonoBehaviour mb) behaviours.Add(mb);
-			if (!wake) return;
-			if (building > 0) { deferred.AddRange(go.components); return; }
 		}
 
 		internal static void WakeTree(GameObject root)
@@ -307,14 +305,6 @@ namespace UnityEngine
 			SceneManagement.SceneManager.RaiseLoaded(name);
 		}
 
-		static void CallStart(MonoBehaviour b)
-		{
-			MethodInfo m = FindMethod(b.GetType(), "Start", 0);
-			if (m == null) return;
-			object r = Invoke(b, m, null);
-			if (r is System.Collections.IEnumerator e) b.StartCoroutine(e);
-		}
-
 		static void Call(MonoBehaviour b, string name)
 		{
 			MethodInfo m = FindMethod(b.GetType(), name, 0);
@@ -326,16 +316,9 @@ namespace UnityEngine
 		internal static bool CallMessage(Component c, string name, object value)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name, 1);
-			if (m != null && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
-			{
-				object r = Invoke(c, m, value);
-				if (r is System.Collections.IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
-				return true;
-			}
-			m = FindMethod(c.GetType(), name, 0);
+			if (m == null || (value != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))) m = FindMethod(c.GetType(), name, 0);
 			if (m == null) return false;
-			object r0 = Invoke(c, m, null);
-			if (r0 is System.Collections.IEnumerator e0 && c is MonoBehaviour mb0) mb0.StartCoroutine(e0);
+			if (Invoke(c, m, value) is System.Collections.IEnumerator e && c is MonoBehaviour mb) mb.StartCoroutine(e);
 			return true;
 		}
 

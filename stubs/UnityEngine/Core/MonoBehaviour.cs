@@ -20,8 +20,6 @@ namespace UnityEngine
 			invokes = new List<Host.Invocation>();
 		}
 
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -70,8 +68,6 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
 
-		public bool IsInvoking() { return invokes.Count > 0; }
-
 		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
 	}
 
@@ -109,20 +105,10 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return !predicate(); } }
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	public partial class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 		internal void Complete() { done = true; completed?.Invoke(this); }
 	}

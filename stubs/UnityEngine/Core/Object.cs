@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { HideInInspector = 2, NotEditable = 8 }
 
 	public partial class Object
 	{
@@ -21,8 +21,6 @@ namespace UnityEngine
 		}
 
 		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return instanceId; }
 
 		internal void NewIdentity() { instanceId = ++lastId; destroyed = false; }
 
@@ -45,13 +43,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null, true); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, null, null, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, null, null, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, position, rotation, true); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, position, rotation, true); }
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null, true); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, null, null, false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, position, rotation, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, position, rotation, true); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
@@ -61,8 +53,6 @@ namespace UnityEngine
 			if (t > 0f) Host.Schedule(t, () => Host.QueueDestroy(obj));
 			else Host.QueueDestroy(obj);
 		}
-
-		public static void DestroyImmediate(Object obj) { if (obj) Host.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -9,17 +9,6 @@ namespace UnityEngine
 		{
 			return Host.prefabs.TryGetValue(path, out Object o) ? o : null;
 		}
-
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			if (o is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance)) return go.GetComponent(systemTypeInstance);
-			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
-
-		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 	}
 
 	public partial class ScriptableObject : Object

@@ -8,17 +8,14 @@ namespace UnityEngine
 
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get; internal set; }
-		public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		internal static void ResetAll()
 		{

@@ -52,17 +52,6 @@ namespace UnityEngine
 			return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * m0 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * m1;
 		}
 
-		// Adds a key with smooth tangents; -1 when a key already sits at that time.
-		public int AddKey(float time, float value)
-		{
-			int i = AddKey(new Keyframe(time, value));
-			if (i < 0) return i;
-			Keyframe prev = i > 0 ? m_Keys[i - 1] : m_Keys[i], next = i < m_Keys.Count - 1 ? m_Keys[i + 1] : m_Keys[i];
-			float slope = next.time != prev.time ? (next.value - prev.value) / (next.time - prev.time) : 0f;
-			m_Keys[i] = new Keyframe(time, value, slope, slope);
-			return i;
-		}
-
 		public int AddKey(Keyframe key)
 		{
 			foreach (Keyframe k in m_Keys) if (k.time == key.time) return -1;
@@ -80,8 +69,6 @@ namespace UnityEngine
 			return i;
 		}
 
-		public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
@@ -93,11 +80,6 @@ namespace UnityEngine
 		{
 			if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
 		}
 	}
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
@@ -25,19 +23,10 @@ namespace UnityEngine
 			names[layer] = string.IsNullOrEmpty(name) ? null : name;
 		}
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
 		public static int NameToLayer(string layerName)
 		{
 			for (int i = 0; i < 32; i++) if (names[i] != null && names[i] == layerName) return i;
 			return -1;
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l != -1) mask |= 1 << l; }
-			return mask;
 		}
 	}
 }

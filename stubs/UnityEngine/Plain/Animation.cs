@@ -3,23 +3,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+	public enum AnimatorCullingMode { AlwaysAnimate = 0 }
+	public enum AnimatorUpdateMode { Normal = 0 }
 	public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopAll = 4 }
 
 	public enum HumanBodyBones
 	{
-		Hips = 0, LeftUpperLeg, RightUpperLeg, LeftLowerLeg, RightLowerLeg, LeftFoot, RightFoot, Spine, Chest, Neck, Head,
-		LeftShoulder, RightShoulder, LeftUpperArm, RightUpperArm, LeftLowerArm, RightLowerArm, LeftHand, RightHand,
-		LeftToes, RightToes, LeftEye, RightEye, Jaw,
-		LeftThumbProximal, LeftThumbIntermediate, LeftThumbDistal, LeftIndexProximal, LeftIndexIntermediate, LeftIndexDistal,
-		LeftMiddleProximal, LeftMiddleIntermediate, LeftMiddleDistal, LeftRingProximal, LeftRingIntermediate, LeftRingDistal,
-		LeftLittleProximal, LeftLittleIntermediate, LeftLittleDistal,
-		RightThumbProximal, RightThumbIntermediate, RightThumbDistal, RightIndexProximal, RightIndexIntermediate, RightIndexDistal,
-		RightMiddleProximal, RightMiddleIntermediate, RightMiddleDistal, RightRingProximal, RightRingIntermediate, RightRingDistal,
-		RightLittleProximal, RightLittleIntermediate, RightLittleDistal, UpperChest, LastBone
+		Hips = 0, LeftFoot = 5, RightFoot = 6, Spine = 7, Head = 10, LeftHand = 17, RightHand = 18
 	}
 
 	public partial class Avatar : Object { }
@@ -32,8 +24,6 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal int nameHash;
-		public bool IsName(string name) { return nameHash != 0 && Animator.StringToHash(name) == nameHash; }
 		public bool IsTag(string tag) { return false; }
 	}
 
@@ -42,7 +32,6 @@ namespace UnityEngine
 		readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 		readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 		readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-		readonly Dictionary<int, int> states = new Dictionary<int, int>();
 
 		public Avatar avatar { get; set; }
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -64,14 +53,10 @@ namespace UnityEngine
 		public void ResetTrigger(string name) { bools[StringToHash(name)] = false; }
 
 		public void Play(string stateName) { Play(stateName, -1); }
-		public void Play(string stateName, int layer) { states[layer < 0 ? 0 : layer] = StringToHash(stateName); }
-		public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName, -1); }
+		public void Play(string stateName, int layer) { }
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			return new AnimatorStateInfo { nameHash = states.TryGetValue(layerIndex, out int h) ? h : 0 };
-		}
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 
 		public int GetLayerIndex(string layerName)
 		{
@@ -138,7 +123,6 @@ namespace UnityEngine
 		public string name { get; internal set; }
 		public WrapMode wrapMode { get; set; }
 		public float time { get; set; }
-		public float speed { get; set; } = 1f;
 		public bool enabled { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 	}
@@ -161,10 +145,6 @@ namespace UnityEngine
 		{
 			clipStates[newName] = new AnimationState { clip = clip, name = newName, wrapMode = clip.wrapMode };
 		}
-
-		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(PlayMode mode) { return Play(); }
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
 		public bool Play(string animation, PlayMode mode)
 		{

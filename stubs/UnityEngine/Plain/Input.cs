@@ -6,11 +6,7 @@ namespace UnityEngine
 	/// <summary>Unity's values for the keys the game reads.</summary>
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, LeftShift = 304, LeftControl = 306,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
+		Escape = 27, Space = 32, C = 99, R = 114, Mouse0 = 323, Mouse1 = 324,
 		Joystick1Button0 = 350, Joystick1Button5 = 355, Joystick1Button6 = 356, Joystick1Button7 = 357
 	}
 

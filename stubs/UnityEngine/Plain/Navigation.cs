@@ -1,10 +1,10 @@
 // Stand-in for the Unity engine (plain): NavMeshAgent keeps its settings and plans a straight path to its
-// destination (no nav mesh, no movement); PlayableDirector plays for its duration in game time; Analytics sends nothing.
+// destination (no nav mesh, no movement); PlayableDirector plays for its duration in game time; the Analytics namespace is empty.
 using System;
 
 namespace UnityEngine.AI
 {
-	public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
+	public enum ObstacleAvoidanceType { MedQualityObstacleAvoidance = 2, HighQualityObstacleAvoidance = 4 }
 
 	public partial class NavMeshPath
 	{
@@ -77,8 +77,6 @@ namespace UnityEngine.Playables
 			time = 0;
 			Host.Schedule((float)duration, () => { if (run == mine && state == PlayState.Playing) { time = duration; state = PlayState.Paused; } });
 		}
-
-		public void Stop() { run++; state = PlayState.Paused; time = 0; }
 	}
 }
 
@@ -87,6 +85,5 @@ namespace UnityEngine.Analytics
 	/// <summary>Unity Analytics: nothing is sent.</summary>
 	public static partial class Analytics
 	{
-		public static bool enabled { get; set; }
 	}
 }

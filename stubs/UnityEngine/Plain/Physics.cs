@@ -3,7 +3,6 @@
 namespace UnityEngine
 {
 	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
 	public struct RaycastHit
 	{
@@ -12,7 +11,6 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public partial class Collider : Component
@@ -31,30 +29,12 @@ namespace UnityEngine
 	public partial class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public bool isKinematic { get; set; }
-		public float mass { get; set; } = 1f;
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-		/// <summary>Adds to the velocity at once (there is no simulation step).</summary>
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			float m = mass > 0f ? mass : 1f;
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / m); break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force / m; break;
-				default: velocity += force; break;
-			}
-		}
 	}
 
 	public static partial class Physics
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		public static bool queriesHitTriggers { get; set; } = true;
 
@@ -63,30 +43,15 @@ namespace UnityEngine
 			return Cast(origin, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Cast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			return Cast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Cast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
 		}
 
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			Vector3 d = end - start;
 			return Cast(start, d, out hitInfo, d.magnitude, layerMask, queryTriggerInteraction);
-		}
-
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			return Linecast(start, end, out _, layerMask, queryTriggerInteraction);
 		}
 
 		/// <summary>The nearest enabled SphereCollider on an active object of a masked layer that the ray enters

@@ -2,7 +2,7 @@
 // what is set on them.
 namespace UnityEngine
 {
-	public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+	public enum CursorLockMode { Locked = 1 }
 
 	public static partial class Screen
 	{

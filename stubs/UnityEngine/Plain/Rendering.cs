@@ -1,25 +1,21 @@
 // Stand-in for the Unity engine (plain): Camera, renderers, Material, Shader, Mesh, Light, TextMesh, ParticleSystem,
 // RenderSettings and QualitySettings; they keep what is set on them and draw nothing.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.Rendering
 {
-	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+	public enum AmbientMode { }
 }
 
 namespace UnityEngine
 {
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+	public enum FogMode { Exponential = 2, ExponentialSquared = 3 }
 
 	public partial class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
 		public float orthographicSize { get; set; } = 5f;
 		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
-
-		/// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
-		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
 
 		/// <summary>Pinhole projection through the screen point (pixels, origin bottom left) with the Screen's size.</summary>
 		public Ray ScreenPointToRay(Vector3 pos)
@@ -33,36 +29,18 @@ namespace UnityEngine
 
 	public partial class Material : Object
 	{
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-		public void SetColor(string name, Color value) { colors[name] = value; }
-		public Color GetColor(string name) { return colors.TryGetValue(name, out Color v) ? v : Color.white; }
 		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
 	}
 
 	public partial class Shader : Object
 	{
-		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 		static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
-
-		/// <summary>A shader of that name (every name is found here).</summary>
-		public static Shader Find(string name) { return new Shader { name = name }; }
-
-		public static int PropertyToID(string name)
-		{
-			if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
-			return id;
-		}
 
 		public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
 		public static float GetGlobalFloat(string name) { return globals.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 		public static void SetGlobalTexture(string name, Texture value) { globals[name] = value; }
-		public static Texture GetGlobalTexture(string name) { return globals.TryGetValue(name, out object v) ? v as Texture : null; }
 	}
 
 	public partial class Mesh : Object { }
@@ -74,13 +52,11 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
 		public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return mats; } set { materials = value; } }
 		public Material material
 		{
 			get { return mats.Length > 0 ? mats[0] : null; }
 			set { if (mats.Length > 0) mats[0] = value; else mats = new[] { value }; }
 		}
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public partial class MeshRenderer : Renderer
@@ -90,7 +66,6 @@ namespace UnityEngine
 
 	public partial class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
 	}
 
@@ -114,9 +89,6 @@ namespace UnityEngine
 		}
 
 		public EmissionModule emission { get { return new EmissionModule(this); } }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public static partial class RenderSettings

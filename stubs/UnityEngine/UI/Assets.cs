@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
     }
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UI/audio/video): AudioClip, AudioSource, AudioListener and UnityEngine.Audio mixers; nothing is heard, playback only runs in game time.
+// Stand-in for the Unity engine (UI/audio/video): AudioClip, AudioSource and UnityEngine.Audio mixers; nothing is heard, playback only runs in game time.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -27,73 +27,30 @@ namespace UnityEngine
         public bool mute { get; set; }
         public float spatialBlend { get; set; }
         public float maxDistance { get; set; } = 500f;
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         bool m_Playing;
-        bool m_Paused;
         float m_StartTime;
-        float m_PausedAt;
 
         float Length { get { return clip != null ? clip.length : 0f; } }
 
         public bool isPlaying
         {
-            get { return m_Playing && !m_Paused && clip != null && (loop || Time.time - m_StartTime < Length); }
-        }
-
-        /// <summary>Playback position in seconds.</summary>
-        public float time
-        {
-            get
-            {
-                if (!m_Playing) return 0f;
-                float t = m_Paused ? m_PausedAt : Time.time - m_StartTime;
-                if (Length <= 0f) return 0f;
-                return loop ? t % Length : Mathf.Min(t, Length);
-            }
-            set
-            {
-                if (m_Paused) m_PausedAt = value;
-                else m_StartTime = Time.time - value;
-            }
+            get { return m_Playing && clip != null && (loop || Time.time - m_StartTime < Length); }
         }
 
         public void Play()
         {
             m_Playing = true;
-            m_Paused = false;
             m_StartTime = Time.time;
         }
 
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
-        }
-
-        public void Pause()
-        {
-            if (!isPlaying) return;
-            m_PausedAt = Time.time - m_StartTime;
-            m_Paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (!m_Paused) return;
-            m_Paused = false;
-            m_StartTime = Time.time - m_PausedAt;
         }
 
         /// <summary>One-shots overlap the main clip and are not tracked.</summary>
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }
 
@@ -114,12 +71,5 @@ namespace UnityEngine.Audio
         {
             return m_Floats.TryGetValue(name, out value);
         }
-
-        public bool ClearFloat(string name) { return m_Floats.Remove(name); }
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer { get; set; }
     }
 }

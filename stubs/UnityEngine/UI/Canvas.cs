@@ -1,25 +1,15 @@
-// Stand-in for the Unity engine (UI/audio/video): Canvas, CanvasGroup, RectTransform members, TextAnchor, FontStyle.
+// Stand-in for the Unity engine (UI/audio/video): Canvas, RectTransform members, TextAnchor.
 namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft, UpperCenter, UpperRight,
-        MiddleLeft, MiddleCenter, MiddleRight,
-        LowerLeft, LowerCenter, LowerRight
+        UpperLeft = 0,
+        MiddleCenter = 4
     }
-
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     /// <summary>Only enabled (from Behaviour) is used: it shows or hides the whole UI under it.</summary>
     public class Canvas : Behaviour
     {
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public partial class RectTransform
@@ -33,8 +23,5 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine.Video
         public event ErrorEventHandler errorReceived;
 
         public VideoClip clip { get; set; }
-        public string url { get; set; }
         public bool isLooping { get; set; }
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }

@@ -23,7 +23,6 @@ namespace UnityEngine.UI
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
-        public FontStyle fontStyle { get; set; } = FontStyle.Normal;
         public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
     }
 
