@@ -53,9 +53,7 @@ public class Actor : MonoBehaviour {
     }
 
     protected virtual void Awake() {
-        if (!allActors.Contains(this)) {
-            allActors.Add(this);
-        }
+        allActors.Add(this);
         if (enamyTags != null) {
             _enamyTags = enamyTags.ToArray();
         }

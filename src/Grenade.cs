@@ -26,20 +26,8 @@ public class Grenade : MonoBehaviour {
         GameCamera.Shake(new Vector3(2f, 0f, 1f), 10f, 30f, 2f);
 
         foreach (Actor actor in Actor.GetAllActors().ToArray()) {
-            if (actor == null || actor.isDeath || actor.actorTag == "Fps" || actor.actorTag == "Irani") {
-                continue;
-            }
-            Vector3 target = actor.GetHeadPoint();
-            if (Vector3.Distance(center, actor.transform.position) <= radius) {
-                actor.Damage(new Bullet {
-                    ray = new Ray(center, (target - center).normalized),
-                    damage = damage,
-                    from = FPSPlayer.GetActor(),
-                    damageCollider = actor.GetComponentInChildren<DamageCollider>()
-                });
-                if (actor.isDeath) {
-                    GameClass.current.kill++;
-                }
+            if (AirForce.IsEnemy(actor) && Vector3.Distance(center, actor.transform.position) <= radius) {
+                AirForce.Hit(actor, damage, center);
             }
         }
 

@@ -24,10 +24,7 @@ public class SFXNode : NodeBase {
 			EndProcess (false);
 			return;
 		}
-		var o = Instantiate (ShareResources.instacnce.sfxSourcePerfab, transform.position, transform.rotation);
-		var fx = o.GetComponent<node_soundFx> ();
-		if (fx == null)
-			fx = o.AddComponent<node_soundFx> ();
+		var fx = Instantiate (ShareResources.instacnce.sfxSourcePerfab, transform.position, transform.rotation).GetComponent<node_soundFx> ();
 		fx.Play (this, clip, range, loop, volume, _2D);
 		if (loop) {
 			looping = fx;

@@ -43,7 +43,6 @@ public class VariableNode : NodeBase {
 	/// </summary>
 	public static void SetGlobal (string name, GameObject value) {
 		globals [name] = value;
-		globalVariables.RemoveAll (i => i == null);
 		foreach (var v in globalVariables) {
 			if (v.globalName == name)
 				v._object = value;

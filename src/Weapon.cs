@@ -3,7 +3,7 @@
  * from aimTransform and holds the gun at mainHandPoint and secHandPoint. A shot needs a round in
  * the magazine and at least 1 / rate seconds since the last one; it goes through
  * GameManager.Fire as a hit with the given chance, and the muzzle flashes. A rocket
- * (FireBullet) flies straight at its target and tells the collider it strikes with
+ * (FireBullet) strikes at once along the line to its target and tells the collider it hits with
  * OnHitRpgBullet. The lag values shape the kick the soldier's spring gives the gun on each shot.
  */
 using System.Collections;
