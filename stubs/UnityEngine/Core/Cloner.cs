@@ -61,6 +61,24 @@ namespace UnityEngine
 			return original is GameObject ? root : (Object)map[original];
 		}
 
+		/// <summary>A listener whose target lies inside the copied tree calls the copy, as a persistent listener
+		/// of a prefab does; a lambda's captured objects are mapped the same way.</summary>
+		static Delegate Retarget(Delegate d, Dictionary<object, object> map, Dictionary<object, object> visited)
+		{
+			object target = d.Target;
+			if (target == null) return d;
+			if (target is Object) return map.TryGetValue(target, out object mapped) ? Delegate.CreateDelegate(d.GetType(), mapped, d.Method) : d;
+			FieldInfo[] captured = target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (!captured.Any(f => f.GetValue(target) is object c && map.ContainsKey(c))) return d;
+			if (!visited.TryGetValue(target, out object closure))
+			{
+				visited[target] = closure = MemberwiseCopy(target);
+				foreach (FieldInfo f in captured)
+					if (f.GetValue(target) is object c && map.TryGetValue(c, out object m)) f.SetValue(closure, m);
+			}
+			return Delegate.CreateDelegate(d.GetType(), closure, d.Method);
+		}
+
 		static object MemberwiseCopy(object o)
 		{
 			return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
@@ -92,7 +110,8 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
 			Type t = v.GetType();
-			if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate) return v;
+			if (v is Delegate d) return Retarget(d, map, visited);
+			if (t.IsPrimitive || t.IsEnum || v is string) return v;
 			if (visited.TryGetValue(v, out object done)) return done;
 			if (v is Array arr)
 			{

@@ -1,4 +1,8 @@
-// Stand-in for the Unity engine (UI/audio/video): UnityEngine.EventSystems (UIBehaviour, EventSystem, event data).
+// Stand-in for the Unity engine (UI/audio/video): UnityEngine.EventSystems (UIBehaviour, EventSystem, event data, EventTrigger).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
 namespace UnityEngine.EventSystems
 {
     /// <summary>Base of the UI components; no lifecycle of its own here.</summary>
@@ -15,11 +19,40 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
     }
 
-    /// <summary>What a host or test fills in before calling a pointer handler.</summary>
+    /// <summary>What the host fills in before it hands a pointer event on.</summary>
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
+        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
+    }
+
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3, Drag = 5 }
+
+    /// <summary>Hands the pointer events the host delivers to the entries of their type.</summary>
+    public class EventTrigger : MonoBehaviour
+    {
+        [Serializable]
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerDown;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (Entry entry in triggers.ToArray())
+                if (entry.eventID == id) entry.callback.Invoke(eventData);
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+        public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
+        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
     }
 }

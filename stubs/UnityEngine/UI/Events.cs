@@ -7,19 +7,25 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>Listeners added at run time are not copied by Instantiate, as in Unity.</summary>
+    /// <summary>The listeners a scene adds stand for its persistent ones: Instantiate copies them, each
+    /// retargeted to the copy where its target lies inside the copied tree.</summary>
     [Serializable]
     public class UnityEvent
     {
-        List<UnityAction> listeners = new List<UnityAction>();
+        [SerializeField] List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
+
+        public void Invoke()
+        {
+            foreach (var call in listeners.ToArray()) call();
+        }
     }
 
     [Serializable]
     public class UnityEvent<T0>
     {
-        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        [SerializeField] List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
 

@@ -152,6 +152,11 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
+        public SubmitEvent onEndEdit = new SubmitEvent();
+
         string m_Text = "";
 
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
