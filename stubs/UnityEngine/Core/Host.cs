@@ -130,6 +130,12 @@ namespace UnityEngine
 			Screen.SetResolution(1920, 1080, true);
 		}
 
+		/// <summary>Sends a message to every live script, as the player sends OnApplicationQuit and OnApplicationPause.</summary>
+		public static void SendToAll(string methodName, object value = null)
+		{
+			foreach (MonoBehaviour b in behaviours.ToArray()) if (b && b.awoken) CallMessage(b, methodName, value);
+		}
+
 		internal static void Report(Exception e)
 		{
 			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
