@@ -78,9 +78,13 @@ public static class Program
 			case "tap":
 				Button button = Active<Button>(name);
 				Toggle toggle = Active<Toggle>(name);
-				if (button && button.interactable) button.onClick.Invoke();
-				else if (toggle && toggle.interactable) toggle.isOn = !toggle.isOn;
-				else { Console.WriteLine(button || toggle ? name + " is not interactable" : "No button or toggle named " + name); return; }
+				EventTrigger pressed = Active<EventTrigger>(name);
+				if ((button && !button.interactable) || (toggle && !toggle.interactable)) { Console.WriteLine(name + " is not interactable"); return; }
+				if (!button && !toggle && !pressed) { Console.WriteLine("No button, toggle or touch area named " + name); return; }
+				// A tap is a press of one frame: pointer down and up, then the click.
+				if (pressed) { pressed.OnPointerDown(new PointerEventData(null)); Frame(); pressed.OnPointerUp(new PointerEventData(null)); }
+				if (button) button.onClick.Invoke();
+				else if (toggle) toggle.isOn = !toggle.isOn;
 				break;
 			case "type":
 				InputField field = Active<InputField>(name);
