@@ -299,7 +299,7 @@ public class GameManager : MonoBehaviour
 		{
 			vector = raycastHit.point;
 			DamageCollider component = raycastHit.collider.GetComponent<DamageCollider>();
-			if (component && component.actor && !component.actor.actorName.Equals(friendlyFire))
+			if (component && component.actor && !component.actor.actorTag.Equals(friendlyFire))
 			{
 				float num;
 				if (from.actorTag == "Khareji")

@@ -102,6 +102,18 @@ public class AiTests : GameTest
 	}
 
 	[Fact]
+	public void ASoldiersShotsDoNotHurtTheComradeInHisLineOfFire()
+	{
+		StartLevel();
+		Human comrade = JungleScene.MakeSoldier(new Vector3(0f, 0f, 15f), Vector3.zero, "Irani", "Comrade", "Nobody");
+		JungleScene.MakeSoldier(new Vector3(0f, 0f, 20f), new Vector3(0f, 0f, 10f), "Irani", "I", "Khareji");
+		JungleScene.MakeSoldier(new Vector3(0f, 0f, 10f), new Vector3(0f, 0f, 20f), "Khareji", "K", "Nobody");
+		Host.Run(2.5f);
+		Assert.Equal(1f, comrade.health);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void SoldierClaimsTheCoverFacingItsEnemyAndLeavesTheClaimOnArrival()
 	{
 		StartLevel();
