@@ -60,6 +60,8 @@ public class Message : MonoBehaviour
         MenuManager.instance.ShowPageMessage();
         Action = _Action;
 
+        txtMassage.GetComponent<LanguageText>().key = string.Empty;
+        txtMassageBtn.GetComponent<LanguageText>().key = string.Empty;
         // Every '.' in a raw message becomes a line break, so sentences end up on separate lines.
         txtMassage.text = Fa.Fix(Spilite_Message(_massage));
         txtMassageBtn.text = Fa.Fix(_btnmassage);

@@ -254,12 +254,6 @@ public class MenuTests : GameTest, IDisposable
 	{
 		Menu();
 		Message msg = Scenes.Message;
-		// Raw text first: the raw form leaves the last key on the text's LanguageText, which redraws it on activation.
-		msg.Show_Message("Saved. See you", "Close", 2, 2);
-		Assert.Equal(("Saved" + Environment.NewLine + " See you", "Close"), (Shown, msg.txtMassageBtn.text));
-		msg.ClickButton();
-		Assert.True(Application.quitRequested);
-
 		msg.Show_Message(5, 0, 3);
 		Assert.Equal((LanguageManager.Translate("keymsgnoammo"), "OK"), (Shown, msg.txtMassageBtn.text));
 		Assert.Same(msg.icons[3], msg.icon.sprite);
@@ -267,6 +261,11 @@ public class MenuTests : GameTest, IDisposable
 		msg.ClickButton();
 		Assert.Null(Shown);
 		Assert.Equal(new[] { States.MainMenu }, M.stackState);
+
+		msg.Show_Message("Saved. See you", "Close", 2, 2);
+		Assert.Equal(("Saved" + Environment.NewLine + " See you", "Close"), (Shown, msg.txtMassageBtn.text));
+		msg.ClickButton();
+		Assert.True(Application.quitRequested);
 
 		SaveData.Coin = 42;
 		msg.Show_Message(6, 1, 0, 250, 1);
