@@ -348,10 +348,10 @@ public class GameManager : MonoBehaviour
 	{
 		GameManager.P.pause = false;
 		Time.timeScale = GameManager.P.timeScale * ((!GameManager.P.pause) ? 1 : 0);
+		scInGamePowerItems.DeActiveAll();
 		ShieldPowerup.Active();
 		FPSPlayer.SaveMe();
 		SlowMotionPowerup.ForceDeActive();
-		scInGamePowerItems.DeActiveAll();
 		// The short wait lets the revive settle before input and the HUD come back.
 		yield return new WaitForSeconds(0.2f);
 		InputSystem.SetInputActive(true);

@@ -2,7 +2,7 @@
  * Runs one in-game power-up button. Bind takes the equipment's data, shows its remaining count and
  * keeps its name. Use starts the process coroutine, which spends one unit and switches on the name
  * to start the effect. It then drains the Filler image over the effect time, turns off the effects
- * that last, and hides the button once none remain. DeActive cancels a running timer early.
+ * that last, and hides the button once none remain. DeActive ends a running timer early the same way.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -104,6 +104,11 @@ public class scInGamePowerItem : MonoBehaviour {
             yield return true;
         }
         Filler.fillAmount = 0;
+        SwitchOff();
+    }
+
+    void SwitchOff()
+    {
         // Only effects with a lasting state are turned off here. Grenade, AirSupport and Artillery
         // have no case, so for them the timer serves only as a cooldown.
         switch (itemName)
@@ -134,16 +139,16 @@ public class scInGamePowerItem : MonoBehaviour {
     }
 	
     /// <summary>
-    /// Stops the timer and empties the fill. It skips the switch that turns effects off and does
-    /// not return the spent unit, so an effect already started is left on.
+    /// Stops the timer, empties the fill and ends as the timer does: the effect is switched off and
+    /// the button hidden once none remain. The spent unit is not returned.
     /// </summary>
     public void DeActive()
     {
         if (isProcessing)
         {
             StopCoroutine("process");
-            isProcessing = false;
             Filler.fillAmount = 0;
+            SwitchOff();
         }
     }
 }

@@ -73,6 +73,7 @@ public class PowerItemTests : GameTest
 		GameManager.SaveMe();
 		Host.Step(0.02f);
 		Assert.Equal(0f, shield.Filler.fillAmount);
+		Assert.True(ShieldPowerup.IsActive());
 		Host.Run(6.5f);
 		Assert.False(ShieldPowerup.IsActive());
 		Assert.True(shield.gameObject.activeSelf);
@@ -85,6 +86,23 @@ public class PowerItemTests : GameTest
 		Host.Run(5.5f);
 		Assert.False(ShieldPowerup.IsActive());
 		Assert.False(shield.gameObject.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheReviveTurnsOffARunningItemsEffectAndHidesItsLastOne()
+	{
+		PlayerTests.StartLevel();
+		ImageEffectManager effects = Object.FindObjectOfType<ImageEffectManager>();
+		scInGamePowerItem night = Item("NightVisionCamera");
+		night.Use();
+		Host.Run(1f);
+		Assert.True(effects.nightVisionEffectRenderer.enabled);
+
+		GameManager.SaveMe();
+		Host.Step(0.02f);
+		Assert.False(effects.nightVisionEffectRenderer.enabled);
+		Assert.False(night.gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
 }
