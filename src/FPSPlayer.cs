@@ -479,9 +479,6 @@ public class FPSPlayer : Actor {
                             );
                     }
                 }
-                    
-
-                EventNode.BroadcastEvent(EventNode_Events.OnFpsFire);
 
             } else {
                 if (currentWeapon.fCurrentMagazin <= 0 && (currentWeapon.fCurrentAmmo > 0 || currentWeapon.fCurrentAmmo == -1)) {

@@ -139,6 +139,21 @@ public class NodeTests : GameTest
 	}
 
 	[Fact]
+	public void EachShotOfThePlayerSendsOneFireEvent()
+	{
+		Recorder fired = null;
+		Play(() => Event(EventNode_Events.OnFpsFire, fired = Node<Recorder>(), oneWork: false));
+		Host.Run(0.5f);
+		FPSPlayer.FireDown();
+		Host.Step(0.02f);
+		FPSPlayer.FireUp();
+		Host.Step(0.02f);
+		Assert.Equal(1, GameClass.current.useBullet);
+		Assert.Equal(1, fired.calls);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void HubsPassOnAllRandomShuffledAndSteppedLinesAndFlagsWaitForEveryInput()
 	{
 		Recorder[] stepped = null, random = null, shuffled = null;
