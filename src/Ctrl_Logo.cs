@@ -19,6 +19,8 @@ public class Ctrl_Logo : MonoBehaviour
                 Mssage_Quit.SetActive(true);
             else
                 Mssage_Quit.SetActive(false);
+            if (SaveData.publish_mode == SaveData.Publish_Mode.Keniya)
+                End();
         }));
     }
 

@@ -34,6 +34,20 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void TheKeniyaStoreGoesToTheMenuOnceTheConnectionCheckAnswers()
+	{
+		SaveData.publish_mode = SaveData.Publish_Mode.Keniya;
+		try
+		{
+			Host.LoadFirstScene("Logo");
+			Host.Run(0.1f);
+			Assert.Equal("MainMenus", Active);
+			Assert.Empty(Host.Errors);
+		}
+		finally { SaveData.publish_mode = SaveData.Publish_Mode.Google_Store; }
+	}
+
+	[Fact]
 	public void WithoutAConnectionTheLogoStaysOnTheQuitMessageAndTryAgainReloadsIt()
 	{
 		Application.internetReachability = NetworkReachability.NotReachable;
