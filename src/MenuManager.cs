@@ -372,8 +372,8 @@ public class MenuManager : MonoBehaviour
 
             for (int i = 0; i < GameClass.current.WeaponList.Count; i++)
             {
-                // In-game ammunition starts as a copy of the stored count, so shots fired count
-                // against this copy and not the stored value.
+                // In-game ammunition starts as a copy of the stored count; shots fired count against
+                // this copy, which the level's results (SyncLeaderBoard) hand back to the stored count.
                 GameClass.current.WeaponList[i].CurrenBulletInGame = GameClass.current.WeaponList[i].CurrentBullet;
                 print(GameClass.current.WeaponList[i].CurrenBulletInGame);
             }
