@@ -5,10 +5,7 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		/// <summary>Host setting: false keeps Debug.Log quiet (errors are still written).</summary>
-		public static bool logEnabled = true;
-
-		public static void Log(object message) { if (logEnabled) Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }

@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
 	}
 
 	public static class SceneManager
@@ -17,7 +16,7 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-		public static Scene GetActiveScene() { return new Scene { name = activeName, buildIndex = Host.sceneOrder.IndexOf(activeName) }; }
+		public static Scene GetActiveScene() { return new Scene { name = activeName }; }
 
 		public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName); }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
-		public bool hasChanged { get; set; }
 
 		internal void TakeOver(Transform old)
 		{
@@ -110,13 +109,13 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get { return parentTransform != null ? parentTransform.TransformPoint(localPosition) : localPosition; }
-			set { localPosition = parentTransform != null ? parentTransform.InverseTransformPoint(value) : value; hasChanged = true; }
+			set { localPosition = parentTransform != null ? parentTransform.InverseTransformPoint(value) : value; }
 		}
 
 		public Quaternion rotation
 		{
 			get { return parentTransform != null ? parentTransform.rotation * localRotation : localRotation; }
-			set { localRotation = parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * value : value; hasChanged = true; }
+			set { localRotation = parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * value : value; }
 		}
 
 		public Vector3 lossyScale

@@ -36,8 +36,6 @@ namespace UnityEngine
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-		public static bool queriesHitTriggers { get; set; } = true;
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			return Cast(origin, direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
@@ -62,7 +60,7 @@ namespace UnityEngine
 			float len = direction.magnitude;
 			if (len <= 0f) return false;
 			Vector3 dir = direction / len;
-			bool triggers = q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+			bool triggers = q != QueryTriggerInteraction.Ignore;
 			bool found = false;
 			float best = maxDistance;
 			foreach (SphereCollider s in Object.FindObjectsOfType<SphereCollider>())

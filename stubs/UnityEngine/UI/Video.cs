@@ -9,8 +9,7 @@ namespace UnityEngine.Video
         public double length { get; set; }
     }
 
-    /// <summary>After Play, once the clip's length has passed in game time, raises
-    /// loopPointReached; then it stops, or plays again when isLooping.</summary>
+    /// <summary>After Play, once the clip's length has passed in game time, it stops.</summary>
     public class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
@@ -18,11 +17,9 @@ namespace UnityEngine.Video
 
         public event EventHandler prepareCompleted;
         public event EventHandler started;
-        public event EventHandler loopPointReached;
         public event ErrorEventHandler errorReceived;
 
         public VideoClip clip { get; set; }
-        public bool isLooping { get; set; }
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
         public bool isPrepared { get; private set; }
@@ -62,15 +59,7 @@ namespace UnityEngine.Video
         void Finish(int run)
         {
             if (this == null || run != m_Run || !isPlaying) return;
-            if (isLooping)
-            {
-                Run(Length);
-            }
-            else
-            {
-                isPlaying = false;
-            }
-            loopPointReached?.Invoke(this);
+            isPlaying = false;
         }
 
         public void Pause()
