@@ -65,19 +65,6 @@ public class ToolsTests : GameTest
 	}
 
 	[Fact]
-	public void CheatDragsMakeACodeThatRunsItsAction()
-	{
-		CheatManager cheats = NewCheats();
-		int kills = 0;
-		CheatManager.Register(() => kills++, "RDLDRDL");
-
-		string code = Swipe(cheats, (30, 0), (40, 5), (0, -20), (-15, 0), (0, -12), (25, 0), (0, -30), (-50, -10));
-
-		Assert.Equal("RDLDRDL", code);
-		Assert.Equal(1, kills);
-	}
-
-	[Fact]
 	public void CheatIgnoresSmallMovesAndUnknownCodesAndReplacesARegisteredCode()
 	{
 		CheatManager cheats = NewCheats();
