@@ -302,7 +302,8 @@ public static class JungleScene
 		items.sampleItem.doneObject = Scenes.Ui("Done", sample.transform, typeof(Image));
 		items.sampleItem.faildObject = Scenes.Ui("Faild", sample.transform, typeof(Image));
 
-		var gun = Scenes.Ui("GunSelector", r, typeof(HudGunSelector)).GetComponent<HudGunSelector>();
+		var gun = Scenes.Ui("GunSelector", r, typeof(Image), typeof(Button), typeof(HudGunSelector)).GetComponent<HudGunSelector>();
+		gun.GetComponent<Button>().onClick.AddListener(gun.OnChange);
 		gun.icon = Img("Icon", gun.transform);
 		gun.gunName = Label("Name", gun.transform);
 		gun.ammoInfoText = Label("Ammo", gun.transform);
@@ -319,6 +320,7 @@ public static class JungleScene
 			item.itemName = n;
 			item.TotalItem = Label("Total", item.transform);
 			item.Filler = Img("Filler", item.transform);
+			item.GetComponent<Button>().onClick.AddListener(item.Use);
 		}
 
 		var shield = Scenes.Ui("ShieldPowerup", r, typeof(ShieldPowerup)).GetComponent<ShieldPowerup>();
@@ -331,8 +333,30 @@ public static class JungleScene
 		artillery.explosionAudio = AudioClip.Create("Explosion", 1.5f);
 		artillery.explosionPerfab = Host.NewPrefab("Explosion", typeof(ParticleSystem));
 
-		cheatManager = Scenes.Ui("CheatPanel", r, typeof(Image), typeof(CheatManager)).GetComponent<CheatManager>();
+		cheatManager = Scenes.Ui("CheatPanel", r, typeof(Image), typeof(EventTrigger), typeof(CheatManager)).GetComponent<CheatManager>();
+		EventTrigger cheats = cheatManager.GetComponent<EventTrigger>();
+		On(cheats, EventTriggerType.PointerDown, cheatManager.Event_Down);
+		On(cheats, EventTriggerType.Drag, cheatManager.Event_Drag);
+		On(cheats, EventTriggerType.PointerUp, cheatManager.Event_Up);
+
+		// The touch controls.
+		EventTrigger fire = Scenes.Ui("btnFire", r, typeof(Image), typeof(EventTrigger)).GetComponent<EventTrigger>();
+		On(fire, EventTriggerType.PointerDown, e => FPSPlayer.FireDown());
+		On(fire, EventTriggerType.PointerUp, e => FPSPlayer.FireUp());
+		Scenes.Btn("btnAim", r, FPSPlayer.ToggleAim);
+		Scenes.Btn("btnReload", r, FPSPlayer.Reload);
+		Scenes.Btn("btnCrouch", r, FPSPlayer.ToggleCrouch);
+		Scenes.Btn("btnCover", r, () => FPSPlayer.instance.StartCoroutine(FPSPlayer.ChangeCover()));
+		Scenes.Btn("btnPause", r, GameManager.Pause).onClick.AddListener(() => scInGameMenu.Instance.ShowPauseMenu());
 		return root;
+	}
+
+	/// <summary>An EventTrigger entry calling the handler, as the trigger's list in the scene holds it.</summary>
+	static void On(EventTrigger trigger, EventTriggerType id, UnityEngine.Events.UnityAction<BaseEventData> call)
+	{
+		var entry = new EventTrigger.Entry { eventID = id };
+		entry.callback.AddListener(call);
+		trigger.triggers.Add(entry);
 	}
 
 	static Hud_wave_timer WaveTimer(Transform parent)
@@ -358,13 +382,15 @@ public static class JungleScene
 		inGameMenu.musicMenu = root.GetComponent<AudioSource>();
 		inGameMenu.FinalResult = Scenes.Ui("FinalResult", root.transform, typeof(Image), typeof(MenuLevel));
 		Label("Title", inGameMenu.FinalResult.transform);
+		MenuLevel results = inGameMenu.FinalResult.GetComponent<MenuLevel>();
+		Scenes.Btn("btnMenu", inGameMenu.FinalResult.transform, () => results.GotoMenu("MainMenus"));
 		inGameMenu.FinalResult.SetActive(false);
 
 		inGameMenu.ContinueMenu = Scenes.Ui("ContinueMenu", root.transform, typeof(Image), typeof(scContinue));
 		var continueMenu = inGameMenu.ContinueMenu.GetComponent<scContinue>();
 		continueMenu.txtRequiredGem = Label("RequiredGem", continueMenu.transform);
-		continueMenu.btnContinue = Scenes.Ui("Continue", continueMenu.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
-		Scenes.Ui("GiveUp", continueMenu.transform, typeof(Image), typeof(Button));
+		continueMenu.btnContinue = Scenes.Btn("Continue", continueMenu.transform, continueMenu.Continue);
+		Scenes.Btn("GiveUp", continueMenu.transform, continueMenu.GiveUp);
 		inGameMenu.ContinueMenu.SetActive(false);
 
 		inGameMenu.PauseMenu = Scenes.Ui("PauseMenu", root.transform, typeof(Image), typeof(AudioSource), typeof(scPauseMenu));
@@ -377,6 +403,11 @@ public static class JungleScene
 		pauseMenu.CameraSensitivityImage.maxValue = 5f;
 		pauseMenu.Sound = Scenes.Ui("Sound", pauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
 		pauseMenu.Music = Scenes.Ui("Music", pauseMenu.transform, typeof(Toggle)).GetComponent<Toggle>();
+		pauseMenu.CameraSensitivityImage.onValueChanged.AddListener(v => pauseMenu.ChangeCameraSensitivity());
+		pauseMenu.Sound.onValueChanged.AddListener(on => pauseMenu.ChangeSound());
+		pauseMenu.Music.onValueChanged.AddListener(on => pauseMenu.ChangeMusic());
+		Scenes.Btn("Resume", pauseMenu.transform, pauseMenu.Resume).onClick.AddListener(() => pauseMenu.gameObject.SetActive(false));
+		Scenes.Btn("BackToMenu", pauseMenu.transform, pauseMenu.BackToMainMenu);
 		inGameMenu.PauseMenu.SetActive(false);
 		return inGameMenu;
 	}

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
@@ -35,12 +37,28 @@ static class JungleLevel
 
 	public static T Hud<T>() where T : Component { return JungleScene.hud.GetComponentInChildren<T>(true); }
 
+	/// <summary>The HUD's or the in-game menu's control of that name.</summary>
+	public static T Control<T>(string name) where T : Component
+	{
+		return JungleScene.hud.GetComponentsInChildren<T>(true).Concat(JungleScene.inGameMenu.GetComponentsInChildren<T>(true)).First(c => c.name == name);
+	}
+
+	public static void Tap(string name) { Control<Button>(name).onClick.Invoke(); }
+
+	/// <summary>The fire button pressed (down) or let go.</summary>
+	public static void Fire(bool down)
+	{
+		EventTrigger fire = Control<EventTrigger>("btnFire");
+		if (down) fire.OnPointerDown(new PointerEventData(null));
+		else fire.OnPointerUp(new PointerEventData(null));
+	}
+
 	/// <summary>One tap of the fire button.</summary>
 	public static void Shoot()
 	{
-		FPSPlayer.FireDown();
+		Fire(true);
 		Host.Run(0.1f);
-		FPSPlayer.FireUp();
+		Fire(false);
 		Host.Run(0.3f);
 	}
 }
@@ -87,7 +105,7 @@ public class HudTests : GameTest
 		Assert.False(headShot.panel.activeSelf);
 
 		// Changing weapon hides the crosshair until the rifle is up, then shows its ammo.
-		FPSPlayer.ChangeWeapon();
+		JungleLevel.Tap("GunSelector");
 		Host.Run(0.1f);
 		Assert.False(cross.parts[0].gameObject.activeSelf);
 		Host.Run(0.5f);
@@ -237,9 +255,9 @@ public class HudTests : GameTest
 		VideoPlayer video = JungleLevel.Hud<VideoPlayer>();
 		HUD_VideoPlayer.Play(new VideoClip { name = "Briefing", length = 3.0 });
 		Assert.True(HUD_VideoPlayer.IsPlaying() && !canvas.enabled);
-		GameManager.Pause();
+		JungleLevel.Tap("btnPause");
 		Assert.True(video.isPaused);
-		GameManager.UnPause();
+		JungleLevel.Tap("Resume");
 		Assert.True(HUD_VideoPlayer.IsPlaying());
 		HUD_VideoPlayer.Stop();
 		Assert.True(!HUD_VideoPlayer.IsPlaying() && canvas.enabled);

@@ -20,36 +20,33 @@ public class PauseCameraTests : GameTest, IDisposable
 		JungleLevel.Start();
 		scPauseMenu menu = JungleScene.pauseMenu;
 		Canvas hud = JungleScene.hud.GetComponent<Canvas>();
-		// The pause button.
-		GameManager.Pause();
-		JungleScene.inGameMenu.ShowPauseMenu();
+		JungleLevel.Tap("btnPause");
 		float time = Time.time;
 		Host.Run(0.5f);
 		Assert.Equal((true, 0f, time, false), (menu.gameObject.activeSelf, Time.timeScale, Time.time, hud.enabled));
 
 		// A fresh player has both off: sound on, music left off.
 		menu.Sound.isOn = true;
-		menu.ChangeSound();
-		menu.ChangeMusic();
+		menu.Music.isOn = true;
+		menu.Music.isOn = false;
 		menu.CameraSensitivityImage.value = 2.5f;
-		menu.ChangeCameraSensitivity();
 		Assert.Equal((0f, 0f, -80f), (Mixer(menu.audioGameHud, "volumeFX"), Mixer(menu.audioGameMain, "volumeFX"), Mixer(menu.audioGameMain, "volumeMusic")));
 		Assert.Equal((true, 2.5f), (menu.musicMenu.mute, InputSystem.ControlSensitivity));
 
-		menu.Resume();
+		JungleLevel.Tap("Resume");
 		Host.Run(0.5f);
-		Assert.True(!GameManager.P.pause && hud.enabled);
+		Assert.True(!GameManager.P.pause && hud.enabled && !menu.gameObject.activeSelf);
 		Assert.Equal(time + 0.5f, Time.time, 3);
 
 		// The next level's menus read the saved settings.
 		JungleLevel.Start();
-		JungleScene.inGameMenu.ShowPauseMenu();
+		JungleLevel.Tap("btnPause");
 		Assert.True(JungleScene.inGameMenu.musicMenu.mute);
 		Assert.True(JungleScene.pauseMenu.Sound.isOn && !JungleScene.pauseMenu.Music.isOn);
 		Assert.Equal(2.5f, JungleScene.pauseMenu.CameraSensitivityImage.value);
 
 		GameClass.current.LevelIsDone = true;
-		JungleScene.pauseMenu.BackToMainMenu();
+		JungleLevel.Tap("BackToMenu");
 		Assert.Equal((false, true, false), (JungleScene.pauseMenu.gameObject.activeSelf, JungleScene.inGameMenu.FinalResult.activeSelf, GameClass.current.LevelIsDone));
 		Assert.Empty(Host.Errors);
 	}
@@ -79,19 +76,19 @@ public class PauseCameraTests : GameTest, IDisposable
 		Assert.Equal(0.2f, game.difficultyBase);
 		// Medium rises 0.14 a second, up to base + 0.2.
 		Assert.Equal(0.07f, game.difficultyChange, 3);
-		GameManager.Pause();
+		JungleLevel.Tap("btnPause");
 		Host.Run(1f);
 		Assert.Equal(0.07f, game.difficultyChange, 3);
-		GameManager.UnPause();
+		JungleLevel.Tap("Resume");
 		Host.Run(5f);
 		Assert.Equal(0.4f, game.difficultyChange, 3);
 		JungleLevel.Node<WaveNode>(n => { }).Call();
 		Assert.Equal(0.63f, game.reslutDifficulty, 3);
 
 		// A shot at nothing pulls the rise 20 percent back.
-		FPSPlayer.FireDown();
+		JungleLevel.Fire(true);
 		Host.Step(0.02f);
-		FPSPlayer.FireUp();
+		JungleLevel.Fire(false);
 		Assert.Equal(0.32f, game.difficultyChange, 3);
 
 		JungleLevel.Start(GameClass.Difficulty.Expert);
@@ -128,11 +125,11 @@ public class PauseCameraTests : GameTest, IDisposable
 		Assert.InRange(most, 1f, 20f);
 		Host.Run(2f);
 		Assert.InRange(Quaternion.Angle(cam.transform.rotation, link.transform.rotation), 0f, 0.1f);
-		GameManager.Pause();
+		JungleLevel.Tap("btnPause");
 		link.transform.position += Vector3.up;
 		Host.Step(0.02f);
 		Assert.NotEqual(link.transform.position, cam.transform.position);
-		GameManager.UnPause();
+		JungleLevel.Tap("Resume");
 
 		// The free camera takes the view at its start, flies by scroll speed and turns with the mouse.
 		FreeCamera free = null;
@@ -162,13 +159,13 @@ public class PauseCameraTests : GameTest, IDisposable
 		ImageEffectManager fx = JungleScene.gameCamera.GetComponentInChildren<ImageEffectManager>();
 		Assert.False(fx.cameraNoize.enabled || fx.nightVisionEffectRenderer.enabled || fx.temperatureEffectRenderer.enabled || fx.bloomOptimized.enabled || fx.upColorSpriteRenderer.enabled);
 
-		JungleScene.powerItems.transform.Find("NightVisionCamera").GetComponent<scInGamePowerItem>().Use();
+		JungleLevel.Tap("NightVisionCamera");
 		Host.Step(0.02f);
 		Assert.True(fx.cameraNoize.enabled && fx.nightVisionEffectRenderer.enabled && !fx.temperatureEffectRenderer.enabled);
 		Assert.Equal(1f, Shader.GetGlobalFloat("_cameraEffectRimLerpValue"));
 		Host.Run(5.3f);
 		Assert.False(fx.cameraNoize.enabled || fx.nightVisionEffectRenderer.enabled);
-		JungleScene.powerItems.transform.Find("TemperatureCamera").GetComponent<scInGamePowerItem>().Use();
+		JungleLevel.Tap("TemperatureCamera");
 		Host.Step(0.02f);
 		Assert.True(fx.temperatureEffectRenderer.enabled && !fx.nightVisionEffectRenderer.enabled);
 

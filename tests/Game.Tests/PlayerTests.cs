@@ -31,9 +31,9 @@ public class PlayerTests : GameTest
 	/// <summary>The fire button pressed for one frame and let go.</summary>
 	static void Shoot()
 	{
-		FPSPlayer.FireDown();
+		JungleLevel.Fire(true);
 		Host.Step(0.02f);
-		FPSPlayer.FireUp();
+		JungleLevel.Fire(false);
 		Host.Step(0.02f);
 	}
 
@@ -117,21 +117,21 @@ public class PlayerTests : GameTest
 	public void MagazineEmptiesIntoReloadAndAnEmptyGunDoesNotFire()
 	{
 		FPSPlayer p = StartLevel();
-		FPSPlayer.ChangeWeapon();
+		JungleLevel.Tap("GunSelector");
 		Host.Run(0.5f);
 		FPSPlayer.WeaponClass rifle = FPSPlayer.GetCurrentWeapon();
 		Assert.Equal("Rifle", rifle.name);
 
 		// The rifle is automatic: it fires while the button is held.
-		FPSPlayer.FireDown();
+		JungleLevel.Fire(true);
 		Host.Run(0.5f);
-		FPSPlayer.FireUp();
+		JungleLevel.Fire(false);
 		int shots = 30 - rifle.currentMagazin;
 		Assert.InRange(shots, 3, 8);
 		Assert.Equal(shots, GameClass.current.useBullet);
 		Assert.Equal(120 - shots, GameClass.current.WeaponList[1].CurrenBulletInGame);
 
-		FPSPlayer.Reload();
+		JungleLevel.Tap("btnReload");
 		Assert.True(p.handAndGunAnimator.GetBool("Reload"));
 		Assert.Equal(0.5f, p.handAndGunAnimator.GetFloat("reloadMultiplier"));
 		FPSPlayer.OnReloaded();
@@ -139,9 +139,9 @@ public class PlayerTests : GameTest
 
 		// An empty magazine with ammo left reloads instead of firing.
 		rifle.currentMagazin = 0;
-		FPSPlayer.FireDown();
+		JungleLevel.Fire(true);
 		Host.Step(0.02f);
-		FPSPlayer.FireUp();
+		JungleLevel.Fire(false);
 		Assert.True(p.handAndGunAnimator.GetBool("Reload"));
 		FPSPlayer.OnReloaded();
 		Assert.Equal(30, rifle.currentMagazin);
@@ -150,7 +150,7 @@ public class PlayerTests : GameTest
 		rifle.currentMagazin = rifle.currentAmmo = 0;
 		Human enemy = Enemy(10f);
 		Shoot();
-		FPSPlayer.Reload();
+		JungleLevel.Tap("btnReload");
 		Assert.Equal(1f, enemy.health);
 		Assert.Equal(shots, GameClass.current.useBullet);
 		Assert.False(p.handAndGunAnimator.GetBool("Reload"));
@@ -161,7 +161,7 @@ public class PlayerTests : GameTest
 	public void WeaponsChangeHolsterAndGoToACustomWeaponAndBack()
 	{
 		FPSPlayer p = StartLevel();
-		FPSPlayer.ChangeWeapon();
+		JungleLevel.Tap("GunSelector");
 		Host.Step(0.1f);
 		Assert.True(FPSPlayer.IsChangeingWeapon());
 		Assert.Equal(-1, p.handAndGunAnimator.GetInteger("WeaponId"));
@@ -185,7 +185,7 @@ public class PlayerTests : GameTest
 		Assert.Equal("MachineGun", custom.name);
 		Assert.True(custom.isCustomWeapon);
 		Assert.Equal(new[] { 50, 0 }, new[] { custom.fCurrentMagazin, custom.fCurrentAmmo });
-		FPSPlayer.ChangeWeapon();
+		JungleLevel.Tap("GunSelector");
 		Host.Run(0.5f);
 		Assert.Same(custom, FPSPlayer.GetCurrentWeapon());
 
@@ -238,7 +238,7 @@ public class PlayerTests : GameTest
 		Host.Step(0.02f);
 		Assert.True(FPSPlayer.IsCrouch() && p.rootAnimator.GetBool("crouch"));
 		Assert.False(node.isWorking);
-		FPSPlayer.ToggleCrouch();
+		JungleLevel.Tap("btnCrouch");
 		Assert.False(FPSPlayer.IsCrouch());
 		node.command = GameCommands.SetHealth;
 		node._numberValue = 0.4f;
@@ -270,11 +270,11 @@ public class PlayerTests : GameTest
 		clip.Set();
 		Host.Run(1.2f);
 		Assert.True(FPSPlayer.HasFpsClip() && FPSPlayer.HasCover());
-		p.StartCoroutine(FPSPlayer.ChangeCover());
+		JungleLevel.Tap("btnCover");
 		Host.Run(1.7f);
 		Assert.Equal(3f, p.transform.position.x, 2);
 		Assert.True(FPSPlayer.HasCover());
-		p.StartCoroutine(FPSPlayer.ChangeCover());
+		JungleLevel.Tap("btnCover");
 		Host.Run(1.7f);
 		Assert.Equal(0f, p.transform.position.x, 2);
 		Assert.Empty(Host.Errors);
@@ -354,7 +354,7 @@ public class PlayerTests : GameTest
 		Assert.Equal("100", JungleScene.continueMenu.txtRequiredGem.text);
 		Assert.True(JungleScene.continueMenu.btnContinue.interactable);
 
-		JungleScene.continueMenu.Continue();
+		JungleScene.continueMenu.btnContinue.onClick.Invoke();
 		Host.Run(0.5f);
 		Assert.False(GameManager.P.pause);
 		Assert.False(p.isDeath);
@@ -369,10 +369,10 @@ public class PlayerTests : GameTest
 		FPSPlayer.Death();
 		Host.Run(2.5f);
 		Assert.False(JungleScene.continueMenu.btnContinue.interactable);
-		JungleScene.continueMenu.Continue();
+		JungleScene.continueMenu.btnContinue.onClick.Invoke();
 		Assert.True(p.isDeath && JungleScene.continueMenu.gameObject.activeSelf);
 		Assert.Equal(150, SaveData.Coin);
-		JungleScene.continueMenu.GiveUp();
+		JungleLevel.Tap("GiveUp");
 		Assert.True(JungleScene.inGameMenu.FinalResult.activeSelf);
 		Assert.Equal(0, scContinue.UsedContinue);
 		Assert.Empty(Host.Errors);
@@ -381,12 +381,12 @@ public class PlayerTests : GameTest
 	/// <summary>A press, drags of 20 px in the code's directions (U, D, L, R), and the release.</summary>
 	static void Draw(string code)
 	{
-		CheatManager cheats = JungleScene.cheatManager;
-		cheats.Event_Down(new PointerEventData(null));
+		EventTrigger cheats = JungleScene.cheatManager.GetComponent<EventTrigger>();
+		cheats.OnPointerDown(new PointerEventData(null));
 		foreach (char c in code)
 			for (int i = 0; i < 2; i++)
-				cheats.Event_Drag(new PointerEventData(null) { delta = c == 'U' ? new Vector2(0f, 20f) : c == 'D' ? new Vector2(0f, -20f) : c == 'L' ? new Vector2(-20f, 0f) : new Vector2(20f, 0f) });
-		cheats.Event_Up(new PointerEventData(null));
+				cheats.OnDrag(new PointerEventData(null) { delta = c == 'U' ? new Vector2(0f, 20f) : c == 'D' ? new Vector2(0f, -20f) : c == 'L' ? new Vector2(-20f, 0f) : new Vector2(20f, 0f) });
+		cheats.OnPointerUp(new PointerEventData(null));
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The power-item buttons of the level's HUD (job 21): bound from the loadout's equipment, each tap
@@ -22,7 +23,7 @@ public class PowerItemTests : GameTest
 		FPSAnimSystem anim = p.GetComponent<FPSAnimSystem>();
 		FPSPlayer.GetCurrentWeapon().currentMagazin = 5;
 
-		foreach (scInGamePowerItem i in items) i.Use();
+		foreach (scInGamePowerItem i in items) i.GetComponent<Button>().onClick.Invoke();
 		Host.Run(2f);
 		Assert.All(items, i => Assert.Equal("0", i.TotalItem.text));
 		Assert.Equal(0.4f, GameManager.P.timeScale);
@@ -34,7 +35,7 @@ public class PowerItemTests : GameTest
 		Assert.InRange(anim.yAngle, 20f, 30f);
 		Assert.False(enemy.isDeath);
 		// No reload: the magazine fills at once.
-		FPSPlayer.Reload();
+		JungleLevel.Tap("btnReload");
 		Assert.Equal(12, FPSPlayer.GetCurrentWeapon().currentMagazin);
 
 		// Slow motion stretches the 5 s timers: air support and artillery have struck by now.
@@ -62,9 +63,9 @@ public class PowerItemTests : GameTest
 		scInGamePowerItem shield = Item("Sheild");
 		Assert.Equal("2", shield.TotalItem.text);
 
-		shield.Use();
+		shield.GetComponent<Button>().onClick.Invoke();
 		Host.Step(0.02f);
-		shield.Use();
+		shield.GetComponent<Button>().onClick.Invoke();
 		Host.Run(1f);
 		Assert.Equal("1", shield.TotalItem.text);
 		Assert.InRange(shield.Filler.fillAmount, 0.7f, 0.9f);
@@ -78,7 +79,7 @@ public class PowerItemTests : GameTest
 		Assert.True(shield.gameObject.activeSelf);
 
 		// The last one: spent, run, and then there is no button left to tap.
-		shield.Use();
+		shield.GetComponent<Button>().onClick.Invoke();
 		Host.Step(0.02f);
 		Assert.Equal("0", shield.TotalItem.text);
 		Assert.True(ShieldPowerup.IsActive());
