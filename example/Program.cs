@@ -124,7 +124,7 @@ public static class Program
 	/// <summary>Mouse0 held along the screen points, frame by frame, and the same pointer events to the named object's EventTrigger.</summary>
 	static void Drag(string name, string[] points)
 	{
-		GameObject target = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+		GameObject target = Active<Transform>(name)?.gameObject;
 		Vector2[] path = points.Select(Point).Where(p => p.HasValue).Select(p => p.Value).ToArray();
 		if (!target || path.Length == 0 || path.Length != points.Length) { Console.WriteLine("No object named " + name + " or no points X,Y"); return; }
 		EventTrigger trigger = target.GetComponent<EventTrigger>();
@@ -150,7 +150,14 @@ public static class Program
 
 	static T Active<T>(string name) where T : Component
 	{
-		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.name == name);
+		return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.gameObject.name == name && Shown(c));
+	}
+
+	/// <summary>A disabled Canvas shows nothing and takes no touch.</summary>
+	static bool Shown(Component c)
+	{
+		Canvas canvas = c.GetComponentInParent<Canvas>();
+		return !canvas || canvas.enabled;
 	}
 
 	/// <summary>What the player sees: the scene, each active text and the errors logged since the last look.</summary>
@@ -158,7 +165,7 @@ public static class Program
 	{
 		Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
-			if (text.text.Length > 0) Console.WriteLine("  " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));
+			if (text.text.Length > 0 && Shown(text)) Console.WriteLine("  " + text.gameObject.name + ": " + text.text.Replace("\n", " / "));
 		ShowErrors();
 	}
 
