@@ -18,7 +18,6 @@ namespace UnityEngine
 		static readonly List<Object> destroyQueue = new List<Object>();
 		static readonly List<Timed> timed = new List<Timed>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
 		static int building;
@@ -32,7 +31,6 @@ namespace UnityEngine
 		/// <summary>Registers the builder of a scene that SceneManager.LoadScene(name) runs.</summary>
 		public static void RegisterScene(string name, Action builder)
 		{
-			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
 			scenes[name] = builder;
 		}
 
@@ -122,7 +120,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); timed.Clear(); deferred.Clear();
-			scenes.Clear(); sceneOrder.Clear(); prefabs.Clear(); Errors.Clear();
+			scenes.Clear(); prefabs.Clear(); Errors.Clear();
 			pendingScene = null; pendingOperation = null; building = 0;
 			SceneManagement.SceneManager.activeName = null;
 			Time.ResetAll();
