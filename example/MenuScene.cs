@@ -96,6 +96,7 @@ public static partial class Scenes
 		GameObject profile = Menu.PageProfile = Page("PageProfile", canvas);
 		Profile = profile.AddComponent<Ctrl_Profile>();
 		Profile.inName = Field("inName", profile.transform);
+		Profile.inName.onEndEdit.AddListener(n => Profile.RefreshName());
 		Profile.Mobile = Field("Mobile", profile.transform);
 		Profile.Email = Field("Email", profile.transform);
 		Profile.txtShowName = Label("txtShowName", profile.transform);
@@ -132,6 +133,10 @@ public static partial class Scenes
 		Leaderboard = board.AddComponent<scLeaderBoard>();
 		Leaderboard.content = Ui("Content", board.transform).GetComponent<RectTransform>();
 		Leaderboard.item = LeaderboardRow();
+		Leaderboard.TimeTG = Ui("TimeTG", board.transform, typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+		Check("All", Leaderboard.TimeTG.transform, Leaderboard.TimeTG, Leaderboard.ShowLeaderBoardAll);
+		Check("Month", Leaderboard.TimeTG.transform, Leaderboard.TimeTG, Leaderboard.ShowLeaderBoardMount);
+		Check("Week", Leaderboard.TimeTG.transform, Leaderboard.TimeTG, Leaderboard.ShowLeaderBoardWeekly);
 		Label("Title", board.transform, "keyleaderboard");
 
 		// ---- weapons and equipment: slots 0-3 weapons, 4 on equipment
@@ -226,9 +231,12 @@ public static partial class Scenes
 			api.Object = Page("Object", mci.transform);
 			api.Sub = Page("Sub", api.Object.transform);
 			api.inputMobileNumber = Field("inputMobileNumber", api.Sub.transform);
+			Btn("btnOk", api.Sub.transform, api._Check_Action);
 			api.Verfys = Page("Verfys", api.Object.transform);
 			api.inputVerfyCode = Field("inputVerfyCode", api.Verfys.transform);
 			api.txtNumberShow = Label("txtNumberShow", api.Verfys.transform);
+			Btn("btnOk", api.Verfys.transform, api._VerfyAction);
+			Btn("btnBack", api.Verfys.transform, api.BackToSub);
 			Host.RegisterPrefab("MCI", mci);
 
 			GameObject mtn = Host.NewPrefab("MTN", typeof(RectTransform));
@@ -236,6 +244,8 @@ public static partial class Scenes
 			m.BG = Page("BG", mtn.transform);
 			m.Intro1 = Page("Intro1", m.BG.transform);
 			m.Intro2 = Page("Intro2", m.BG.transform);
+			Btn("btnNext", m.Intro1.transform, m.ShowIntro2);
+			Btn("btnAccept", m.Intro2.transform, m.AcceptIntro);
 			Host.RegisterPrefab("MTN", mtn);
 
 			Host.RegisterPrefab("RewardOP", Host.NewPrefab("RewardOP", typeof(RewardOP)));
@@ -294,6 +304,7 @@ public static partial class Scenes
 		s.txtFee = Label("txtFee", go.transform);
 		s.icon = Ui("icon", go.transform, typeof(Image)).GetComponent<Image>();
 		s.txtpay = Label("txtpay", go.transform, "");
+		go.GetComponent<Button>().onClick.AddListener(s.Buy);
 		return s;
 	}
 
@@ -309,7 +320,7 @@ public static partial class Scenes
 		Label("Reward", s.TaskProssesing.transform);
 		Ui("Bar", s.TaskProssesing.transform, typeof(Slider));
 		Label("Count", s.TaskProssesing.transform);
-		s.TaskCompelete = Btn("TaskCompelete", go.transform).gameObject;
+		s.TaskCompelete = Btn("TaskCompelete", go.transform, s.GetReward).gameObject;
 		Label("Reward", s.TaskCompelete.transform);
 		Label("Claim", s.TaskCompelete.transform);
 		s.TaskAllCompelete = Ui("TaskAllCompelete", go.transform);

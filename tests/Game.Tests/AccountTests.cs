@@ -11,7 +11,7 @@ public class AccountTests : MenuTest
 	public void ProfileShowsAndSavesNameMobileAndEmailAndTheNameGoesThroughTheBackend()
 	{
 		Load();
-		Open(Scenes.Menu.GoToPageProfile);
+		Open("btnProfile");
 		Ctrl_Profile page = Scenes.Profile;
 		Assert.True(page.Mobile.interactable);
 		Assert.False(page.UnSub.activeSelf);
@@ -19,15 +19,17 @@ public class AccountTests : MenuTest
 
 		// Back from the page saves it; the name is stored by the backend, which redraws the panel.
 		page.inName.text = "سارا 7";
+		page.inName.onEndEdit.Invoke(page.inName.text);
+		Assert.Equal("7 اراس", page.txtShowName.text);
 		page.Mobile.text = "09121234567";
 		page.Email.text = "sara@example.com";
-		page.ClickClose();
+		Tap("btnSave");
 		Assert.False(Scenes.Menu.PageProfile.activeSelf);
 		Assert.Equal("سارا 7", AMGAPI.nickname);
 		Assert.Equal(Fa.Fix("سارا 7"), Scenes.Panel.txtUserName.text);
 		Assert.Equal(("09121234567", "sara@example.com"), (SaveData.Mobile, SaveData.Email));
 
-		Open(Scenes.Menu.GoToPageProfile);
+		Open("btnProfile");
 		Assert.Equal("7 اراس", page.txtShowName.text);
 		Assert.Equal(("09121234567", "sara@example.com"), (page.Mobile.text, page.Email.text));
 
@@ -52,7 +54,7 @@ public class AccountTests : MenuTest
 		foreach (var (number, message) in new[] { ("", "شماره نمی تواند خالی باشد"), ("0912123", "شماره تلفن 11 رقمی صحیح می باشد"), ("09351234567", "شماره صحیح نمی باشد") })
 		{
 			api.inputMobileNumber.text = number;
-			api._Check_Action();
+			Tap("btnOk");
 			Assert.Equal(Fa.Fix(message), Scenes.Message.txtMassage.text);
 			Assert.False(Scenes.Menu.Wait.activeSelf);
 			Close();
@@ -60,7 +62,7 @@ public class AccountTests : MenuTest
 
 		// A valid number: checked (not subscribed), then subscribed; the code page shows the number.
 		api.inputMobileNumber.text = "09121234567";
-		api._Check_Action();
+		Tap("btnOk");
 		Host.Run(0.1f);
 		Assert.True(api.Verfys.activeSelf);
 		Assert.False(api.Sub.activeSelf);
@@ -69,19 +71,23 @@ public class AccountTests : MenuTest
 
 		// A short code, then a code the service refuses.
 		api.inputVerfyCode.text = "12";
-		api._VerfyAction();
+		Tap("btnOk");
 		Assert.Equal(Fa.Fix("کد تائید صحیح  نمی باشد"), Scenes.Message.txtMassage.text);
 		Close();
 		api.inputVerfyCode.text = "1234";
-		api._VerfyAction();
+		Tap("btnOk");
 		Host.Run(0.1f);
 		Assert.Equal("Invalid code", Scenes.Message.txtMassage.text);
 		Close();
+		Tap("btnBack");
+		Assert.True(api.Sub.activeSelf && !api.Verfys.activeSelf);
+		Tap("btnOk");
+		Host.Run(0.1f);
 		Assert.False(SaveData.Registre_MCI);
 
 		// Accepted: registered, the menu reloads, the check passes and the daily reward is paid.
 		WebServer.AcceptCodes = true;
-		api._VerfyAction();
+		Tap("btnOk");
 		Host.Run(0.3f);
 		Assert.True(WebServer.IsSubscribed("989121234567"));
 		Assert.True(SaveData.Registre_MCI);
@@ -92,10 +98,10 @@ public class AccountTests : MenuTest
 		Close();
 
 		// Unsubscribe from the profile page.
-		Open(Scenes.Menu.GoToPageProfile);
+		Open("btnProfile");
 		Assert.True(Scenes.Profile.UnSub.activeSelf);
 		Assert.False(Scenes.Profile.Mobile.interactable);
-		Scenes.Profile.UnSubKardan();
+		Click(Scenes.Profile.UnSub);
 		Host.Run(0.1f);
 		Assert.Equal("keymsgunsubdone", Shown());
 		Assert.False(WebServer.IsSubscribed("989121234567"));
@@ -103,7 +109,7 @@ public class AccountTests : MenuTest
 
 		// Unsubscribing again: the service refuses and the failure is shown.
 		Close();
-		Scenes.Profile.UnSubKardan();
+		Click(Scenes.Profile.UnSub);
 		Host.Run(0.1f);
 		Assert.Equal("keymsgunsubfail", Shown());
 		Assert.Empty(Host.Errors);
@@ -118,10 +124,10 @@ public class AccountTests : MenuTest
 		Assert.Equal(("YOUR_AMAROID_ID", "1.3.1"), (Amaroid.amaroidId, Amaroid.tags));
 		MTN mtn = MTN.Instance;
 		Assert.True(mtn.BG.activeSelf && mtn.Intro1.activeSelf);
-		mtn.ShowIntro2();
+		Tap("btnNext");
 		Assert.True(mtn.Intro2.activeSelf && !mtn.Intro1.activeSelf);
 
-		mtn.AcceptIntro();
+		Tap("btnAccept");
 		Assert.False(mtn.BG.activeSelf);
 		Assert.False(Scenes.Menu.Wait.activeSelf);
 		Assert.False(SaveData.Registre_MTN);
@@ -131,9 +137,10 @@ public class AccountTests : MenuTest
 		Assert.Equal("MainMenus", SceneManager.GetActiveScene().name);
 
 		Host.Run(0.1f);
-		Open(Scenes.Menu.GoToPageWeapons);
-		Open(Scenes.Menu.GoToPageProfile);
-		Scenes.Profile.UnSubKardan();
+		Open("btnWeapons");
+		Scenes.Menu.Back();
+		Open("btnProfile");
+		Click(Scenes.Profile.UnSub);
 		Host.Run(0.1f);
 		Assert.Equal("keymsgunsubdone", Shown());
 		Assert.Equal(new[] { "iw_Weapons", "iw_Profile" }, Amaroid.pageViews);
@@ -145,8 +152,8 @@ public class AccountTests : MenuTest
 	{
 		Load(SaveData.Publish_Mode.Keniya);
 		Assert.False(Scenes.Menu.Logo.activeSelf);
-		Open(Scenes.Menu.GoToPageShop);
-		Scenes.Shop.Parent.GetComponentsInChildren<Slot_Shop>()[0].Buy();
+		Open("iconShop");
+		Click(Scenes.Shop.Parent.GetComponentsInChildren<Slot_Shop>()[0].gameObject);
 		SaveData.SetBestScore(SaveData.Level, 9);
 		GameClass.current.kill = 9;
 

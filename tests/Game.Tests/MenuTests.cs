@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static MenuTest;
 using States = MenuManager.States;
 using Store = SaveData.Publish_Mode;
 
@@ -110,7 +111,7 @@ public class MenuTests : GameTest, IDisposable
 	public void PagesOpenAndBackOrEscapeReturnsAndBackOnTheMainPageAsksToQuit()
 	{
 		Menu();
-		M.GoToPageSetting();
+		Tap("btnSetting");
 		Assert.Equal((false, true), (M.PageMain.activeSelf, M.PageSetting.activeSelf));
 		M.GoToPageWeapons();
 		Assert.Equal((false, true), (M.PageSetting.activeSelf, M.PageWeapons.activeSelf));
@@ -120,18 +121,18 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Equal((true, false), (M.PageMain.activeSelf, M.PageSetting.activeSelf));
 
 		// Profile opens over the main page; going back saves and hides it.
-		M.GoToPageProfile();
+		Tap("btnProfile");
 		Assert.Equal((true, true), (M.PageMain.activeSelf, M.PageProfile.activeSelf));
-		M.Back();
+		Tap("btnSave");
 		Assert.Equal((true, false), (M.PageMain.activeSelf, M.PageProfile.activeSelf));
 
 		Escape();
 		Assert.Equal((true, true), (M.PageMain.activeSelf, M.PageQuit.activeSelf));
-		M.NoQuit();
+		Tap("btnNo");
 		Assert.Equal((true, false), (M.PageMain.activeSelf, M.PageQuit.activeSelf));
 		Assert.Equal(new[] { States.MainMenu }, M.stackState);
 		M.ShowQuit();
-		M.YesQuit();
+		Tap("btnYes");
 		Assert.True(Application.quitRequested);
 		Assert.Empty(Host.Errors);
 	}
@@ -155,7 +156,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.True(M.iconShop.activeSelf);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<MTN>());
 		Assert.Null(UnityEngine.Object.FindObjectOfType<Api_Zalvonex>());
-		M.GoToPageShop();
+		Tap("iconShop");
 		Assert.Equal((false, true), (M.PageMain.activeSelf, M.PageShop.activeSelf));
 		Assert.Empty(Host.Errors);
 	}
@@ -164,7 +165,7 @@ public class MenuTests : GameTest, IDisposable
 	public void SettingsShowTheSavedChoicesAndEachChangeIsSavedAndApplied()
 	{
 		Menu();
-		M.GoToPageSetting();
+		Tap("btnSetting");
 		Host.Step(0.02f);
 		Setting s = Scenes.Setting;
 		Toggle Lang(string code) => s.LanguageGP.transform.Find(code).GetComponent<Toggle>();
@@ -190,12 +191,12 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Equal((0, (-80f, -80f), (0f, 0f)), (PlayerPrefs.GetInt(SaveData.KeySoundOnState), Mixers("volumeFX"), Mixers("volumeMusic")));
 		s.Music.isOn = false;
 		Assert.Equal((0, (-80f, -80f), true), (PlayerPrefs.GetInt(SaveData.KeyMusicOnState), Mixers("volumeMusic"), M.musicMenu.mute));
-		s.PrivacyPolicy();
+		s.Privacy.GetComponent<Button>().onClick.Invoke();
 		Assert.Equal("http://privacy.example/privacy-policy.html", Application.lastOpenedUrl);
 
 		// The next launch shows the saved choices; this store has no privacy link.
 		Menu(Store.MCI);
-		M.GoToPageSetting();
+		Tap("btnSetting");
 		Host.Step(0.02f);
 		s = Scenes.Setting;
 		Assert.True(Lang("Pe").isOn);
@@ -212,7 +213,7 @@ public class MenuTests : GameTest, IDisposable
 		Menu();
 		Assert.Equal("3", Scenes.Energy.txtEnergy.text);   // two whole periods of 300 s, 50 s kept
 
-		M.StartGame();
+		Tap("btnPlay");
 		Assert.Equal((2, "2"), (SaveData.Current_Energy, Scenes.Energy.txtEnergy.text));
 		Host.Run(0.1f);
 		Assert.Equal("Jungle", Active);
@@ -233,7 +234,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Contains("200", Shown);
 		Assert.Same(Scenes.Message.icons[0], Scenes.Message.icon.sprite);
 		Assert.Equal("keybtncollect", Scenes.Message.txtMassageBtn.GetComponent<LanguageText>().key);
-		Scenes.Message.ClickButton();
+		Tap("btnMessage");
 		Assert.Equal(("5200", null), (Scenes.Panel.txtcoin.text, Shown));
 
 		Menu(Store.MTN);   // the same day: nothing more
@@ -258,27 +259,27 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Equal((LanguageManager.Translate("keymsgnoammo"), "OK"), (Shown, msg.txtMassageBtn.text));
 		Assert.Same(msg.icons[3], msg.icon.sprite);
 		Assert.Equal(new[] { States.Message, States.MainMenu }, M.stackState);
-		msg.ClickButton();
+		Tap("btnMessage");
 		Assert.Null(Shown);
 		Assert.Equal(new[] { States.MainMenu }, M.stackState);
 
 		msg.Show_Message("Saved. See you", "Close", 2, 2);
 		Assert.Equal(("Saved" + Environment.NewLine + " See you", "Close"), (Shown, msg.txtMassageBtn.text));
-		msg.ClickButton();
+		Tap("btnMessage");
 		Assert.True(Application.quitRequested);
 
 		SaveData.Coin = 42;
 		msg.Show_Message(6, 1, 0, 250, 1);
 		Assert.Equal(("Daily reward:" + Environment.NewLine + "250 coins", "Collect"), (Shown, msg.txtMassageBtn.text));
-		msg.ClickButton();
+		Tap("btnMessage");
 		Assert.Equal("42", Scenes.Panel.txtcoin.text);
 
 		// 3 sends the score to the three boards, 4 shows the all-time board.
 		msg.Show_Message(4, 3, 1, 3);
-		msg.ClickButton();
+		Tap("btnMessage");
 		Assert.True(Scenes.SyncBoard.all_sync && Scenes.SyncBoard.mount_sync && Scenes.SyncBoard.week_sync);
 		msg.Show_Message(4, 3, 1, 4);
-		msg.ClickButton();
+		Tap("btnMessage");
 		Assert.True(Scenes.Leaderboard.content.GetChild(0).GetComponent<scContentItem>().Owner.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
@@ -293,7 +294,7 @@ public class MenuTests : GameTest, IDisposable
 		Items.equipment[0].CurrentBullet = 5;
 		Items.equipment[1].IsOwned = true;       // no ammo
 
-		M.StartGame();
+		Tap("btnPlay");
 		GameClass g = GameClass.current;
 		Assert.Equal((true, 1, 1, true), (g.inLevel, g.level, g.mission, g.loadFromOtherScene));
 		Assert.Same(Items.weapon[0], Assert.Single(g.WeaponList));
@@ -312,22 +313,22 @@ public class MenuTests : GameTest, IDisposable
 	{
 		Menu();
 		SaveData.Current_Energy = 0;
-		M.StartGame();
+		Tap("btnPlay");
 		Host.Step(0.02f);
 		Assert.Equal(("MainMenus", false), (Active, GameClass.current.inLevel));
 		Assert.Equal(LanguageManager.Translate("keymsgnoenergy"), Shown);
-		Scenes.Message.ClickButton();
+		Tap("btnMessage");
 
 		SaveData.Current_Energy = 5;
 		Items.weapon[0].CurrentBullet = 0;
-		M.StartGame();
+		Tap("btnPlay");
 		Host.Step(0.02f);
 		Assert.Equal(("MainMenus", 5), (Active, SaveData.Current_Energy));
 		Assert.Equal(LanguageManager.Translate("keymsgnoammo"), Shown);
-		Scenes.Message.ClickButton();
+		Tap("btnMessage");
 
 		SaveData.Current_Energy = 0;
-		M.StartGame();
+		Tap("btnPlay");
 		Assert.Equal(new[] { States.Message, States.Message, States.MainMenu }, M.stackState);
 		Assert.Equal("keymsgnoenergy", Scenes.Message.txtMassage.GetComponent<LanguageText>().key);
 		Assert.Empty(Host.Errors);

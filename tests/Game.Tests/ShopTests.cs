@@ -18,8 +18,16 @@ public abstract class MenuTest : GameTest, IDisposable
 		Host.Run(0.2f);
 	}
 
-	/// <summary>Opens a page through its MenuManager handler and runs one frame.</summary>
-	protected static void Open(Action goTo) { goTo(); Host.Step(0.02f); }
+	/// <summary>The active control of that name on the screen.</summary>
+	public static T Find<T>(string name) where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name); }
+
+	/// <summary>Taps the active button of that name.</summary>
+	public static void Tap(string name) { Find<Button>(name).onClick.Invoke(); }
+
+	protected static void Click(GameObject go) { go.GetComponent<Button>().onClick.Invoke(); }
+
+	/// <summary>Opens a page with its button and runs one frame.</summary>
+	protected static void Open(string button) { Tap(button); Host.Step(0.02f); }
 
 	/// <summary>The key of the message on show, or null.</summary>
 	protected static string Shown()
@@ -28,7 +36,7 @@ public abstract class MenuTest : GameTest, IDisposable
 	}
 
 	/// <summary>Closes the message with its button.</summary>
-	protected static void Close() { Scenes.Message.ClickButton(); Host.Step(0.02f); }
+	protected static void Close() { Tap("btnMessage"); Host.Step(0.02f); }
 
 	protected static string Child(GameObject go, params int[] path)
 	{
@@ -56,7 +64,7 @@ public class ShopTests : MenuTest
 	{
 		Load();
 		SaveData.Level = 4;
-		Open(Scenes.Menu.GoToPageWeapons);
+		Open("btnWeapons");
 		Weapons page = Scenes.Weapons;
 		GameObject scout = page.WeaponEquip[0], ranger = page.WeaponEquip[1], hunter = page.WeaponEquip[3], grenade = page.WeaponEquip[4];
 		Assert.Equal(new[] { "1", "300", "1" }, new[] { Child(scout, 0, 0), Child(scout, 2), Child(scout, 5, 2) });
@@ -69,25 +77,25 @@ public class ShopTests : MenuTest
 		Assert.Equal("Grenade", grenade.transform.GetChild(3).GetComponent<Image>().sprite.name);
 
 		// Buy the Ranger (1500), upgrade the Scout (300), buy Scout ammo (100) and a grenade (300).
-		page.ItemClick(1);
+		Click(ranger);
 		Assert.True(page.btnBye.gameObject.activeSelf);
 		Assert.Equal("1500", page.txtBuy.text);
-		page.Bye();
+		page.btnBye.onClick.Invoke();
 		Assert.Equal(3500, SaveData.Coin);
 		Assert.Equal("3500", Scenes.Panel.txtcoin.text);
 		Assert.Equal("300", Child(ranger, 2));
 		Assert.False(page.btnBye.gameObject.activeSelf);
 		Assert.True(page.btnUpgarade.gameObject.activeSelf);
 
-		page.ItemClick(0);
+		Click(scout);
 		Assert.Equal("300", page.txtUpgrade.text);
-		page.Upgrade();
+		page.btnUpgarade.onClick.Invoke();
 		Assert.Equal(1, GameData.instance.weapons_menu.weapon[0].CurrentUpgrade);
 		Assert.Equal(new[] { "2", "11" }, new[] { Child(scout, 0, 0), Child(scout, 5, 2) });
-		page.ByeAmmo();
+		page.btnByeAmmo.onClick.Invoke();
 		Assert.Equal("350", Child(scout, 2));
-		page.ItemClick(4);
-		page.Bye();
+		Click(grenade);
+		page.btnBye.onClick.Invoke();
 		Assert.Equal(new[] { "5", "1" }, new[] { Child(grenade, 2), Child(grenade, 5, 2) });
 		Assert.Equal(30f, grenade.transform.GetChild(5).GetComponent<Slider>().maxValue);
 		Assert.Equal(3500 - 300 - 100 - 300, SaveData.Coin);
@@ -98,8 +106,8 @@ public class ShopTests : MenuTest
 
 		// Coins short: the shop opens instead and nothing changes.
 		SaveData.Coin = 50;
-		page.ItemClick(0);
-		page.ByeAmmo();
+		Click(scout);
+		page.btnByeAmmo.onClick.Invoke();
 		Assert.Equal(350, GameData.instance.weapons_menu.weapon[0].CurrentBullet);
 		Assert.Equal(50, SaveData.Coin);
 		Assert.True(Scenes.Menu.PageShop.activeSelf);
@@ -115,7 +123,7 @@ public class ShopTests : MenuTest
 		// A fresh app: the store controller is a static that would still answer an earlier test's IAPManager.
 		typeof(IAPManager).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Load();
-		Open(Scenes.Menu.GoToPageShop);
+		Open("iconShop");
 		Slot_Shop[] packs = Packs();
 		Assert.Equal(6, packs.Length);
 		Slot_Shop first = packs[0];
@@ -123,12 +131,12 @@ public class ShopTests : MenuTest
 		Assert.Equal("sku_pack6", packs[5].sku);
 		Assert.False(Scenes.Shop.Suport.activeSelf);
 
-		first.Buy();
+		Click(first.gameObject);
 		Assert.Equal(5000, SaveData.Coin);
 		Assert.Null(Shown());
 
 		UnityEngine.Purchasing.FakeStore.Paid = true;
-		packs[1].Buy();
+		Click(packs[1].gameObject);
 		Host.Step(0.02f);
 		Assert.Equal(7500, SaveData.Coin);
 		Assert.Equal("keymsgcoins", Shown());
@@ -142,31 +150,31 @@ public class ShopTests : MenuTest
 		Load(SaveData.Publish_Mode.MTN);
 		Close();
 		int coins = SaveData.Coin;
-		Open(Scenes.Menu.GoToPageShop);
+		Open("iconShop");
 		Slot_Shop[] packs = Packs();
 		Assert.Equal(6, packs.Length);
 		Assert.Equal(new[] { "1000", "10000", "iw_coin_pack1" }, new[] { packs[0].txtValue.text, packs[0].txtFee.text, packs[0].sku });
 		Assert.Equal("keytoman", packs[0].txtpay.GetComponent<LanguageText>().key);
 		Assert.True(Scenes.Shop.Suport.activeSelf);
 
-		packs[0].Buy();
+		Click(packs[0].gameObject);
 		Assert.False(Scenes.Menu.Wait.activeSelf);
 		Assert.Equal(coins, SaveData.Coin);
 		Assert.Null(Shown());
 
 		UnityEngine.Android.JhoobinInAppHelper.Paid = true;
-		packs[2].Buy();
+		Click(packs[2].gameObject);
 		Assert.Equal(coins + 6000, SaveData.Coin);
 		Assert.False(Scenes.Menu.Wait.activeSelf);
 
 		Host.Reset();
 		Scenes.Register();
 		Load(SaveData.Publish_Mode.Keniya);
-		Open(Scenes.Menu.GoToPageShop);
+		Open("iconShop");
 		packs = Packs();
 		Assert.Equal(new[] { "13000", "10", "sku_pack4" }, new[] { packs[3].txtValue.text, packs[3].txtFee.text, packs[3].sku });
 		coins = SaveData.Coin;
-		packs[3].Buy();
+		Click(packs[3].gameObject);
 		Assert.Equal(coins + 13000, SaveData.Coin);
 		Assert.Equal("keymsgcoins", Shown());
 		Assert.Empty(Host.Errors);
@@ -181,7 +189,7 @@ public class ShopTests : MenuTest
 		Task_Data.P.OnGain(Task_Data.type_tasks.kill, 12);
 		Task_Data.P.OnGain(Task_Data.type_tasks.Headshot, 30);
 		Task_Data.P.OnGain(Task_Data.type_tasks.Dead, 5);   // no group counts deaths: nothing changes
-		Open(Scenes.Menu.GoToPageTask);
+		Open("btnTask");
 		Slot_Task[] rows = Rows();
 		Assert.Equal(4, rows.Length);
 		Slot_Task kill = rows[0], head = rows[1], upgrade = rows[2];
@@ -193,7 +201,7 @@ public class ShopTests : MenuTest
 		Assert.Equal("0  /  1", Child(upgrade.TaskProssesing, 2));
 		Assert.All(rows, r => Assert.Equal(r == kill || r == head, r.tg.IsCompelete));
 
-		kill.GetReward();
+		Click(kill.TaskCompelete);
 		Assert.Equal(5100, SaveData.Coin);
 		Assert.Equal("keymsgcoins", Shown());
 		Assert.Equal("02 / 03", kill.txtProcess.text);
@@ -202,8 +210,8 @@ public class ShopTests : MenuTest
 		Assert.Equal(50f, kill.TaskProssesing.transform.GetChild(1).GetComponent<Slider>().maxValue);
 
 		// Head shots: 30 cover both tasks (5 and 25); the last claim shows all done.
-		head.GetReward();
-		head.GetReward();
+		Click(head.TaskCompelete);
+		Click(head.TaskCompelete);
 		Assert.Equal(5100 + 150 + 500, SaveData.Coin);
 		Assert.True(head.TaskAllCompelete.activeSelf);
 		Assert.False(head.TaskProssesing.activeSelf || head.TaskCompelete.activeSelf);
@@ -236,8 +244,9 @@ public class ShopTests : MenuTest
 	{
 		WriteBoards();
 		Load();
-		Open(Scenes.Menu.GoToPageLeaderboard);
+		Open("btnLeaderboard");
 		scContentItem[] rows = BoardRows();
+		Toggle Board(string name) => Scenes.Leaderboard.TimeTG.transform.Find(name).GetComponent<Toggle>();
 		// Top ten, three filler rows for ranks 11-12, then the owner at 13.
 		Assert.Equal(14, rows.Length);
 		Assert.Equal(new[] { "1", "old0", "1000", "100", "50" }, new[] { rows[0].Rank.text, rows[0].User.text, rows[0].HiScore.text, rows[0].TotalKill.text, rows[0].HeadShot.text });
@@ -245,18 +254,18 @@ public class ShopTests : MenuTest
 		Assert.Equal(("13", "Me"), (rows[13].Rank.text, rows[13].User.text));
 		Assert.Equal(13, rows.Count(r => !r.Owner.activeSelf));
 
-		Scenes.Leaderboard.ShowLeaderBoardMount();
+		Board("Month").isOn = true;
 		Host.Step(0.02f);
 		rows = BoardRows();
 		Assert.Equal(new[] { "new0", "new1", "Me" }, rows.Select(r => r.User.text));
 		Assert.True(rows[2].Owner.activeSelf);
-		Scenes.Leaderboard.ShowLeaderBoardWeekly();
+		Board("Week").isOn = true;
 		Host.Step(0.02f);
 		Assert.Equal(3, BoardRows().Length);
 		Assert.False(Scenes.Menu.Wait.activeSelf);
 
 		AMGAPI.FailAll = true;
-		Scenes.Leaderboard.ShowLeaderBoardAll();
+		Board("All").isOn = true;
 		Host.Step(0.02f);
 		Assert.Equal("keymsgserver", Shown());
 		Assert.Equal(3, BoardRows().Length);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Job 1: Logo (internet check, logos) → FirstVideo on the first launch → MainMenus; Loader between scenes.</summary>
@@ -65,13 +66,13 @@ public class StartTests : GameTest
 
 		try
 		{
-			first.QuitGame();
+			first.Mssage_Quit.transform.Find("Quit").GetComponent<Button>().onClick.Invoke();
 			Assert.True(Application.quitRequested);
 		}
 		finally { Application.quitRequested = false; }
 
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		first.TryAgain();
+		first.Mssage_Quit.transform.Find("TryAgain").GetComponent<Button>().onClick.Invoke();
 		Host.Run(0.1f);
 		Assert.NotSame(first, Scenes.CtrlLogo);
 		Assert.True(Scenes.CtrlLogo.HaveInternet);
