@@ -69,7 +69,7 @@ public class AccountTests : MenuTest
 		Assert.Equal("09121234567", api.txtNumberShow.text);
 		Assert.Equal(new[] { "/mci/check", "/mci/" }, WebServer.Requests.Select(r => r.Path).Where(p => p.StartsWith("/mci")));
 
-		// A short code, then a code the service refuses.
+		// A short code, then a code the service refuses; back to the number page and on to the code page again.
 		api.inputVerfyCode.text = "12";
 		Tap("btnOk");
 		Assert.Equal(Fa.Fix("کد تائید صحیح  نمی باشد"), Scenes.Message.txtMassage.text);
