@@ -20,6 +20,8 @@ public static class Program
 		System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy(WebServer.BaseUrl);
 		UnityEngine.Networking.UnityWebRequest.Rewrite = WebServer.SellerRewrite;
 
+		// The store the game was built for (SaveData.publish_mode), given by name: Google_Store by default.
+		if (args.Length > 0) SaveData.publish_mode = Enum.Parse<SaveData.Publish_Mode>(args[0]);
 		Scenes.Register();
 		Host.LoadFirstScene("Logo");
 		for (int frame = 0; frame < 3000 && scene != "MainMenus"; frame++)   // at most 60 s of game time
