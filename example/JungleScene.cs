@@ -1,5 +1,6 @@
 // The level scene "Jungle", built as the Unity player would deserialize it: the level's managers, the HUD
-// singletons, the player with his weapons and a NodeSystem with one level and mission (Start -> gate -> LevelDone).
+// singletons, the player with his weapons, two enemy soldiers ahead and a NodeSystem with one level and mission
+// (Start -> both soldiers' deaths -> gate -> LevelDone).
 // Blank placeholders stand in for art. Tests reach the objects through JungleScene's fields and add enemies and nodes.
 using System;
 using System.Collections.Generic;
@@ -19,8 +20,6 @@ public static partial class Scenes
 public static class JungleScene
 {
 	public const int DamageColliderLayer = 8, TriggersLayer = 9, GroundLayer = 10;
-	/// <summary>Custom event name the mission's gate waits for before LevelDone (see <see cref="EndLevel"/>).</summary>
-	public const string LevelDoneEvent = "JungleDone";
 	/// <summary>The power-up names scInGamePowerItem switches on, one slot each.</summary>
 	public static readonly string[] PowerItemNames = { "Grenade", "SlowMotion", "AirSupport", "Artillery", "Sheild", "NoReload", "NightVisionCamera", "TemperatureCamera", "AutoAim" };
 
@@ -36,9 +35,14 @@ public static class JungleScene
 	public static NodeSystem nodeSystem;
 	public static Level level;
 	public static Mission mission;
-	/// <summary>Start -> gate (EventNode, CustomEvent <see cref="LevelDoneEvent"/>) -> LevelDone.</summary>
+	/// <summary>Start -> each soldier's death (DynamicEventNode OnDeath -> CheckFlagNode State) -> gate (CheckFlagNode, all
+	/// input states on) -> LevelDone.</summary>
 	public static MissionNode startNode;
-	public static EventNode gateNode;
+	public static CheckFlagNode gateNode;
+	/// <summary>The two enemy soldiers ahead of the player, in the crosshair's line; none when <see cref="withSoldiers"/> is off.</summary>
+	public static Human[] soldiers;
+	/// <summary>Off, the scene is built without its soldiers (tests that add their own).</summary>
+	public static bool withSoldiers = true;
 	/// <summary>The Weapon prefab soldiers made by <see cref="MakeSoldier"/> carry.</summary>
 	public static GameObject soldierWeaponPrefab;
 
@@ -85,10 +89,10 @@ public static class JungleScene
 		return new GameData.Weapons_Menu.Weapons { Object_weapon = o, CurrenBulletInGame = bulletsInGame };
 	}
 
-	/// <summary>Fires the custom event the mission's gate waits for, so the chain goes on to LevelDone.</summary>
+	/// <summary>Kills the scene's soldiers, so the mission's gate passes on to LevelDone.</summary>
 	public static void EndLevel()
 	{
-		gateNode.gameObject.BroadcastMessage("Command_CustomEvent", LevelDoneEvent, SendMessageOptions.DontRequireReceiver);
+		foreach (Human s in soldiers) s.DeathForce();
 	}
 
 	/// <summary>An AI soldier (Human with HumanSetup, a Weapon prefab, bones and DamageColliders with SphereColliders
@@ -157,6 +161,7 @@ public static class JungleScene
 		BuildInGameMenu();
 		player = BuildPlayer();
 		gameManager.fpsPlayer = player;
+		soldiers = withSoldiers ? new[] { MakeSoldier(new Vector3(0f, 0f, 12f), Vector3.zero), MakeSoldier(new Vector3(1f, 0f, 18f), Vector3.zero) } : new Human[0];
 		BuildNodeSystem();
 	}
 
@@ -337,7 +342,7 @@ public static class JungleScene
 
 	static Hud_wave_timer WaveTimer(Transform parent)
 	{
-		var t = Scenes.Ui("WaveTimer", parent, typeof(Animator), typeof(Hud_wave_timer)).GetComponent<Hud_wave_timer>();
+		var t = Scenes.Ui("WaveTimer", parent, typeof(Animator), typeof(Hud_wave_timer), typeof(TickClip)).GetComponent<Hud_wave_timer>();
 		t.text = Label("Text", t.transform);
 		t.soundFx = AudioClip.Create("Tick", 0.2f);
 		return t;
@@ -383,7 +388,7 @@ public static class JungleScene
 
 	static FPSPlayer BuildPlayer()
 	{
-		var go = new GameObject("FPSPlayer", typeof(Animator), typeof(AudioSource), typeof(FPSPlayer), typeof(FPSAnimSystem));
+		var go = new GameObject("FPSPlayer", typeof(Animator), typeof(AudioSource), typeof(FPSPlayer), typeof(FPSAnimSystem), typeof(AimClip));
 		FPSPlayer p = go.GetComponent<FPSPlayer>();
 		FPSAnimSystem anim = go.GetComponent<FPSAnimSystem>();
 		p.actorTag = "Fps";
@@ -401,6 +406,7 @@ public static class JungleScene
 		p.camLink = cam.gameObject.AddComponent<CamLink>();
 		anim.animatorRoot = Child("Hands", anim.angleBone, new Vector3(0f, -0.2f, 0.2f));
 		p.handAndGunAnimator = anim.animatorRoot.gameObject.AddComponent<Animator>();
+		anim.animatorRoot.gameObject.AddComponent<ReloadClip>();
 		anim.rightHand = Child("RightHand", anim.animatorRoot, new Vector3(0.15f, 0f, 0.2f));
 		anim.leftHand = Child("LeftHand", anim.animatorRoot, new Vector3(-0.1f, 0f, 0.4f));
 
@@ -463,13 +469,23 @@ public static class JungleScene
 		mission.id = 1;
 		startNode = Child("OnStartMission", mission.transform, Vector3.zero, typeof(MissionNode)).GetComponent<MissionNode>();
 		startNode.type = MissionNode.MissionNodeType.Start;
-		gateNode = Child("WaitLevelDone", mission.transform, Vector3.right, typeof(EventNode)).GetComponent<EventNode>();
-		gateNode.eventType = EventNode_Events.CustomEvent;
-		gateNode.customEventName = LevelDoneEvent;
-		MissionNode levelDoneNode = Child("LevelDone", mission.transform, Vector3.right * 2f, typeof(MissionNode)).GetComponent<MissionNode>();
+		gateNode = Child("AllDead", mission.transform, Vector3.right * 2f, typeof(CheckFlagNode)).GetComponent<CheckFlagNode>();
+		gateNode.type = CheckFlagNode.Type.CheakActiveAllInputStates;
+		MissionNode levelDoneNode = Child("LevelDone", mission.transform, Vector3.right * 3f, typeof(MissionNode)).GetComponent<MissionNode>();
 		levelDoneNode.type = MissionNode.MissionNodeType.LevelDone;
-		startNode.nextLines.Add(new NextLineNode { node = gateNode });
 		gateNode.nextLines.Add(new NextLineNode { node = levelDoneNode });
+		foreach (Human s in soldiers)
+		{
+			var death = Child(s.name + "Death", mission.transform, Vector3.right, typeof(DynamicEventNode), typeof(VariableNode)).GetComponent<DynamicEventNode>();
+			death.varObject = death.GetComponent<VariableNode>();
+			death.varObject.varType = VariableNode.VariableType.Inspector;
+			death.varObject._object = s.gameObject;
+			death.type = DynamicEventNode.Type.OnDeath;
+			CheckFlagNode dead = Child(s.name + "Dead", mission.transform, Vector3.right, typeof(CheckFlagNode)).GetComponent<CheckFlagNode>();
+			startNode.nextLines.Add(new NextLineNode { node = death });
+			death.nextLines.Add(new NextLineNode { node = dead });
+			dead.nextLines.Add(new NextLineNode { node = gateNode });
+		}
 		Child("Functions", ns.transform, Vector3.zero, typeof(Functions));
 	}
 

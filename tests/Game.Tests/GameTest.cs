@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Base of every test: a fresh player (no objects, time 0), its own PlayerPrefs and backend folder,
-/// the scene builders of the start registered, and the web stand-in running on this machine.
+/// the scene builders of the start registered (Jungle without its soldiers), and the web stand-in running on this machine.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Host.Reset();
 		Scenes.Register();
+		JungleScene.withSoldiers = false;
 	}
 
 	public void Dispose()

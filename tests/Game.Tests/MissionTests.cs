@@ -31,9 +31,23 @@ public class MissionTests : GameTest
 		return end;
 	}
 
+	/// <summary>Taps fire at the soldier in the crosshair until he dies (at most 8 shots).</summary>
+	static void Kill(Human soldier)
+	{
+		for (int i = 0; i < 8 && !soldier.isDeath; i++)
+		{
+			FPSPlayer.FireDown();
+			Host.Step(0.02f);
+			FPSPlayer.FireUp();
+			Host.Run(0.3f);
+		}
+		Assert.True(soldier.isDeath);
+	}
+
 	[Fact]
 	public void LevelAndMissionFromGameClassRunAndLevelDoneShowsTheResults()
 	{
+		JungleScene.withSoldiers = true;
 		Recorder first = null, other = null;
 		Mission mission0 = null;
 		Level level2 = null;
@@ -59,13 +73,15 @@ public class MissionTests : GameTest
 		Assert.Equal(1, first.calls);
 		Assert.False(mission0.gameObject.activeSelf);
 		Assert.True(JungleScene.level.gameObject.activeSelf && JungleScene.mission.gameObject.activeSelf);
-		Assert.True(JungleScene.gateNode.isWorking);
+		Assert.True(JungleScene.startNode.nextLines.TrueForAll(l => l.node.isWorking));
 		Assert.False(level2.gameObject.activeSelf);
 		Assert.Equal(0, other.calls);
 
-		Host.Run(1f);
+		// The gate passes when both soldiers ahead are dead, not after the first.
+		Kill(JungleScene.soldiers[0]);
+		Host.Run(2.1f);
 		Assert.False(JungleScene.inGameMenu.FinalResult.activeSelf);
-		JungleScene.EndLevel();
+		Kill(JungleScene.soldiers[1]);
 		Host.Run(1f);
 		Assert.True(HUD_FadeSystem.P.image.color.a > 0.9f);
 		Assert.False(JungleScene.inGameMenu.FinalResult.activeSelf);

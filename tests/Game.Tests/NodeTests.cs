@@ -202,11 +202,11 @@ public class NodeTests : GameTest
 		Assert.Equal("Wave 1", hudWave.text.text);
 		Assert.Equal(1, GameManager.P.currentWave);
 		Assert.Equal(2, hudWave.timer.time);
-		// The countdown's animation ticks the timer (an animation event in the game).
-		hudWave.timer.Tick();
-		hudWave.timer.Tick();
+		// The countdown's clip ticks the timer once a second; the wave ends at zero.
+		Host.Run(1.8f);
+		Assert.Equal(1, hudWave.timer.time);
 		Assert.False(HUD_Swipe.IsWorking());
-		Host.Step(0.02f);
+		Host.Run(0.3f);
 		Assert.True(HUD_Swipe.IsWorking());
 
 		Swipe(-400f);
@@ -217,8 +217,8 @@ public class NodeTests : GameTest
 		// The Up prompt is left to run out.
 		Assert.True(HUD_Swipe.IsWorking());
 		HUD_Swipe hudSwipe = JungleScene.hud.GetComponentInChildren<HUD_Swipe>();
-		for (int i = 0; i < 7; i++) hudSwipe.timer.Tick();
-		Host.Step(0.02f);
+		Host.Run(7.1f);
+		Assert.Equal(0, hudSwipe.timer.time);
 		Assert.False(HUD_Swipe.IsWorking());
 		Assert.False(JungleScene.continueMenu.gameObject.activeSelf);
 		Host.Run(4.1f);

@@ -134,7 +134,10 @@ public class PlayerTests : GameTest
 		FPSPlayer.Reload();
 		Assert.True(p.handAndGunAnimator.GetBool("Reload"));
 		Assert.Equal(0.5f, p.handAndGunAnimator.GetFloat("reloadMultiplier"));
-		FPSPlayer.OnReloaded();
+		// The reload clip ends after the rifle's 2 s reload time.
+		Host.Run(1.9f);
+		Assert.Equal(30 - shots, rifle.currentMagazin);
+		Host.Run(0.2f);
 		Assert.Equal(new[] { 30, 90 - shots }, new[] { rifle.currentMagazin, rifle.currentAmmo });
 
 		// An empty magazine with ammo left reloads instead of firing.
@@ -143,7 +146,7 @@ public class PlayerTests : GameTest
 		Host.Step(0.02f);
 		FPSPlayer.FireUp();
 		Assert.True(p.handAndGunAnimator.GetBool("Reload"));
-		FPSPlayer.OnReloaded();
+		Host.Run(2.1f);
 		Assert.Equal(30, rifle.currentMagazin);
 
 		// With nothing left the trigger only clicks: no shot, no bullet, no reload.
@@ -205,17 +208,21 @@ public class PlayerTests : GameTest
 		FPSPlayer.ChangeWeapon();
 		Host.Run(0.5f);
 		Assert.Equal(Weapon.WeaponType.Snipe, FPSPlayer.GetCurrentWeapon().type);
+		// The aim clip zooms the sniper from 60 to its 20 degrees and shows the scope at its end, and back.
 		FPSPlayer.AimIn();
-		p.ScopeOn();
-		Host.Step(0.02f);
+		Host.Step(0.1f);
 		Assert.True(p.rootAnimator.GetBool("aim"));
+		Assert.False(HUD_Scope.P.scope.activeSelf);
+		Host.Run(0.2f);
+		Assert.Equal(20f, GameCamera.instance.worldCam.fieldOfView, 2);
 		Assert.True(HUD_Scope.P.scope.activeSelf);
 		Assert.False(GameCamera.instance.fpsCam.enabled);
 		FPSPlayer.AimOut();
-		p.ScopeOff();
 		Host.Step(0.02f);
 		Assert.False(p.rootAnimator.GetBool("aim"));
 		Assert.False(HUD_Scope.P.scope.activeSelf);
+		Host.Run(0.3f);
+		Assert.Equal(60f, GameCamera.instance.worldCam.fieldOfView, 2);
 
 		// Looking is clamped by the limits a node sets: pitch to the limit one way, 90% of it the other.
 		FPSAnimSystem anim = p.GetComponent<FPSAnimSystem>();
