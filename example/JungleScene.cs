@@ -39,7 +39,8 @@ public static class JungleScene
 	/// input states on) -> LevelDone.</summary>
 	public static MissionNode startNode;
 	public static CheckFlagNode gateNode;
-	/// <summary>The two enemy soldiers ahead of the player, in the crosshair's line; none when <see cref="withSoldiers"/> is off.</summary>
+	/// <summary>The two enemy soldiers ahead of the player: the nearer in the crosshair's line, the farther 1 m aside, where
+	/// the aim assist of the shot that kills the nearer turns the crosshair; none when <see cref="withSoldiers"/> is off.</summary>
 	public static Human[] soldiers;
 	/// <summary>Off, the scene is built without its soldiers (tests that add their own).</summary>
 	public static bool withSoldiers = true;
