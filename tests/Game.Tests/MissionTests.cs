@@ -36,9 +36,9 @@ public class MissionTests : GameTest
 	{
 		for (int i = 0; i < 8 && !soldier.isDeath; i++)
 		{
-			FPSPlayer.FireDown();
+			JungleLevel.Fire(true);
 			Host.Step(0.02f);
-			FPSPlayer.FireUp();
+			JungleLevel.Fire(false);
 			Host.Run(0.3f);
 		}
 		Assert.True(soldier.isDeath);

@@ -144,9 +144,9 @@ public class NodeTests : GameTest
 		Recorder fired = null;
 		Play(() => Event(EventNode_Events.OnFpsFire, fired = Node<Recorder>(), oneWork: false));
 		Host.Run(0.5f);
-		FPSPlayer.FireDown();
+		JungleLevel.Fire(true);
 		Host.Step(0.02f);
-		FPSPlayer.FireUp();
+		JungleLevel.Fire(false);
 		Host.Step(0.02f);
 		Assert.Equal(1, GameClass.current.useBullet);
 		Assert.Equal(1, fired.calls);

@@ -203,13 +203,13 @@ public class PlayerTests : GameTest
 	public void AimScopeCrouchCameraLimitsAndNodeCommands()
 	{
 		FPSPlayer p = StartLevel();
-		FPSPlayer.ChangeWeapon();
+		JungleLevel.Tap("GunSelector");
 		Host.Run(0.5f);
-		FPSPlayer.ChangeWeapon();
+		JungleLevel.Tap("GunSelector");
 		Host.Run(0.5f);
 		Assert.Equal(Weapon.WeaponType.Snipe, FPSPlayer.GetCurrentWeapon().type);
 		// The aim clip zooms the sniper from 60 to its 20 degrees and shows the scope at its end, and back.
-		FPSPlayer.AimIn();
+		JungleLevel.Tap("btnAim");
 		Host.Step(0.1f);
 		Assert.True(p.rootAnimator.GetBool("aim"));
 		Assert.False(HUD_Scope.P.scope.activeSelf);
@@ -217,7 +217,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(20f, GameCamera.instance.worldCam.fieldOfView, 2);
 		Assert.True(HUD_Scope.P.scope.activeSelf);
 		Assert.False(GameCamera.instance.fpsCam.enabled);
-		FPSPlayer.AimOut();
+		JungleLevel.Tap("btnAim");
 		Host.Step(0.02f);
 		Assert.False(p.rootAnimator.GetBool("aim"));
 		Assert.False(HUD_Scope.P.scope.activeSelf);

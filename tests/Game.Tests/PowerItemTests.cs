@@ -96,7 +96,7 @@ public class PowerItemTests : GameTest
 		PlayerTests.StartLevel();
 		ImageEffectManager effects = Object.FindObjectOfType<ImageEffectManager>();
 		scInGamePowerItem night = Item("NightVisionCamera");
-		night.Use();
+		night.GetComponent<Button>().onClick.Invoke();
 		Host.Run(1f);
 		Assert.True(effects.nightVisionEffectRenderer.enabled);
 
