@@ -37,18 +37,10 @@ static class JungleLevel
 
 	public static T Hud<T>() where T : Component { return JungleScene.hud.GetComponentInChildren<T>(true); }
 
-	/// <summary>The HUD's or the in-game menu's control of that name.</summary>
-	public static T Control<T>(string name) where T : Component
-	{
-		return JungleScene.hud.GetComponentsInChildren<T>(true).Concat(JungleScene.inGameMenu.GetComponentsInChildren<T>(true)).First(c => c.name == name);
-	}
-
-	public static void Tap(string name) { Control<Button>(name).onClick.Invoke(); }
-
 	/// <summary>The fire button pressed (down) or let go.</summary>
 	public static void Fire(bool down)
 	{
-		EventTrigger fire = Control<EventTrigger>("btnFire");
+		EventTrigger fire = MenuTest.Find<EventTrigger>("btnFire");
 		if (down) fire.OnPointerDown(new PointerEventData(null));
 		else fire.OnPointerUp(new PointerEventData(null));
 	}
@@ -105,7 +97,7 @@ public class HudTests : GameTest
 		Assert.False(headShot.panel.activeSelf);
 
 		// Changing weapon hides the crosshair until the rifle is up, then shows its ammo.
-		JungleLevel.Tap("GunSelector");
+		MenuTest.Tap("GunSelector");
 		Host.Run(0.1f);
 		Assert.False(cross.parts[0].gameObject.activeSelf);
 		Host.Run(0.5f);
@@ -255,9 +247,9 @@ public class HudTests : GameTest
 		VideoPlayer video = JungleLevel.Hud<VideoPlayer>();
 		HUD_VideoPlayer.Play(new VideoClip { name = "Briefing", length = 3.0 });
 		Assert.True(HUD_VideoPlayer.IsPlaying() && !canvas.enabled);
-		JungleLevel.Tap("btnPause");
+		MenuTest.Tap("btnPause");
 		Assert.True(video.isPaused);
-		JungleLevel.Tap("Resume");
+		MenuTest.Tap("Resume");
 		Assert.True(HUD_VideoPlayer.IsPlaying());
 		HUD_VideoPlayer.Stop();
 		Assert.True(!HUD_VideoPlayer.IsPlaying() && canvas.enabled);

@@ -20,7 +20,7 @@ public class PauseCameraTests : GameTest, IDisposable
 		JungleLevel.Start();
 		scPauseMenu menu = JungleScene.pauseMenu;
 		Canvas hud = JungleScene.hud.GetComponent<Canvas>();
-		JungleLevel.Tap("btnPause");
+		MenuTest.Tap("btnPause");
 		float time = Time.time;
 		Host.Run(0.5f);
 		Assert.Equal((true, 0f, time, false), (menu.gameObject.activeSelf, Time.timeScale, Time.time, hud.enabled));
@@ -33,20 +33,20 @@ public class PauseCameraTests : GameTest, IDisposable
 		Assert.Equal((0f, 0f, -80f), (Mixer(menu.audioGameHud, "volumeFX"), Mixer(menu.audioGameMain, "volumeFX"), Mixer(menu.audioGameMain, "volumeMusic")));
 		Assert.Equal((true, 2.5f), (menu.musicMenu.mute, InputSystem.ControlSensitivity));
 
-		JungleLevel.Tap("Resume");
+		MenuTest.Tap("Resume");
 		Host.Run(0.5f);
 		Assert.True(!GameManager.P.pause && hud.enabled && !menu.gameObject.activeSelf);
 		Assert.Equal(time + 0.5f, Time.time, 3);
 
 		// The next level's menus read the saved settings.
 		JungleLevel.Start();
-		JungleLevel.Tap("btnPause");
+		MenuTest.Tap("btnPause");
 		Assert.True(JungleScene.inGameMenu.musicMenu.mute);
 		Assert.True(JungleScene.pauseMenu.Sound.isOn && !JungleScene.pauseMenu.Music.isOn);
 		Assert.Equal(2.5f, JungleScene.pauseMenu.CameraSensitivityImage.value);
 
 		GameClass.current.LevelIsDone = true;
-		JungleLevel.Tap("BackToMenu");
+		MenuTest.Tap("BackToMenu");
 		Assert.Equal((false, true, false), (JungleScene.pauseMenu.gameObject.activeSelf, JungleScene.inGameMenu.FinalResult.activeSelf, GameClass.current.LevelIsDone));
 		Assert.Empty(Host.Errors);
 	}
@@ -76,10 +76,10 @@ public class PauseCameraTests : GameTest, IDisposable
 		Assert.Equal(0.2f, game.difficultyBase);
 		// Medium rises 0.14 a second, up to base + 0.2.
 		Assert.Equal(0.07f, game.difficultyChange, 3);
-		JungleLevel.Tap("btnPause");
+		MenuTest.Tap("btnPause");
 		Host.Run(1f);
 		Assert.Equal(0.07f, game.difficultyChange, 3);
-		JungleLevel.Tap("Resume");
+		MenuTest.Tap("Resume");
 		Host.Run(5f);
 		Assert.Equal(0.4f, game.difficultyChange, 3);
 		JungleLevel.Node<WaveNode>(n => { }).Call();
@@ -125,11 +125,11 @@ public class PauseCameraTests : GameTest, IDisposable
 		Assert.InRange(most, 1f, 20f);
 		Host.Run(2f);
 		Assert.InRange(Quaternion.Angle(cam.transform.rotation, link.transform.rotation), 0f, 0.1f);
-		JungleLevel.Tap("btnPause");
+		MenuTest.Tap("btnPause");
 		link.transform.position += Vector3.up;
 		Host.Step(0.02f);
 		Assert.NotEqual(link.transform.position, cam.transform.position);
-		JungleLevel.Tap("Resume");
+		MenuTest.Tap("Resume");
 
 		// The free camera takes the view at its start, flies by scroll speed and turns with the mouse.
 		FreeCamera free = null;
@@ -159,13 +159,13 @@ public class PauseCameraTests : GameTest, IDisposable
 		ImageEffectManager fx = JungleScene.gameCamera.GetComponentInChildren<ImageEffectManager>();
 		Assert.False(fx.cameraNoize.enabled || fx.nightVisionEffectRenderer.enabled || fx.temperatureEffectRenderer.enabled || fx.bloomOptimized.enabled || fx.upColorSpriteRenderer.enabled);
 
-		JungleLevel.Tap("NightVisionCamera");
+		MenuTest.Tap("NightVisionCamera");
 		Host.Step(0.02f);
 		Assert.True(fx.cameraNoize.enabled && fx.nightVisionEffectRenderer.enabled && !fx.temperatureEffectRenderer.enabled);
 		Assert.Equal(1f, Shader.GetGlobalFloat("_cameraEffectRimLerpValue"));
 		Host.Run(5.3f);
 		Assert.False(fx.cameraNoize.enabled || fx.nightVisionEffectRenderer.enabled);
-		JungleLevel.Tap("TemperatureCamera");
+		MenuTest.Tap("TemperatureCamera");
 		Host.Step(0.02f);
 		Assert.True(fx.temperatureEffectRenderer.enabled && !fx.nightVisionEffectRenderer.enabled);
 

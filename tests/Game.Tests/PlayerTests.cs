@@ -117,7 +117,7 @@ public class PlayerTests : GameTest
 	public void MagazineEmptiesIntoReloadAndAnEmptyGunDoesNotFire()
 	{
 		FPSPlayer p = StartLevel();
-		JungleLevel.Tap("GunSelector");
+		MenuTest.Tap("GunSelector");
 		Host.Run(0.5f);
 		FPSPlayer.WeaponClass rifle = FPSPlayer.GetCurrentWeapon();
 		Assert.Equal("Rifle", rifle.name);
@@ -131,7 +131,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(shots, GameClass.current.useBullet);
 		Assert.Equal(120 - shots, GameClass.current.WeaponList[1].CurrenBulletInGame);
 
-		JungleLevel.Tap("btnReload");
+		MenuTest.Tap("btnReload");
 		Assert.True(p.handAndGunAnimator.GetBool("Reload"));
 		Assert.Equal(0.5f, p.handAndGunAnimator.GetFloat("reloadMultiplier"));
 		// The reload clip ends after the rifle's 2 s reload time.
@@ -153,7 +153,7 @@ public class PlayerTests : GameTest
 		rifle.currentMagazin = rifle.currentAmmo = 0;
 		Human enemy = Enemy(10f);
 		Shoot();
-		JungleLevel.Tap("btnReload");
+		MenuTest.Tap("btnReload");
 		Assert.Equal(1f, enemy.health);
 		Assert.Equal(shots, GameClass.current.useBullet);
 		Assert.False(p.handAndGunAnimator.GetBool("Reload"));
@@ -164,7 +164,7 @@ public class PlayerTests : GameTest
 	public void WeaponsChangeHolsterAndGoToACustomWeaponAndBack()
 	{
 		FPSPlayer p = StartLevel();
-		JungleLevel.Tap("GunSelector");
+		MenuTest.Tap("GunSelector");
 		Host.Step(0.1f);
 		Assert.True(FPSPlayer.IsChangeingWeapon());
 		Assert.Equal(-1, p.handAndGunAnimator.GetInteger("WeaponId"));
@@ -188,7 +188,7 @@ public class PlayerTests : GameTest
 		Assert.Equal("MachineGun", custom.name);
 		Assert.True(custom.isCustomWeapon);
 		Assert.Equal(new[] { 50, 0 }, new[] { custom.fCurrentMagazin, custom.fCurrentAmmo });
-		JungleLevel.Tap("GunSelector");
+		MenuTest.Tap("GunSelector");
 		Host.Run(0.5f);
 		Assert.Same(custom, FPSPlayer.GetCurrentWeapon());
 
@@ -203,13 +203,13 @@ public class PlayerTests : GameTest
 	public void AimScopeCrouchCameraLimitsAndNodeCommands()
 	{
 		FPSPlayer p = StartLevel();
-		JungleLevel.Tap("GunSelector");
+		MenuTest.Tap("GunSelector");
 		Host.Run(0.5f);
-		JungleLevel.Tap("GunSelector");
+		MenuTest.Tap("GunSelector");
 		Host.Run(0.5f);
 		Assert.Equal(Weapon.WeaponType.Snipe, FPSPlayer.GetCurrentWeapon().type);
 		// The aim clip zooms the sniper from 60 to its 20 degrees and shows the scope at its end, and back.
-		JungleLevel.Tap("btnAim");
+		MenuTest.Tap("btnAim");
 		Host.Step(0.1f);
 		Assert.True(p.rootAnimator.GetBool("aim"));
 		Assert.False(HUD_Scope.P.scope.activeSelf);
@@ -217,7 +217,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(20f, GameCamera.instance.worldCam.fieldOfView, 2);
 		Assert.True(HUD_Scope.P.scope.activeSelf);
 		Assert.False(GameCamera.instance.fpsCam.enabled);
-		JungleLevel.Tap("btnAim");
+		MenuTest.Tap("btnAim");
 		Host.Step(0.02f);
 		Assert.False(p.rootAnimator.GetBool("aim"));
 		Assert.False(HUD_Scope.P.scope.activeSelf);
@@ -245,7 +245,7 @@ public class PlayerTests : GameTest
 		Host.Step(0.02f);
 		Assert.True(FPSPlayer.IsCrouch() && p.rootAnimator.GetBool("crouch"));
 		Assert.False(node.isWorking);
-		JungleLevel.Tap("btnCrouch");
+		MenuTest.Tap("btnCrouch");
 		Assert.False(FPSPlayer.IsCrouch());
 		node.command = GameCommands.SetHealth;
 		node._numberValue = 0.4f;
@@ -277,11 +277,11 @@ public class PlayerTests : GameTest
 		clip.Set();
 		Host.Run(1.2f);
 		Assert.True(FPSPlayer.HasFpsClip() && FPSPlayer.HasCover());
-		JungleLevel.Tap("btnCover");
+		MenuTest.Tap("btnCover");
 		Host.Run(1.7f);
 		Assert.Equal(3f, p.transform.position.x, 2);
 		Assert.True(FPSPlayer.HasCover());
-		JungleLevel.Tap("btnCover");
+		MenuTest.Tap("btnCover");
 		Host.Run(1.7f);
 		Assert.Equal(0f, p.transform.position.x, 2);
 		Assert.Empty(Host.Errors);
@@ -379,7 +379,7 @@ public class PlayerTests : GameTest
 		JungleScene.continueMenu.btnContinue.onClick.Invoke();
 		Assert.True(p.isDeath && JungleScene.continueMenu.gameObject.activeSelf);
 		Assert.Equal(150, SaveData.Coin);
-		JungleLevel.Tap("GiveUp");
+		MenuTest.Tap("GiveUp");
 		Assert.True(JungleScene.inGameMenu.FinalResult.activeSelf);
 		Assert.Equal(0, scContinue.UsedContinue);
 		Assert.Empty(Host.Errors);

@@ -35,7 +35,7 @@ public class PowerItemTests : GameTest
 		Assert.InRange(anim.yAngle, 20f, 30f);
 		Assert.False(enemy.isDeath);
 		// No reload: the magazine fills at once.
-		JungleLevel.Tap("btnReload");
+		MenuTest.Tap("btnReload");
 		Assert.Equal(12, FPSPlayer.GetCurrentWeapon().currentMagazin);
 
 		// Slow motion stretches the 5 s timers: air support and artillery have struck by now.
@@ -96,7 +96,7 @@ public class PowerItemTests : GameTest
 		PlayerTests.StartLevel();
 		ImageEffectManager effects = Object.FindObjectOfType<ImageEffectManager>();
 		scInGamePowerItem night = Item("NightVisionCamera");
-		night.GetComponent<Button>().onClick.Invoke();
+		MenuTest.Tap("NightVisionCamera");
 		Host.Run(1f);
 		Assert.True(effects.nightVisionEffectRenderer.enabled);
 

@@ -18,7 +18,7 @@ public abstract class MenuTest : GameTest, IDisposable
 		Host.Run(0.2f);
 	}
 
-	/// <summary>The active control of that name on the screen.</summary>
+	/// <summary>The active control of that name on the screen (the menu's or the level's).</summary>
 	public static T Find<T>(string name) where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name); }
 
 	/// <summary>Taps the active button of that name.</summary>
