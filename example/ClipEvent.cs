@@ -21,10 +21,13 @@ public class ClipEvent : MonoBehaviour
 
 	IEnumerator Play()
 	{
-		if (seconds > 0f) yield return new WaitForSeconds(seconds);
-		else yield return new WaitForEndOfFrame();
+		if (seconds > 0f)
+			yield return new WaitForSeconds(seconds);
+		else
+			yield return new WaitForEndOfFrame();
 		Animator animator = GetComponent<Animator>();
-		while ((animator && !animator.enabled) || (heldBy && heldBy.activeInHierarchy)) yield return null;
+		while ((animator && !animator.enabled) || (heldBy && heldBy.activeInHierarchy))
+			yield return null;
 		SendMessage("End");
 	}
 }

@@ -8,8 +8,17 @@ public class TickClip : MonoBehaviour
 
 	void Update()
 	{
-		if (!GetComponent<Animator>().GetBool("work")) played = 0f;
-		else if ((played += Time.deltaTime) >= 1f) { played -= 1f; SendMessage("Tick"); }
+		if (!GetComponent<Animator>().GetBool("work"))
+		{
+			played = 0f;
+			return;
+		}
+		played += Time.deltaTime;
+		if (played >= 1f)
+		{
+			played -= 1f;
+			SendMessage("Tick");
+		}
 	}
 }
 
@@ -22,8 +31,17 @@ public class ReloadClip : MonoBehaviour
 	void Update()
 	{
 		Animator animator = GetComponent<Animator>();
-		if (!animator.GetBool("Reload")) played = 0f;
-		else if ((played += Time.deltaTime) * animator.GetFloat("reloadMultiplier") >= 1f) { played = 0f; FPSPlayer.OnReloaded(); }
+		if (!animator.GetBool("Reload"))
+		{
+			played = 0f;
+			return;
+		}
+		played += Time.deltaTime;
+		if (played * animator.GetFloat("reloadMultiplier") >= 1f)
+		{
+			played = 0f;
+			FPSPlayer.OnReloaded();
+		}
 	}
 }
 
@@ -38,7 +56,9 @@ public class AimClip : MonoBehaviour
 		FPSAnimSystem anim = GetComponent<FPSAnimSystem>();
 		float was = anim.anim_amingAlignment;
 		anim.anim_amingAlignment = Mathf.MoveTowards(was, GetComponent<Animator>().GetBool("aim") ? 1f : 0f, Time.deltaTime / seconds);
-		if (was < 1f && anim.anim_amingAlignment == 1f) SendMessage("ScopeOn");
-		else if (was == 1f && anim.anim_amingAlignment < 1f) SendMessage("ScopeOff");
+		if (was < 1f && anim.anim_amingAlignment == 1f)
+			SendMessage("ScopeOn");
+		else if (was == 1f && anim.anim_amingAlignment < 1f)
+			SendMessage("ScopeOff");
 	}
 }

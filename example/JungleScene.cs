@@ -40,10 +40,8 @@ public static class JungleScene
 	public static MissionNode startNode;
 	public static CheckFlagNode gateNode;
 	/// <summary>The two enemy soldiers ahead of the player: the nearer in the crosshair's line, the farther 1 m aside, where
-	/// the aim assist of the shot that kills the nearer turns the crosshair; none when <see cref="withSoldiers"/> is off.</summary>
+	/// the aim assist of the shot that kills the nearer turns the crosshair.</summary>
 	public static Human[] soldiers;
-	/// <summary>Off, the scene is built without its soldiers (tests that add their own).</summary>
-	public static bool withSoldiers = true;
 	/// <summary>The Weapon prefab soldiers made by <see cref="MakeSoldier"/> carry.</summary>
 	public static GameObject soldierWeaponPrefab;
 
@@ -90,24 +88,20 @@ public static class JungleScene
 		return new GameData.Weapons_Menu.Weapons { Object_weapon = o, CurrenBulletInGame = bulletsInGame };
 	}
 
-	/// <summary>Kills the scene's soldiers, so the mission's gate passes on to LevelDone.</summary>
-	public static void EndLevel()
-	{
-		foreach (Human s in soldiers) s.DeathForce();
-	}
-
 	/// <summary>An AI soldier (Human with HumanSetup, a Weapon prefab, bones and DamageColliders with SphereColliders
 	/// on the DamageCollider layer: body on the Spine, head on the Head bone), standing at position and facing
 	/// lookAt. It fights the actor tags in enemies. Built like a scene object, so it wakes when this returns.</summary>
 	public static Human MakeSoldier(Vector3 position, Vector3 lookAt, string actorTag = "Khareji", string actorName = "Soldier", params string[] enemies)
 	{
 		Human human = null;
-		Host.Build(() => {
+		Host.Build(() =>
+		{
 			var go = new GameObject(actorName);
 			go.transform.position = position;
 			Vector3 dir = lookAt - position;
 			dir.y = 0f;
-			if (dir.sqrMagnitude > 0.0001f) go.transform.rotation = Quaternion.LookRotation(dir);
+			if (dir.sqrMagnitude > 0.0001f)
+				go.transform.rotation = Quaternion.LookRotation(dir);
 			Transform hips = Child("Hips", go.transform, new Vector3(0f, 1f, 0f));
 			Transform spine = Child("Spine", hips, new Vector3(0f, 0.2f, 0f));
 			Transform head = Child("Head", spine, new Vector3(0f, 0.45f, 0f));
@@ -162,7 +156,7 @@ public static class JungleScene
 		BuildInGameMenu();
 		player = BuildPlayer();
 		gameManager.fpsPlayer = player;
-		soldiers = withSoldiers ? new[] { MakeSoldier(new Vector3(0f, 0f, 12f), Vector3.zero), MakeSoldier(new Vector3(1f, 0f, 18f), Vector3.zero) } : new Human[0];
+		soldiers = new[] { MakeSoldier(new Vector3(0f, 0f, 12f), Vector3.zero), MakeSoldier(new Vector3(1f, 0f, 18f), Vector3.zero) };
 		BuildNodeSystem();
 	}
 
@@ -283,6 +277,7 @@ public static class JungleScene
 		var bars = Scenes.Ui("HealthBars", r, typeof(HUD_HEATHBAR_SYSTEM)).GetComponent<HUD_HEATHBAR_SYSTEM>();
 		bars.container = Scenes.Ui("Container", bars.transform).transform;
 		bars.sampleBar = Img("Bar", bars.transform);
+		bars.sampleBar.type = Image.Type.Filled;
 
 		var blood = Scenes.Ui("DirectionBlood", r, typeof(HUD_DIRECTIONBLOOD)).GetComponent<HUD_DIRECTIONBLOOD>();
 		blood.container = (RectTransform)Scenes.Ui("Container", blood.transform).transform;
@@ -326,6 +321,7 @@ public static class JungleScene
 			item.itemName = n;
 			item.TotalItem = Label("Total", item.transform);
 			item.Filler = Img("Filler", item.transform);
+			item.Filler.type = Image.Type.Filled;
 			item.GetComponent<Button>().onClick.AddListener(item.Use);
 		}
 
@@ -483,7 +479,11 @@ public static class JungleScene
 			root = root, aimTransform = Child("Aim", root.transform, new Vector3(0f, 0.2f, 0.3f)), icon = Scenes.Art(name),
 			fireAudioClip = AudioClip.Create(name + "Fire", 0.3f), noAmmoClip = AudioClip.Create("NoAmmo", 0.2f),
 			walkAnimSettings = new FpsWeaponAnimGeneratorParams(), runAnimSettings = new FpsWeaponAnimGeneratorParams() };
-		if (type == Weapon.WeaponType.Snipe) { w.aimFov = 20f; w.aimFov_ZoomMax = 8f; }
+		if (type == Weapon.WeaponType.Snipe)
+		{
+			w.aimFov = 20f;
+			w.aimFov_ZoomMax = 8f;
+		}
 		w.renderers.Add(root.AddComponent<MeshRenderer>());
 		return w;
 	}
@@ -524,7 +524,8 @@ public static class JungleScene
 	static Transform Child(string name, Transform parent, Vector3 localPosition, params Type[] types)
 	{
 		var go = new GameObject(name, types);
-		if (parent != null) go.transform.SetParent(parent, false);
+		if (parent != null)
+			go.transform.SetParent(parent, false);
 		go.transform.localPosition = localPosition;
 		return go.transform;
 	}

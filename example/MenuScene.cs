@@ -35,10 +35,7 @@ public static partial class Scenes
 	static void MainMenus()
 	{
 		// Managers first: LanguageText finds LanguageManager when its text is enabled.
-		Language = new GameObject("LanguageManager").AddComponent<LanguageManager>();
-		Language.enFont = new Font("en");
-		Language.faFont = new Font("fa");
-		LoadInto("language.json", Language);
+		Language = LanguageFromData();
 
 		GameData data = new GameObject("GameData").AddComponent<GameData>();
 		LoadGameData(data);
@@ -189,7 +186,8 @@ public static partial class Scenes
 		LoadInto("message.json", Message);
 		JArray icons = (JArray)JObject.Parse(System.IO.File.ReadAllText(DataPath("message.json")))["iconNames"];
 		Message.icons = new Sprite[icons.Count];
-		for (int i = 0; i < icons.Count; i++) Message.icons[i] = Art((string)icons[i]);
+		for (int i = 0; i < icons.Count; i++)
+			Message.icons[i] = Art((string)icons[i]);
 
 		SyncBoard = new GameObject("SyncLeaderBoard").AddComponent<SyncLeaderBoard>();
 		new GameObject("RewardOP").AddComponent<RewardOP>();
@@ -211,8 +209,10 @@ public static partial class Scenes
 			e.Object_Equipment.Sprite = Art(e.Object_Equipment.Name);
 			e.Object_Equipment.BulletSprite = Art(e.Object_Equipment.Name + "_bullet");
 		}
-		foreach (var g in data.shop.PacksGoldIran) g.icon = Art(g.Name);
-		foreach (var g in data.shop.PacksGoldInternational) g.icon = Art(g.Name);
+		foreach (var g in data.shop.PacksGoldIran)
+			g.icon = Art(g.Name);
+		foreach (var g in data.shop.PacksGoldInternational)
+			g.icon = Art(g.Name);
 	}
 
 	/// <summary>
@@ -273,7 +273,11 @@ public static partial class Scenes
 	{
 		Toggle t = Ui(name, parent, typeof(Image), typeof(Toggle)).GetComponent<Toggle>();
 		t.group = group;
-		t.onValueChanged.AddListener(on => { if (on || group == null) onChange(); });
+		t.onValueChanged.AddListener(on =>
+		{
+			if (on || group == null)
+				onChange();
+		});
 		return t;
 	}
 

@@ -26,30 +26,32 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The logo scene. The logo Animator's clip (a <see cref="ClipEvent"/> of 2 s on Ctrl_Logo's object)
-	/// ends with the event End: Ctrl_Logo.End hides the first two logos, shows Logo_Infinity_War and, when
+	/// ends with the event End: Ctrl_Logo.End hides the first two logos, shows the title logo and, when
 	/// the internet check passed, loads MainMenus; without a connection it shows the quit message.
-	/// LogoLevel sits on Logo_Infinity_War, whose own clip (0 s) sends End at the end of the frame in which
+	/// LogoLevel sits on the title logo, whose own clip (0 s) sends End at the end of the frame in which
 	/// Ctrl_Logo.End showed it. SceneManager.LoadScene is processed at the end of the frame and the last
 	/// call wins, so LogoLevel's choice (FirstVideo on a first launch, else MainMenus) replaces the
 	/// MainMenus that Ctrl_Logo asked for in that same frame. That clip is held while the quit message is
 	/// shown, so without a connection nothing is loaded and the player stays on the message (TryAgain
-	/// reloads Logo).
+	/// reloads Logo). The message's text is in the saved language.
 	/// </summary>
 	static void Logo()
 	{
+		LanguageFromData();
 		GameObject root = Ui("Ctrl_Logo", null, typeof(Animator));
 		CtrlLogo = root.AddComponent<Ctrl_Logo>();
 		ClipEvent clip = root.AddComponent<ClipEvent>();
 		clip.seconds = 2f;
 		CtrlLogo.Logo_Zalvonex = Ui("Logo_Zalvonex", root.transform, typeof(Image));
 		CtrlLogo.Logo_Ralrero = Ui("Logo_Ralrero", root.transform, typeof(Image));
-		GameObject title = Ui("Logo_Infinity_War", root.transform, typeof(Image), typeof(Animator));
+		GameObject title = Ui("TitleLogo", root.transform, typeof(Image), typeof(Animator));
 		title.SetActive(false);
 		CtrlLogo.Logo_Infinity_War = title;
 
 		GameObject quit = Ui("Mssage_Quit", root.transform, typeof(Image));
 		quit.SetActive(false);
 		CtrlLogo.Mssage_Quit = quit;
+		Label("Text", quit.transform, "keymsgnointernet");
 		Btn("Quit", quit.transform, CtrlLogo.QuitGame);
 		Btn("TryAgain", quit.transform, CtrlLogo.TryAgain);
 
@@ -86,6 +88,16 @@ public static partial class Scenes
 		JsonConvert.PopulateObject(File.ReadAllText(DataPath(file)), target);
 	}
 
+	/// <summary>A LanguageManager with the translations of data/language.json.</summary>
+	static LanguageManager LanguageFromData()
+	{
+		LanguageManager language = new GameObject("LanguageManager").AddComponent<LanguageManager>();
+		language.enFont = new Font("en");
+		language.faFont = new Font("fa");
+		LoadInto("language.json", language);
+		return language;
+	}
+
 	/// <summary>A UI object (RectTransform) under parent with the given components.</summary>
 	public static GameObject Ui(string name, Transform parent, params Type[] components)
 	{
@@ -93,7 +105,8 @@ public static partial class Scenes
 		all[0] = typeof(RectTransform);
 		components.CopyTo(all, 1);
 		GameObject go = new GameObject(name, all);
-		if (parent != null) go.transform.SetParent(parent, false);
+		if (parent != null)
+			go.transform.SetParent(parent, false);
 		return go;
 	}
 
@@ -101,7 +114,8 @@ public static partial class Scenes
 	public static Text Label(string name, Transform parent, string key = null)
 	{
 		GameObject go = Ui(name, parent, typeof(Text));
-		if (key != null) go.AddComponent<LanguageText>().key = key;
+		if (key != null)
+			go.AddComponent<LanguageText>().key = key;
 		return go.GetComponent<Text>();
 	}
 
@@ -109,7 +123,8 @@ public static partial class Scenes
 	public static Button Btn(string name, Transform parent, UnityEngine.Events.UnityAction onClick = null)
 	{
 		Button b = Ui(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
-		if (onClick != null) b.onClick.AddListener(onClick);
+		if (onClick != null)
+			b.onClick.AddListener(onClick);
 		return b;
 	}
 

@@ -138,7 +138,7 @@ public class AccountTests : MenuTest
 
 		Host.Run(0.1f);
 		Open("btnWeapons");
-		Scenes.Menu.Back();
+		Escape();
 		Open("btnProfile");
 		Click(Scenes.Profile.UnSub);
 		Host.Run(0.1f);

@@ -8,7 +8,8 @@ using Xunit;
 
 /// <summary>
 /// Base of every test: a fresh player (no objects, time 0), its own PlayerPrefs and backend folder,
-/// the scene builders of the start registered (Jungle without its soldiers), and the web stand-in running on this machine.
+/// the scene builders of the start registered (Jungle with its two soldiers taken out after the build),
+/// no continue bought yet, and the web stand-in running on this machine.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -26,7 +27,17 @@ public abstract class GameTest : IDisposable
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Host.Reset();
 		Scenes.Register();
-		JungleScene.withSoldiers = false;
+		Host.RegisterScene("Jungle", () =>
+		{
+			JungleScene.Build();
+			foreach (Human soldier in JungleScene.soldiers)
+			{
+				soldier.gameObject.SetActive(false);
+				UnityEngine.Object.Destroy(soldier.gameObject);
+			}
+		});
+		scContinue.UsedContinue = 0;
+		scContinue.currentRequiredGem = 0;
 	}
 
 	public void Dispose()

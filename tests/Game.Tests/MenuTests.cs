@@ -37,13 +37,6 @@ public class MenuTests : GameTest, IDisposable
 		Host.Run(0.2f);
 	}
 
-	static void Escape()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		Host.Step(0.02f);
-		Input.SetKey(KeyCode.Escape, false);
-	}
-
 	static (float, float) Mixers(string name)
 	{
 		Scenes.MixerHud.GetFloat(name, out float hud);

@@ -34,20 +34,13 @@ public class MissionTests : GameTest
 	/// <summary>Taps fire at the soldier in the crosshair until he dies (at most 8 shots).</summary>
 	static void Kill(Human soldier)
 	{
-		for (int i = 0; i < 8 && !soldier.isDeath; i++)
-		{
-			JungleLevel.Fire(true);
-			Host.Step(0.02f);
-			JungleLevel.Fire(false);
-			Host.Run(0.3f);
-		}
+		for (int i = 0; i < 8 && !soldier.isDeath; i++) JungleLevel.Shoot();
 		Assert.True(soldier.isDeath);
 	}
 
 	[Fact]
 	public void LevelAndMissionFromGameClassRunAndLevelDoneShowsTheResults()
 	{
-		JungleScene.withSoldiers = true;
 		Recorder first = null, other = null;
 		Mission mission0 = null;
 		Level level2 = null;
@@ -90,6 +83,9 @@ public class MissionTests : GameTest
 		Assert.True(GameManager.P.pause);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(GameClass.current.LevelIsDone);
+		MenuTest.Tap("btnMenu");
+		Host.Run(0.5f);
+		Assert.Equal("MainMenus", SceneManager.GetActiveScene().name);
 		Assert.Empty(Host.Errors);
 	}
 

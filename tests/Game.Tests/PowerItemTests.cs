@@ -12,6 +12,15 @@ public class PowerItemTests : GameTest
 		return JungleScene.powerItems.GetComponentsInChildren<scInGamePowerItem>(true).First(i => i.itemName == name);
 	}
 
+	/// <summary>The player dies and taps Continue (with coins for it).</summary>
+	static void Revive()
+	{
+		SaveData.Coin = 100;
+		FPSPlayer.Death();
+		Host.Run(2.5f);
+		MenuTest.Tap("Continue");
+	}
+
 	[Fact]
 	public void EveryItemRunsItsEffectForItsTimeThenTurnsOffAndHidesItsButton()
 	{
@@ -71,7 +80,7 @@ public class PowerItemTests : GameTest
 		Assert.InRange(shield.Filler.fillAmount, 0.7f, 0.9f);
 
 		// The revive stops every running item; its own shield stays on for 6 s.
-		GameManager.SaveMe();
+		Revive();
 		Host.Step(0.02f);
 		Assert.Equal(0f, shield.Filler.fillAmount);
 		Assert.True(ShieldPowerup.IsActive());
@@ -100,7 +109,7 @@ public class PowerItemTests : GameTest
 		Host.Run(1f);
 		Assert.True(effects.nightVisionEffectRenderer.enabled);
 
-		GameManager.SaveMe();
+		Revive();
 		Host.Step(0.02f);
 		Assert.False(effects.nightVisionEffectRenderer.enabled);
 		Assert.False(night.gameObject.activeSelf);

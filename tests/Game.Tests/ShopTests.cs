@@ -24,6 +24,14 @@ public abstract class MenuTest : GameTest, IDisposable
 	/// <summary>Taps the active button of that name.</summary>
 	public static void Tap(string name) { Find<Button>(name).onClick.Invoke(); }
 
+	/// <summary>The back key (Escape) pressed for one frame.</summary>
+	public static void Escape()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		Host.Step(0.02f);
+		Input.SetKey(KeyCode.Escape, false);
+	}
+
 	protected static void Click(GameObject go) { go.GetComponent<Button>().onClick.Invoke(); }
 
 	/// <summary>Opens a page with its button and runs one frame.</summary>

@@ -77,7 +77,6 @@ namespace UnityEngine
 			Time.realtimeSinceStartup += seconds;
 			Time.scaledDelta = seconds * Time.timeScale;
 			Time.time += Time.scaledDelta;
-			Time.timeSinceLevelLoad += Time.scaledDelta;
 
 			foreach (MonoBehaviour b in Live()) if (!b.started) { b.started = true; Call(b, "Start"); }
 			Time.inFixedStep = true;
@@ -304,9 +303,7 @@ namespace UnityEngine
 			foreach (GameObject go in SceneObjects().Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray()) DestroyNow(go);
 			timed.RemoveAll(t => true);
 			SceneManagement.SceneManager.activeName = name;
-			Time.timeSinceLevelLoad = 0f;
 			Build(builder);
-			SceneManagement.SceneManager.RaiseLoaded(name);
 		}
 
 		static void Call(MonoBehaviour b, string name)

@@ -109,8 +109,7 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		public event Action<AsyncOperation> completed;
-		internal void Complete() { done = true; completed?.Invoke(this); }
+		internal void Complete() { done = true; }
 	}
 
 	public sealed class Coroutine : YieldInstruction

@@ -1,10 +1,6 @@
 // Stand-in for the Unity engine: SceneManager builds scenes through the builders the host registered.
-using System;
-
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0 }
-
 	public struct Scene
 	{
 		public string name { get; internal set; }
@@ -13,8 +9,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		internal static string activeName;
-
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
 		public static Scene GetActiveScene() { return new Scene { name = activeName }; }
 
@@ -25,11 +19,6 @@ namespace UnityEngine.SceneManagement
 			Host.pendingScene = sceneName;
 			Host.pendingOperation = new AsyncOperation();
 			return Host.pendingOperation;
-		}
-
-		internal static void RaiseLoaded(string name)
-		{
-			sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
 		}
 	}
 }

@@ -14,12 +14,11 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
 
 		internal static void ResetAll()
 		{
-			time = fixedTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = scaledDelta = 0f;
+			time = fixedTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = scaledDelta = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;

@@ -17,7 +17,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class UnityWebRequest : IDisposable
@@ -100,7 +99,7 @@ namespace UnityEngine.Networking
                 error = e is OperationCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
             isDone = true;
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             op.Complete();
             return op;
         }

@@ -26,7 +26,6 @@ namespace UnityEngine.AI
 		public bool autoRepath { get; set; } = true;
 		public bool updatePosition { get; set; } = true;
 		public bool updateRotation { get; set; } = true;
-		public bool isStopped { get; set; }
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
 		/// <summary>The agent's simulated position: the transform's position until set.</summary>
@@ -48,7 +47,7 @@ namespace UnityEngine.AI
 		{
 			get
 			{
-				if (!enabled || isStopped || !target.HasValue || remainingDistance <= Math.Max(stoppingDistance, 1e-4f)) return Vector3.zero;
+				if (!enabled || !target.HasValue || remainingDistance <= Math.Max(stoppingDistance, 1e-4f)) return Vector3.zero;
 				return (target.Value - nextPosition).normalized * speed;
 			}
 		}

@@ -24,11 +24,10 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
     }
 
-    public enum EventTriggerType { PointerDown = 2, PointerUp = 3, Drag = 5 }
+    public enum EventTriggerType { PointerDown, PointerUp, Drag }
 
     /// <summary>Hands the pointer events the host delivers to the entries of their type.</summary>
     public class EventTrigger : MonoBehaviour
@@ -51,8 +50,8 @@ namespace UnityEngine.EventSystems
                 if (entry.eventID == id) entry.callback.Invoke(eventData);
         }
 
-        public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
-        public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+        public void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+        public void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
+        public void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
     }
 }

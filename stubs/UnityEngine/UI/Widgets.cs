@@ -30,7 +30,10 @@ namespace UnityEngine.UI
     {
         float m_FillAmount = 1f;
 
+        public enum Type { Simple, Filled }
+
         public Sprite sprite { get; set; }
+        public Type type { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
