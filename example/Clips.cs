@@ -22,8 +22,9 @@ public class TickClip : MonoBehaviour
 	}
 }
 
-/// <summary>The hands' reload clip: once the Animator's Reload trigger is set it plays for 1 / reloadMultiplier
-/// seconds, and its end event reaches the player's static FPSPlayer.OnReloaded (which resets the trigger).</summary>
+/// <summary>The hands' reload clip: once the Animator's Reload trigger is set its state, tagged Reloading on layer 0,
+/// plays for 1 / reloadMultiplier seconds, and its end event reaches the player's static FPSPlayer.OnReloaded (which
+/// resets the trigger).</summary>
 public class ReloadClip : MonoBehaviour
 {
 	float played;
@@ -34,12 +35,15 @@ public class ReloadClip : MonoBehaviour
 		if (!animator.GetBool("Reload"))
 		{
 			played = 0f;
+			animator.SetStateTag(0, null);
 			return;
 		}
+		animator.SetStateTag(0, "Reloading");
 		played += Time.deltaTime;
 		if (played * animator.GetFloat("reloadMultiplier") >= 1f)
 		{
 			played = 0f;
+			animator.SetStateTag(0, null);
 			FPSPlayer.OnReloaded();
 		}
 	}

@@ -1,6 +1,6 @@
 // The level scene "Jungle", built as the Unity player would deserialize it: the level's managers, the HUD
 // singletons, the player with his weapons, two enemy soldiers ahead and a NodeSystem with one level and mission
-// (Start -> both soldiers' deaths -> gate -> LevelDone).
+// (Start -> the player's place with its cover point, and both soldiers' deaths -> gate -> LevelDone).
 // Blank placeholders stand in for art. Tests reach the objects through JungleScene's fields and add enemies and nodes.
 using System;
 using System.Collections.Generic;
@@ -35,7 +35,7 @@ public static class JungleScene
 	public static NodeSystem nodeSystem;
 	public static Level level;
 	public static Mission mission;
-	/// <summary>Start -> each soldier's death (DynamicEventNode OnDeath -> CheckFlagNode State) -> gate (CheckFlagNode, all
+	/// <summary>Start -> the player's place (FpsClipNode), and each soldier's death (DynamicEventNode OnDeath -> CheckFlagNode State) -> gate (CheckFlagNode, all
 	/// input states on) -> LevelDone.</summary>
 	public static MissionNode startNode;
 	public static CheckFlagNode gateNode;
@@ -341,7 +341,10 @@ public static class JungleScene
 		On(cheats, EventTriggerType.Drag, cheatManager.Event_Drag);
 		On(cheats, EventTriggerType.PointerUp, cheatManager.Event_Up);
 
-		// The touch controls.
+		// The touch controls: the look area first, under the buttons.
+		EventTrigger look = Scenes.Ui("LookPad", r, typeof(Image), typeof(EventTrigger)).GetComponent<EventTrigger>();
+		On(look, EventTriggerType.Drag, e => InputSystem.SetDeltaAxis(((PointerEventData)e).delta));
+		On(look, EventTriggerType.PointerUp, e => InputSystem.SetDeltaAxis(Vector2.zero));
 		EventTrigger fire = Scenes.Ui("btnFire", r, typeof(Image), typeof(EventTrigger)).GetComponent<EventTrigger>();
 		On(fire, EventTriggerType.PointerDown, e => FPSPlayer.FireDown());
 		On(fire, EventTriggerType.PointerUp, e => FPSPlayer.FireUp());
@@ -506,6 +509,13 @@ public static class JungleScene
 		MissionNode levelDoneNode = Child("LevelDone", mission.transform, Vector3.right * 3f, typeof(MissionNode)).GetComponent<MissionNode>();
 		levelDoneNode.type = MissionNode.MissionNodeType.LevelDone;
 		gateNode.nextLines.Add(new NextLineNode { node = levelDoneNode });
+		// The player's place: an FpsClip of no path where he stands, with a cover point 2 m to his left, set at the mission's start.
+		FpsClip place = Child("PlayerPlace", mission.transform, Vector3.zero, typeof(FpsClip)).GetComponent<FpsClip>();
+		place.length = 0f;
+		place.coverPoint = Child("Cover", place.transform, Vector3.left * 2f);
+		FpsClipNode placeNode = Child("SetPlayerPlace", mission.transform, Vector3.right, typeof(FpsClipNode)).GetComponent<FpsClipNode>();
+		placeNode.clip = place;
+		startNode.nextLines.Add(new NextLineNode { node = placeNode });
 		foreach (Human s in soldiers)
 		{
 			var death = Child(s.name + "Death", mission.transform, Vector3.right, typeof(DynamicEventNode), typeof(VariableNode)).GetComponent<DynamicEventNode>();

@@ -74,12 +74,16 @@ public class PauseCameraTests : GameTest, IDisposable
 		JungleLevel.Start(GameClass.Difficulty.Medium);
 		GameManager game = GameManager.P;
 		Assert.Equal(0.2f, game.difficultyBase);
-		// Medium rises 0.14 a second, up to base + 0.2.
-		Assert.Equal(0.07f, game.difficultyChange, 3);
+		// Medium rises 0.14 a second, up to base + 0.2, from the frame in which the mission's start set the
+		// player's place (an FpsClipNode, which resets the rise).
+		float risen = game.difficultyChange;
+		Assert.InRange(risen, 0.05f, 0.07f);
 		MenuTest.Tap("btnPause");
 		Host.Run(1f);
-		Assert.Equal(0.07f, game.difficultyChange, 3);
+		Assert.Equal(risen, game.difficultyChange);
 		MenuTest.Tap("Resume");
+		Host.Run(0.5f);
+		Assert.Equal(risen + 0.07f, game.difficultyChange, 3);
 		Host.Run(5f);
 		Assert.Equal(0.4f, game.difficultyChange, 3);
 		JungleLevel.Node<WaveNode>(n => { }).Call();

@@ -37,6 +37,17 @@ public class PlayerTests : GameTest
 		Host.Step(0.02f);
 	}
 
+	/// <summary>A drag on the look pad that turns the view up by that many degrees in one frame.</summary>
+	static void LookUp(float degrees)
+	{
+		EventTrigger pad = MenuTest.Find<EventTrigger>("LookPad");
+		pad.OnPointerDown(new PointerEventData(null));
+		pad.OnDrag(new PointerEventData(null) { delta = new Vector2(0f, -degrees / InputSystem.ControlSensitivity) });
+		Host.Step(0.02f);
+		pad.OnPointerUp(new PointerEventData(null));
+		Host.Step(0.02f);
+	}
+
 	static bool HeadShotSoundAt(float pitch)
 	{
 		return Object.FindObjectsOfType<AudioSource>().Any(a => a.clip == ShareResources.instacnce.headShotAudioFx && Mathf.Abs(a.pitch - pitch) < 0.001f);
@@ -57,7 +68,9 @@ public class PlayerTests : GameTest
 		Assert.Equal(new[] { 30, 90 }, new[] { rifle.currentMagazin, rifle.currentAmmo });
 		Assert.Equal(2f, rifle.reloadTime);
 
-		Human a = Enemy(12f, head: true);
+		// The chest is in the crosshair; a look drag of atan(0.45 / 12) up puts the head there.
+		Human a = Enemy(12f);
+		LookUp(2.15f);
 		Shoot();
 		Assert.True(a.isDeath);
 		Assert.Equal(new[] { 1, 1, 3, 1 }, new[] { GameClass.current.kill, GameClass.current.headShot, GameClass.current.xp, GameClass.current.useBullet });
@@ -67,6 +80,7 @@ public class PlayerTests : GameTest
 		Assert.Equal(11, pistol.currentMagazin);
 		Assert.Equal(-1, GameClass.current.WeaponList[0].CurrenBulletInGame);
 
+		LookUp(-2.15f);
 		Host.Run(1f);
 		Human b = Enemy(9f, head: true);
 		Shoot();
@@ -134,8 +148,12 @@ public class PlayerTests : GameTest
 		MenuTest.Tap("btnReload");
 		Assert.True(p.handAndGunAnimator.GetBool("Reload"));
 		Assert.Equal(0.5f, p.handAndGunAnimator.GetFloat("reloadMultiplier"));
-		// The reload clip ends after the rifle's 2 s reload time.
-		Host.Run(1.9f);
+		// While the reload clip plays the gun holds fire; the clip ends after the rifle's 2 s reload time.
+		Host.Step(0.02f);
+		JungleLevel.Fire(true);
+		Host.Run(0.3f);
+		JungleLevel.Fire(false);
+		Host.Run(1.58f);
 		Assert.Equal(30 - shots, rifle.currentMagazin);
 		Host.Run(0.2f);
 		Assert.Equal(new[] { 30, 90 - shots }, new[] { rifle.currentMagazin, rifle.currentAmmo });
@@ -266,20 +284,12 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void CoverChangeWalksToTheCoverPointAndBack()
 	{
+		// The mission's start sets the player on his place, whose cover point is 2 m to his left.
 		FPSPlayer p = StartLevel();
-		FpsClip clip = null;
-		Host.Build(() => {
-			clip = new GameObject("Clip", typeof(FpsClip)).GetComponent<FpsClip>();
-			clip.coverPoint = new GameObject("Cover").transform;
-			clip.coverPoint.SetParent(clip.transform);
-			clip.coverPoint.localPosition = new Vector3(3f, 0f, 0f);
-		});
-		clip.Set();
-		Host.Run(1.2f);
 		Assert.True(FPSPlayer.HasFpsClip() && FPSPlayer.HasCover());
 		MenuTest.Tap("btnCover");
 		Host.Run(1.7f);
-		Assert.Equal(3f, p.transform.position.x, 2);
+		Assert.Equal(-2f, p.transform.position.x, 2);
 		Assert.True(FPSPlayer.HasCover());
 		MenuTest.Tap("btnCover");
 		Host.Run(1.7f);

@@ -22,9 +22,12 @@ namespace UnityEngine
 		public string[] layerNames = { "Base Layer" };
 	}
 
+	/// <summary>The state a layer plays now, known here by its tag alone.</summary>
 	public struct AnimatorStateInfo
 	{
-		public bool IsTag(string tag) { return false; }
+		internal string tag;
+
+		public bool IsTag(string tag) { return tag == this.tag; }
 	}
 
 	public partial class Animator : Behaviour
@@ -32,6 +35,7 @@ namespace UnityEngine
 		readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 		readonly Dictionary<int, int> ints = new Dictionary<int, int>();
 		readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
+		readonly Dictionary<int, string> stateTags = new Dictionary<int, string>();
 
 		public Avatar avatar { get; set; }
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -56,7 +60,9 @@ namespace UnityEngine
 		public void Play(string stateName, int layer) { }
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { tag = stateTags.TryGetValue(layerIndex, out string t) ? t : null }; }
+		/// <summary>The host's (not Unity's): the tag of the state the layer plays now (null: untagged), as the controller's clips set it.</summary>
+		public void SetStateTag(int layerIndex, string tag) { stateTags[layerIndex] = tag; }
 
 		public int GetLayerIndex(string layerName)
 		{
