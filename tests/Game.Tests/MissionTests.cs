@@ -34,7 +34,8 @@ public class MissionTests : GameTest
 	/// <summary>Taps fire at the soldier in the crosshair until he dies (at most 8 shots).</summary>
 	static void Kill(Human soldier)
 	{
-		for (int i = 0; i < 8 && !soldier.isDeath; i++) JungleLevel.Shoot();
+		for (int i = 0; i < 8 && !soldier.isDeath; i++)
+			JungleLevel.Shoot();
 		Assert.True(soldier.isDeath);
 	}
 

@@ -60,7 +60,7 @@ namespace UnityEngine
 		public void Play(string stateName, int layer) { }
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { tag = stateTags.TryGetValue(layerIndex, out string t) ? t : null }; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { tag = stateTags.GetValueOrDefault(layerIndex) }; }
 		/// <summary>The host's (not Unity's): the tag of the state the layer plays now (null: untagged), as the controller's clips set it.</summary>
 		public void SetStateTag(int layerIndex, string tag) { stateTags[layerIndex] = tag; }
 
