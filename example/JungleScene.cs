@@ -343,7 +343,7 @@ public static class JungleScene
 
 		// The touch controls: the look area first, under the buttons.
 		EventTrigger look = Scenes.Ui("LookPad", r, typeof(Image), typeof(EventTrigger)).GetComponent<EventTrigger>();
-		On(look, EventTriggerType.Drag, e => InputSystem.SetDeltaAxis(((PointerEventData)e).delta));
+		On(look, EventTriggerType.Drag, Look);
 		On(look, EventTriggerType.PointerUp, e => InputSystem.SetDeltaAxis(Vector2.zero));
 		EventTrigger fire = Scenes.Ui("btnFire", r, typeof(Image), typeof(EventTrigger)).GetComponent<EventTrigger>();
 		On(fire, EventTriggerType.PointerDown, e => FPSPlayer.FireDown());
@@ -354,6 +354,13 @@ public static class JungleScene
 		Scenes.Btn("btnCover", r, () => FPSPlayer.instance.StartCoroutine(FPSPlayer.ChangeCover()));
 		Scenes.Btn("btnPause", r, GameManager.Pause).onClick.AddListener(() => scInGameMenu.Instance.ShowPauseMenu());
 		return root;
+	}
+
+	/// <summary>A look pad drag turns the view as the mouse does: y negated, so a drag up looks up.</summary>
+	static void Look(BaseEventData e)
+	{
+		Vector2 delta = ((PointerEventData)e).delta;
+		InputSystem.SetDeltaAxis(new Vector2(delta.x, -delta.y));
 	}
 
 	/// <summary>An EventTrigger entry calling the handler, as the trigger's list in the scene holds it.</summary>

@@ -42,7 +42,7 @@ public class PlayerTests : GameTest
 	{
 		EventTrigger pad = MenuTest.Find<EventTrigger>("LookPad");
 		pad.OnPointerDown(new PointerEventData(null));
-		pad.OnDrag(new PointerEventData(null) { delta = new Vector2(0f, -degrees / InputSystem.ControlSensitivity) });
+		pad.OnDrag(new PointerEventData(null) { delta = new Vector2(0f, degrees / InputSystem.ControlSensitivity) });
 		Host.Step(0.02f);
 		pad.OnPointerUp(new PointerEventData(null));
 		Host.Step(0.02f);
