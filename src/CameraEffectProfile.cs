@@ -13,6 +13,7 @@ public class CameraEffectProfile{
     public ScreenColor screenColor = new ScreenColor();
     public Fog fog = new Fog();
 }
+[System.Serializable]
 public class Effect{
     public bool enabled = false;
 }

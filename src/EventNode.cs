@@ -101,9 +101,9 @@ public class EventNode : NodeBase {
     public void _OnTriggerEnter(Rigidbody rigid) {
         if (CustomCanCalled() && eventType == EventNode_Events.OnTriggerEnter) {
 			var actor = rigid.GetComponent<Actor>();
-			if(_tag == "ALL" || _tag.Equals(transform.tag) || (actor && _tag.Equals(actor.actorTag))) {
+			if(_tag == "ALL" || _tag.Equals(rigid.tag) || (actor && _tag.Equals(actor.actorTag))) {
 				if(_outputObject) {
-					_outputObject.SetGameObjectValue(transform.gameObject);
+					_outputObject.SetGameObjectValue(rigid.gameObject);
 				}
                 CustomEnd();
             }
@@ -114,9 +114,9 @@ public class EventNode : NodeBase {
     public void _OnTriggerExit(Rigidbody rigid) {
         if (CustomCanCalled() && eventType == EventNode_Events.OnTriggerExit) {
 			var actor = rigid.GetComponent<Actor>();
-			if(_tag == "ALL" || _tag.Equals(transform.tag) || (actor && _tag.Equals(actor.actorTag))) {
+			if(_tag == "ALL" || _tag.Equals(rigid.tag) || (actor && _tag.Equals(actor.actorTag))) {
 				if(_outputObject) {
-					_outputObject.SetGameObjectValue(transform.gameObject);
+					_outputObject.SetGameObjectValue(rigid.gameObject);
 				}
                 CustomEnd();
             }

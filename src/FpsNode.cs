@@ -111,7 +111,7 @@ public class FPSNode : NodeBase {
                 FPSPlayer.BulletTime_1Active();
                 break;
 
-            case Type.DeActive:
+            case Type.BulletTime_DeActive:
                 FPSPlayer.BulletTime_DeActive();
                 break;
         }

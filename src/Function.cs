@@ -45,7 +45,7 @@ public class Function : MonoBehaviour {
 		var vars = transform.GetComponentsInChildren<VariableNode> ();
 		foreach (var v in vars) {
 			if (v.asInput) {
-				v._object = param1._object;
+				v._object = param1 ? param1._object : null;
 				break;
 			}
 		}

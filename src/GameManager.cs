@@ -248,6 +248,10 @@ public class GameManager : MonoBehaviour
 								GameManager.P.combo = 0;
 							}
 						}
+						else if (component.actor.isDeath)
+						{
+							GameClass.current.kill++;
+						}
 						if (component.actor.isDeath && component.HasBonus)
 						{
 							GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(ShareResources.instacnce.xpSourcePerfab, component.actor.GetHeadPoint() + Vector3.up * 0.4f, Quaternion.identity);

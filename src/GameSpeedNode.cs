@@ -11,8 +11,8 @@ public class GameSpeedNode : NodeBase {
     }
 
     public override void Process() {
-        StopCoroutine(_Process());
-        StartCoroutine(_Process());
+        StopCoroutine("_Process");
+        StartCoroutine("_Process");
     }
 
     IEnumerator _Process() {

@@ -16,7 +16,8 @@ public class HUD_VideoPlayer:MonoBehaviour
 	{
 		// Hides the game HUD canvas while the video plays; Stop turns it back on.
 		GAME_HUD.instance.GetComponent<Canvas>().enabled =false;
-		// Each call adds the handler again, so it runs once for every earlier Play.
+		// The handler is taken off first, so repeated calls keep one subscription.
+		P.videoPlayer.prepareCompleted -= VideoPlayer_prepareCompleted;
 		P.videoPlayer.prepareCompleted += VideoPlayer_prepareCompleted;
 
         P.videoPlayer.enabled = true;

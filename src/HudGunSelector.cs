@@ -21,8 +21,8 @@ public class HudGunSelector:MonoBehaviour
 		FPSPlayer.WeaponClass Gun = FPSPlayer.GetCurrentWeapon ();
 		if (Gun != null) {
             
-			// The sprite is replaced only when the icon already has one.
-			if (icon.sprite != null)
+			// The sprite is replaced only when the weapon has one.
+			if (Gun.icon != null)
 				icon.sprite = Gun.icon;
 			
 			gunName.text = Gun.name;

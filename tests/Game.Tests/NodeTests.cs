@@ -92,6 +92,7 @@ public class NodeTests : GameTest
 		Recorder entered = null, exited = null, opened = null, crouched = null, stood = null, loaded = null;
 		GameObject zone = null;
 		Human soldier = null;
+		VariableNode who = null;
 		Play(() =>
 		{
 			zone = new GameObject("Zone", typeof(SphereCollider));
@@ -109,6 +110,9 @@ public class NodeTests : GameTest
 			enter._triggerObject = zone;
 			EventNode exit = Event(EventNode_Events.OnTriggerExit, exited = Node<Recorder>());
 			exit._triggerObject = zone;
+			// The filter reads the body's tag, not the node's; each event hands its body on.
+			enter.tag = "Fps";
+			enter._outputObject = exit._outputObject = who = Var(null);
 			EventNode custom = Event(EventNode_Events.CustomEvent, opened = Node<Recorder>(Command(GameCommands.State_Crouch, JungleScene.player.gameObject, crouched = Node<Recorder>())));
 			custom.customEventName = "open";
 			EventNode crouch = Event(EventNode_Events.OnFpsCrouch, Command(GameCommands.State_Stand, Var(JungleScene.player.gameObject).gameObject, stood = Node<Recorder>()));
@@ -124,12 +128,14 @@ public class NodeTests : GameTest
 		zone.SendMessage("OnTriggerEnter", playerBody);
 		zone.SendMessage("OnTriggerEnter", playerBody);
 		Assert.Equal(1, entered.calls);
+		Assert.Same(JungleScene.player.gameObject, who._object);
 		Assert.Equal(1, opened.calls);
 		Assert.Equal(1, crouched.calls);
 		Assert.Equal(1, stood.calls);
 		Assert.False(FPSPlayer.IsCrouch());
 		zone.SendMessage("OnTriggerExit", soldierBody);
 		Assert.Equal(1, exited.calls);
+		Assert.Same(soldier.gameObject, who._object);
 
 		Assert.Equal(0, loaded.calls);
 		Host.Run(1.1f);
@@ -150,6 +156,25 @@ public class NodeTests : GameTest
 		Host.Step(0.02f);
 		Assert.Equal(1, GameClass.current.useBullet);
 		Assert.Equal(1, fired.calls);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void BulletTimeNodesArmAndDisarmTheKillingShot()
+	{
+		Play(() =>
+		{
+			FPSNode off = Node<FPSNode>();
+			off.type = FPSNode.Type.BulletTime_DeActive;
+			FPSNode on = Node<FPSNode>(off);
+			on.type = FPSNode.Type.BulletTime_1Active;
+			return on;
+		});
+		Host.Run(0.5f);
+		Human target = PlayerTests.Enemy(10f, head: true);
+		JungleLevel.Shoot();
+		Assert.True(target.isDeath);
+		Assert.True(JungleScene.player.gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
 
