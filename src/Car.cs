@@ -196,6 +196,11 @@ public class Car : MilitaryObject {
     }
     private void Update() {
         navMeshAgnet.nextPosition = transform.position;
+        // A recording car is driven from the keyboard; otherwise the AI or the recording sets
+        // speed and steer.
+        if (craft.status == Craft.Status.RecordMode) {
+            ControlProcess();
+        }
         // Pitch runs from 0.5 up to at most 1.4, reached at 9 units per second or faster.
         audioSource.pitch = Mathf.Lerp(audioSource.pitch, 0.5f + Mathf.Clamp(velocity.magnitude * 0.1f, 0, 0.9f), Time.deltaTime * 20);
     }
@@ -285,9 +290,8 @@ public class Car : MilitaryObject {
         }
     }
     void ProcessWheel(Wheel wheel) {
-        // Angle grows by distance times pi over radius in degrees, a visual spin rate rather than
-        // a true rolling angle.
-        wheel.rotate += forwadSpeed_lateUpdate * Mathf.PI / wheel.radius;
+        // Angle grows by the distance covered over the radius, in degrees: the rolling angle.
+        wheel.rotate += forwadSpeed_lateUpdate * Time.fixedDeltaTime * Mathf.Rad2Deg / wheel.radius;
         RaycastHit hit;
         Vector3 ur = setup.bodyBone.up;
         Vector3 pos = setup.bodyBone.TransformPoint(wheel.firstPosition);

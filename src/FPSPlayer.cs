@@ -563,7 +563,7 @@ public class FPSPlayer : Actor {
 
         WeaponClass w = GetCurrentWeapon();
         if (p.handAndGunAnimator != null)
-            p.handAndGunAnimator.SetInteger("WeaponId", w.weaponId);
+            p.handAndGunAnimator.SetInteger("WeaponId", w.animWeaponId);
         p.ReloadWeapon(w);
         AimOut();
     }
@@ -1105,7 +1105,8 @@ public class FPSPlayer : Actor {
                 isDetectAimAssist = true;
             } else
                 isDetectAimAssist = false;
-        }
+        } else
+            isDetectAimAssist = false;
     }
 
     private void UpdateVelocity(Vector2 v) {
@@ -1170,7 +1171,8 @@ public class FPSPlayer : Actor {
 
     WeaponClass lWeaponPayload;
     /// <summary>
-    /// Returns the mounted gun's model and the remembered weapon, then clears payload state.
+    /// Returns the mounted gun's model and the remembered weapon, takes the player off its mount,
+    /// then clears payload state.
     /// </summary>
     public void GetPayload() {
         if (hasPayload) {
@@ -1179,6 +1181,7 @@ public class FPSPlayer : Actor {
             if (payLoadMatchinGun) {
                 payLoadMatchinGun.Show();
                 payLoadMatchinGun.enabled = false;
+                transform.SetParent(null);
                 StartCoroutine(GoToWeapon(lWeaponPayload.weaponId));
             }
             payLoadMatchinGun = null;

@@ -24,7 +24,7 @@ public class MatchinGun : AIInteractive {
 
         Vector3 rotation = yBone.localEulerAngles;
         rotation.x = rotation.z = 0;
-        rotation.y = Mathf.Clamp(rotation.y, yRange.x, yRange.y);
+        rotation.y = SRUtil.ClampAngle(rotation.y, yRange.x, yRange.y);
         yBone.localEulerAngles = rotation;
         xBone.rotation = lookAt;
         if (autoTarget) {

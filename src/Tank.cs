@@ -117,7 +117,7 @@ public class Tank : MilitaryObject
         setup.bodyBone.parent = null;
 
         // Set after init for the main right wheels; left wheels keep isRight false, so the steer
-        // term on lines 335 and 205 splits by side.
+        // term in ProcessWheel splits by side.
         setup.fr.isRight = setup.br.isRight = true;
     }
     void FixedUpdate()
@@ -189,33 +189,44 @@ public class Tank : MilitaryObject
         {
             Destroy(setup.bodyBone.gameObject);
         }
-        // Only the four main wheels are destroyed here; the other wheel arrays are not touched.
-        if (setup.bl.root)
+        // The chains were detached in Start, so each goes with the wheel under it, the other
+        // wheels' too.
+        if (setup.bl.chain)
         {
-            Destroy(setup.bl.root.gameObject);
+            Destroy(setup.bl.chain.gameObject);
         }
-        if (setup.br.root)
+        if (setup.br.chain)
         {
-            Destroy(setup.br.root.gameObject);
+            Destroy(setup.br.chain.gameObject);
         }
-        if (setup.fr.root)
+        if (setup.fr.chain)
         {
-            Destroy(setup.fr.root.gameObject);
+            Destroy(setup.fr.chain.gameObject);
         }
-        if (setup.fl.root)
+        if (setup.fl.chain)
         {
-            Destroy(setup.fl.root.gameObject);
+            Destroy(setup.fl.chain.gameObject);
+        }
+        foreach (var e in setup.otherRightWheels)
+        {
+            Destroy(e.chain.gameObject);
+        }
+        foreach (var e in setup.otherLeftWheels)
+        {
+            Destroy(e.chain.gameObject);
         }
     }
     void Update()
     {
-        if (craft.status == Craft.Status.PlayMode)
+        // Outside playback the tank is driven from the keyboard.
+        if (craft.status != Craft.Status.PlayMode)
         {
+            ControlProcess();
         }
     }
     void LateUpdate()
     {
-        float wheelTurnSpeed = forwadSpeed_lateUpdate * Time.deltaTime;
+        float wheelTurnSpeed = forwadSpeed_lateUpdate * Time.fixedDeltaTime;
 
         sandyOffset += (wheelTurnSpeed + steer * 0.002f) * setup.sandyBeltSpeed;
         // Wrapping keeps the texture offset in (-1, 1) so float precision does not degrade over a
@@ -367,9 +378,10 @@ public class Tank : MilitaryObject
     }
     private void ProcessWheel(Wheel wheel)
     {
-        // Rotation in degrees is distance times PI over radius: 0.5 units on a radius-1 wheel adds
-        // about 1.57. Steer adds turn in opposite directions on the right and left sides.
-        wheel.rotate += (forwadSpeed_lateUpdate + steer * (wheel.isRight ? 1 : -1) * Time.deltaTime) * Mathf.PI / wheel.radius;
+        // Rotation in degrees is the distance covered over the radius: 0.5 units on a radius-1
+        // wheel adds about 28.6. Steer adds turn in opposite directions on the right and left
+        // sides.
+        wheel.rotate += (forwadSpeed_lateUpdate * Time.fixedDeltaTime * Mathf.Rad2Deg + steer * (wheel.isRight ? 1 : -1) * Time.deltaTime * Mathf.PI) / wheel.radius;
 
         Vector3 upDir = setup.bodyBone.up;
 
@@ -398,7 +410,7 @@ public class Tank : MilitaryObject
         }
         else
         {
-            wheel.root.position = pos0;
+            wheel.chain.position = pos0;
         }
     }
     private void InitWheel(Wheel wheel)

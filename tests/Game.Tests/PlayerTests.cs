@@ -364,6 +364,7 @@ public class PlayerTests : GameTest
 		scContinue.UsedContinue = scContinue.currentRequiredGem = 0;
 		SaveData.Coin = 250;
 		FPSPlayer p = StartLevel();
+		FPSPlayer.GetCurrentWeapon().animWeaponId = 7; // the pistol's hands play animation set 7
 		FPSPlayer.Death();
 		Host.Run(2.5f);
 		Assert.True(GameManager.P.pause);
@@ -376,6 +377,7 @@ public class PlayerTests : GameTest
 		Assert.False(GameManager.P.pause);
 		Assert.False(p.isDeath);
 		Assert.Equal(1f, p.health);
+		Assert.Equal(7, p.handAndGunAnimator.GetInteger("WeaponId"));
 		Assert.Equal(150, SaveData.Coin);
 		Assert.Equal(new[] { 1, 200 }, new[] { scContinue.UsedContinue, scContinue.currentRequiredGem });
 		Assert.True(ShieldPowerup.IsActive() && InputSystem.isEnable);

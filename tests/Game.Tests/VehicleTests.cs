@@ -93,14 +93,16 @@ public class VehicleTests : GameTest
 		Ground();
 		Car car = MakeCar(new Vector3(10f, 0f, 0f), Craft.Status.RecordMode);
 		Craft craft = car.GetComponent<Craft>();
-		car.speed = 10f;
-		car.steer = 20f;
+		Input.SetAxis("Vertical", 1f); // the drive and steer keys held
+		Input.SetAxis("Horizontal", 1f);
 		Host.Run(1f);
 		Assert.False(FPSPlayer.instance.gameObject.activeSelf); // recording takes over the camera
+		Assert.Equal(10f, car.speed, 1); // acceleration 10 per second
 		Assert.True(Vector3.Distance(car.transform.position, craft.GetChannel(0).localPosition) < 0.01f);
 		Assert.Equal(car.transform.rotation.eulerAngles.y, craft.GetChannel(0).localRotation.eulerAngles.y, 2);
-		Assert.Equal(20f, craft.GetChannel(2).localPosition.x);
-		Assert.True(car.transform.eulerAngles.y > 10f); // steering turns it while it drives
+		Assert.True(car.steer > 0.5f);
+		Assert.Equal(car.steer, craft.GetChannel(2).localPosition.x);
+		Assert.True(car.transform.eulerAngles.y > 0.5f); // steering turns it while it drives
 
 		Vector3 recorded = craft.GetChannel(0).localPosition;
 		var play = AiTests.Node<CraftNode>("Play");
@@ -134,7 +136,7 @@ public class VehicleTests : GameTest
 			belt.materials = new[] { new Material() };
 			tank.setup = new Tank.SetupClass {
 				actorHeadPoint = head, head = head, tube = Child("Tube", head, new Vector3(0f, 0.3f, 1f)), tubeLimit = new Vector2(-10f, 5f), bodyBone = body,
-				bl = W(-1.5f, -2f), br = W(1.5f, -2f), fl = W(-1.5f, 2f), fr = W(1.5f, 2f), otherLeftWheels = new Tank.Wheel[0], otherRightWheels = new Tank.Wheel[0],
+				bl = W(-1.5f, -2f), br = W(1.5f, -2f), fl = W(-1.5f, 2f), fr = W(1.5f, 2f), otherLeftWheels = new Tank.Wheel[0], otherRightWheels = new[] { W(1.5f, 0f) },
 				sandyBeltRenderer = belt, spring = new Tank.SpringSetting(), camera = new Tank.CameraSetting(), engine = new Tank.EngineSetting() };
 			tank.target = new GameObject("TankTarget").transform;
 			tank.target.position = new Vector3(20f, 30f, 40f); // 45 degrees right, far above the tube's reach
@@ -146,12 +148,16 @@ public class VehicleTests : GameTest
 		Vector3 toTarget = (tank.target.position - tank.fpsCamera.transform.position).normalized;
 		Assert.True(Vector3.Dot(toTarget, tank.fpsCamera.transform.forward) > 0.999f);
 
-		tank.speed = 5f;
-		tank.steer = 30f;
+		Input.SetAxis("Vertical", 1f); // the drive and steer keys held
+		Input.SetAxis("Horizontal", 1f);
 		Host.Run(1f);
-		Assert.Equal(30f, tank.transform.eulerAngles.y, 0); // steer is degrees per second
-		Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, 20f), tank.transform.position), 4.5f, 5.5f);
+		Assert.Equal(4f, tank.speed, 1); // acceleration 4 per second
+		Assert.True(tank.steer > 0.5f && tank.transform.eulerAngles.y > 0.3f); // steer is degrees per second
+		Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, 20f), tank.transform.position), 1.9f, 2.1f);
 		Assert.Equal(-10f, Mathf.DeltaAngle(0f, tank.setup.tube.localEulerAngles.x), 1);
+		Object.Destroy(tank.gameObject);
+		Host.Step(0.02f);
+		Assert.DoesNotContain(Object.FindObjectsOfType<Transform>(), t => t.name == "Chain" || t.name == "Wheel"); // detached in Start, gone with it
 		Assert.Empty(Host.Errors);
 	}
 
@@ -218,6 +224,7 @@ public class VehicleTests : GameTest
 		Host.Run(1.5f);
 		Assert.Equal(5, FPSPlayer.GetCurrentWeapon().weaponId);
 		AiTests.Send(player, GameCommands.UnUse, n => n._objectValue = postVar);
+		Assert.Null(player.transform.parent);
 		Host.Run(1.5f);
 		Assert.True(model.enabled);
 		Assert.False(gun.enabled);
@@ -237,6 +244,9 @@ public class VehicleTests : GameTest
 		Assert.True(Vector3.Distance(player.GetHeadPoint(), gun.target.position) < 0.01f); // aims at the player's head
 		Assert.Equal(20f, gun.yBone.localEulerAngles.y, 1); // 45 degrees off, held at its yaw limit
 		Assert.True(Vector3.Dot((gun.target.position - gun.xBone.position).normalized, gun.xBone.forward) > 0.999f);
+		post.transform.rotation = Quaternion.Euler(0f, 236f, 0f); // now 11 degrees to its left, within its range
+		Host.Run(0.1f);
+		Assert.Equal(-11f, Mathf.DeltaAngle(0f, gun.yBone.localEulerAngles.y), 0);
 
 		AiTests.Send(gunner, GameCommands.UnUse, n => n._objectValue = postVar);
 		Assert.False(gun.enabled);
