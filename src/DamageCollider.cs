@@ -1,7 +1,8 @@
 /*
  * Tags hit zones on characters and vehicles. Awake moves each zone to the DamageCollider layer,
  * tags non-vehicle zones muscle and adds it to a static list, which OnDestroy shrinks and any
- * level load empties. The editor draws the sphere collider red for Body and orange otherwise.
+ * level load rids of destroyed zones. The editor draws the sphere collider red for Body and
+ * orange otherwise.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,9 +52,9 @@ public class DamageCollider : MonoBehaviour {
         assitantDamageCollider.Remove(this);
     }
     private void OnLevelWasLoaded(int level) {
-        // Every instance clears the whole shared list, so zones that survive the load are dropped
-        // from it too.
-        assitantDamageCollider.Clear();
+        // Called after the new level's zones have registered in Awake, so only destroyed zones are
+        // dropped.
+        assitantDamageCollider.RemoveAll(d => d == null);
     }
 
     public bool HasBonus = true;

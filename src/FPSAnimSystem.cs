@@ -316,7 +316,7 @@ public class FPSAnimSystem : MonoBehaviour
             }
 
             rightHandEuler.x += fireXRot_spring;
-            rightHandEuler.z += fireZRot_spring_temp;
+            rightHandEuler.z += fireZRot_spring;
 
             //回転適応
             eulerAngle.x = -fpsAngleVelocity.x * 0.4f * current.aimVelocityIntencity;
@@ -351,6 +351,7 @@ public class FPSAnimSystem : MonoBehaviour
             animatorRoot.RotateAround(rightHand.position, animatorRoot.right, rightHandEuler.x);
             animatorRoot.RotateAround(leftHand.position, animatorRoot.up, leftHandEuler.y);
             animatorRoot.RotateAround(leftHand.position, animatorRoot.forward, leftHandEuler.z);
+            animatorRoot.RotateAround(leftHand.position, animatorRoot.right, leftHandEuler.x);
             //回転修正――位置
             if (fpsPlayer.camLink && current.aimTransform != null)
             {

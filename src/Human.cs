@@ -235,14 +235,14 @@ public class Human : Actor
         {
             if (g.renderers.Length > 0)
             {
-                var gameObjectI = g.materials[UnityEngine.Random.Range(0, g.materials.Length)];
+                var gameObjectI = g.materials.Length > 0 ? g.materials[UnityEngine.Random.Range(0, g.materials.Length)] : null;
                 bool active = UnityEngine.Random.Range(0, 100) < g.existPersent;
                 foreach (var comp in g.renderers)
                 {
                     if (comp)
                     {
                         comp.enabled = active;
-                        comp.material = gameObjectI;
+                        if (gameObjectI) comp.material = gameObjectI;
                     }
                 }
             }
@@ -1064,7 +1064,7 @@ public class Human : Actor
         animator.SetTrigger("Death");
 
         //KILL AI
-        StopCoroutine(AI_Process());
+        StopCoroutine("AI_Process");
 
         //DYNAMIC OBJECT EVENT
         var etc_dynamic = GetComponent<node_dyncmic_event>();
@@ -1506,7 +1506,7 @@ public class Human : Actor
                                 // The character fires only when the gun points within 30 degrees
                                 // of the aim and the aim pose weight is above 0.3, so no shots
                                 // leave a weapon still swinging.
-                                if (WeaponLookAtAngle() < 30)
+                                if (currentWeapon != null && WeaponLookAtAngle() < 30)
                                 {
                                     if (finalState.autoWeaponAnimationWeight > 0.3f) //weight
                                     {

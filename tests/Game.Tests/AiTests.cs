@@ -223,4 +223,19 @@ public class AiTests : GameTest
 		Assert.Null(Object.FindObjectOfType<Weapon>());
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void SoldierWithAVisualizeItemOfNoMaterialsStartsAndDropsHisWeaponMidFight()
+	{
+		StartLevel();
+		Human soldier = JungleScene.MakeSoldier(new Vector3(0f, 0f, 10f), Vector3.zero);
+		var helmet = soldier.gameObject.AddComponent<MeshRenderer>();
+		soldier.setup.visualize.items.Add(new Human.VisualizeSetup.Item { renderers = new Renderer[] { helmet }, materials = new Material[0], existPersent = 0 });
+		Host.Run(2f);
+		Assert.False(helmet.enabled);
+		Assert.True(JungleScene.player.health < 1f); // his AI started: he shoots the player
+		Assert.True(Passed(Send(soldier, GameCommands.DropWeapon)));
+		Host.Run(2f);
+		Assert.Empty(Host.Errors);
+	}
 }

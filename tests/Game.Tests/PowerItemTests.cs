@@ -115,4 +115,16 @@ public class PowerItemTests : GameTest
 		Assert.False(night.gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void AutoAimFindsTheSoldiersTheLevelWasLoadedWith()
+	{
+		Host.RegisterScene("Jungle", JungleScene.Build); // its two soldiers kept, 0° and 3° to the right
+		FPSAnimSystem anim = PlayerTests.StartLevel().GetComponent<FPSAnimSystem>();
+		anim.yAngle = 20f;
+		MenuTest.Tap("AutoAim");
+		Host.Run(1f);
+		Assert.InRange(anim.yAngle, -1f, 4f);
+		Assert.Empty(Host.Errors);
+	}
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
 
 		internal virtual void ResetAsNew() { NewIdentity(); }
 
-		public Transform transform { get { return owner != null ? owner.transform : null; } }
+		public Transform transform { get { if (destroyed) throw new Exception("MissingReferenceException: The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return owner != null ? owner.transform : null; } }
 
 		public override string name
 		{

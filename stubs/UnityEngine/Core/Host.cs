@@ -304,6 +304,7 @@ namespace UnityEngine
 			timed.RemoveAll(t => true);
 			SceneManagement.SceneManager.activeName = name;
 			Build(builder);
+			SendToAll("OnLevelWasLoaded", 0); // after the new scene's Awake, before its Start; no build indices here
 		}
 
 		static void Call(MonoBehaviour b, string name)
