@@ -60,10 +60,9 @@ public class Api_Zalvonex : MonoBehaviour {
         form.AddField("phone_number", _number);
         form.AddField("opt_type",2);
         string _Url = Url + "check";
-        UnityWebRequest www = UnityWebRequest.Post(_Url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(_Url, form);
         yield return www.SendWebRequest();
-        JObject json = JObject.Parse(www.downloadHandler.text);
-        if (int.Parse(json["result"].ToString()) == 1)
+        if (!www.isNetworkError && !www.isHttpError && int.Parse(JObject.Parse(www.downloadHandler.text)["result"].ToString()) == 1)
         {
             res = true;
         }
@@ -126,13 +125,13 @@ public class Api_Zalvonex : MonoBehaviour {
         form.AddField("phone_number", _number);
         form.AddField("opt_type", 2);
         string _Url = Url + "check";
-        UnityWebRequest www = UnityWebRequest.Post(_Url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(_Url, form);
         yield return www.SendWebRequest();
-        JObject json = JObject.Parse(www.downloadHandler.text);
+        JObject json = www.downloadHandler.text.StartsWith("{") ? JObject.Parse(www.downloadHandler.text) : null;
         if (www.isNetworkError || www.isHttpError)
         {
             MenuManager.instance.Wait.SetActive(false);
-            Message.Instance.Show_Message(json["error"].ToString(), "بازگشت", 1, 0);
+            Message.Instance.Show_Message(json == null ? www.error : json["error"].ToString(), "بازگشت", 1, 0);
         }
         else
         {
@@ -153,17 +152,17 @@ public class Api_Zalvonex : MonoBehaviour {
         WWWForm form = new WWWForm();
         form.AddField("phone_number", _number);
         form.AddField("opt_type", 2);
-        UnityWebRequest www = UnityWebRequest.Post(Url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(Url, form);
         yield return www.SendWebRequest();
-        JObject json = JObject.Parse(www.downloadHandler.text);
+        JObject json = www.downloadHandler.text.StartsWith("{") ? JObject.Parse(www.downloadHandler.text) : null;
         print(www.responseCode);
         print(www.error);
         if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log(www.error);
             MenuManager.instance.Wait.SetActive(false);
-            Message.Instance.Show_Message(json["error"].ToString(), "بازگشت", 1, 0);
-            print(System.Collections.Fa.Fix(json["error"].ToString()));
+            Message.Instance.Show_Message(json == null ? www.error : json["error"].ToString(), "بازگشت", 1, 0);
+            print(System.Collections.Fa.Fix(json == null ? www.error : json["error"].ToString()));
         }
         else
         {
@@ -207,17 +206,17 @@ public class Api_Zalvonex : MonoBehaviour {
         form.AddField("phone_number", _number);
         form.AddField("code", inputVerfyCode.text);
         string _Url = Url + "verify";
-        UnityWebRequest www = UnityWebRequest.Post(_Url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(_Url, form);
         yield return www.SendWebRequest();
-        JObject json = JObject.Parse(www.downloadHandler.text);
+        JObject json = www.downloadHandler.text.StartsWith("{") ? JObject.Parse(www.downloadHandler.text) : null;
         print(www.responseCode);
         print(www.error);
         if (www.isNetworkError || www.isHttpError)
         {
             MenuManager.instance.Wait.SetActive(false);
             Debug.Log(www.error);
-            Message.Instance.Show_Message(json["error"].ToString(), "بازگشت", 1, 0);
-            print(System.Collections.Fa.Fix(json["error"].ToString()));
+            Message.Instance.Show_Message(json == null ? www.error : json["error"].ToString(), "بازگشت", 1, 0);
+            print(System.Collections.Fa.Fix(json == null ? www.error : json["error"].ToString()));
         }
         else
         {
@@ -245,9 +244,9 @@ public class Api_Zalvonex : MonoBehaviour {
         WWWForm form = new WWWForm();
         form.AddField("phone_number",SpilitNumber( SaveData.Mobile));
         string _Url = Url + "unsub";
-        UnityWebRequest www = UnityWebRequest.Post(_Url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(_Url, form);
         yield return www.SendWebRequest();
-        JObject json = JObject.Parse(www.downloadHandler.text);
+        JObject json = www.downloadHandler.text.StartsWith("{") ? JObject.Parse(www.downloadHandler.text) : null;
         print(www.responseCode);
         print(www.error);
         if (www.isNetworkError || www.isHttpError)
@@ -255,7 +254,7 @@ public class Api_Zalvonex : MonoBehaviour {
             MenuManager.instance.Wait.SetActive(false);
             Debug.Log(www.error);
             Message.Instance.Show_Message(7, 0, 1, 0);
-            print(System.Collections.Fa.Fix(json["error"].ToString()));
+            print(System.Collections.Fa.Fix(json == null ? www.error : json["error"].ToString()));
         }
         else
         {

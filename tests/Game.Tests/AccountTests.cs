@@ -7,6 +7,8 @@ using Xunit;
 /// <summary>Jobs 5 and 14: the profile page and the store accounts (MCI sign-up, MTN subscription, Keniya report, analytics).</summary>
 public class AccountTests : MenuTest
 {
+	const string Offline = "http://127.0.0.1:9/";   // a closed port
+
 	[Fact]
 	public void ProfileShowsAndSavesNameMobileAndEmailAndTheNameGoesThroughTheBackend()
 	{
@@ -79,6 +81,12 @@ public class AccountTests : MenuTest
 		Host.Run(0.1f);
 		Assert.Equal("Invalid code", Scenes.Message.txtMassage.text);
 		Close();
+		api.Url = Offline;   // no connection: the failure is shown and the wait overlay goes
+		Tap("btnOk");
+		Host.Run(0.1f);
+		Assert.Equal(("Cannot connect to destination host", false), (Scenes.Message.txtMassage.text, Scenes.Menu.Wait.activeSelf));
+		Close();
+		api.Url = WebServer.MciUrl;
 		Tap("btnBack");
 		Assert.True(api.Sub.activeSelf && !api.Verfys.activeSelf);
 		Tap("btnOk");
@@ -112,6 +120,16 @@ public class AccountTests : MenuTest
 		Click(Scenes.Profile.UnSub);
 		Host.Run(0.1f);
 		Assert.Equal("keymsgunsubfail", Shown());
+
+		// Registered, launched without a connection: the failed check shows the number page, and a check from it fails the same way.
+		SaveData.Registre_MCI = true;
+		(Resources.Load("MCI") as GameObject).GetComponent<Api_Zalvonex>().Url = Offline;
+		Load(SaveData.Publish_Mode.MCI);
+		Assert.True(Api_Zalvonex.Instance.Sub.activeSelf);
+		Api_Zalvonex.Instance.inputMobileNumber.text = "09121234567";
+		Tap("btnOk");
+		Host.Run(0.1f);
+		Assert.Equal(("Cannot connect to destination host", false), (Scenes.Message.txtMassage.text, Scenes.Menu.Wait.activeSelf));
 		Assert.Empty(Host.Errors);
 	}
 
