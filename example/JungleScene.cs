@@ -60,7 +60,7 @@ public static class JungleScene
 	public static void Loadout()
 	{
 		GameClass.current.WeaponList = new List<GameData.Weapons_Menu.Weapons> {
-			NewWeapon(0, "Pistol", 0.3f, 12, 1f, -1),
+			NewWeapon(0, "Pistol", 1f, 12, 1f, -1),
 			NewWeapon(1, "Rifle", 0.4f, 30, 2f, 120),
 			NewWeapon(3, "Sniper", 1f, 5, 2.5f, 20),
 		};

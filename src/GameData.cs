@@ -34,7 +34,7 @@ public class GameData : MonoBehaviour
             {
                 get
                 {
-                    return Object_weapon.Damage * CurrentUpgrade + 1;
+                    return Object_weapon.Damage * (CurrentUpgrade + 1);
                 }
             }
 
@@ -129,7 +129,7 @@ public class GameData : MonoBehaviour
             {
                 get
                 {
-                    return Object_Equipment.value * CurrentUpgrade + 1;
+                    return Object_Equipment.value * (CurrentUpgrade + 1);
                 }
             }
 

@@ -58,7 +58,7 @@ public class PlayerTests : GameTest
 	[Fact]
 	public void LoadoutWeaponKillsWithHeadShotsCountingComboXpAndBullets()
 	{
-		// Upgraded once, the pistol's damage (1.3 ±10%) kills with a body shot too.
+		// Upgraded once, the pistol's damage (2 ±10%) kills with a body shot too.
 		SaveData.SetCurrentUpgradeWeapons(0, 1);
 		SaveData.SetCurrentUpgradeWeapons(1, 2);
 		FPSPlayer p = StartLevel();

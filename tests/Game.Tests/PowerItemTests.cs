@@ -38,8 +38,8 @@ public class PowerItemTests : GameTest
 		Assert.Equal(0.4f, GameManager.P.timeScale);
 		Assert.True(ShieldPowerup.IsActive() && NoReloadedPowerup.IsActive());
 		Assert.True(effects.temperatureEffectRenderer.enabled);
-		// The grenade's radius is the item's time (value 5 × upgrade 0 + 1).
-		Assert.Equal(1f, Object.FindObjectOfType<Grenade>().radius);
+		// The grenade's radius is the item's time (value 5 × (upgrade 0 + 1)).
+		Assert.Equal(5f, Object.FindObjectOfType<Grenade>().radius);
 		// Auto aim turns the view to the enemy, 26.6° to the right.
 		Assert.InRange(anim.yAngle, 20f, 30f);
 		Assert.False(enemy.isDeath);

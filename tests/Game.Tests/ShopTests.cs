@@ -75,7 +75,7 @@ public class ShopTests : MenuTest
 		Open("btnWeapons");
 		Weapons page = Scenes.Weapons;
 		GameObject scout = page.WeaponEquip[0], ranger = page.WeaponEquip[1], hunter = page.WeaponEquip[3], grenade = page.WeaponEquip[4];
-		Assert.Equal(new[] { "1", "300", "1" }, new[] { Child(scout, 0, 0), Child(scout, 2), Child(scout, 5, 2) });
+		Assert.Equal(new[] { "1", "300", "10" }, new[] { Child(scout, 0, 0), Child(scout, 2), Child(scout, 5, 2) });   // damage 10 × level 1
 		Assert.Equal(1000f, scout.transform.GetChild(5).GetComponent<Slider>().maxValue);
 		Assert.Equal(new[] { "0", "-", "0" }, new[] { Child(ranger, 0, 0), Child(ranger, 2), Child(ranger, 5, 2) });
 		Assert.True(ranger.GetComponent<Button>().interactable);
@@ -99,12 +99,12 @@ public class ShopTests : MenuTest
 		Assert.Equal("300", page.txtUpgrade.text);
 		page.btnUpgarade.onClick.Invoke();
 		Assert.Equal(1, GameData.instance.weapons_menu.weapon[0].CurrentUpgrade);
-		Assert.Equal(new[] { "2", "11" }, new[] { Child(scout, 0, 0), Child(scout, 5, 2) });
+		Assert.Equal(new[] { "2", "20" }, new[] { Child(scout, 0, 0), Child(scout, 5, 2) });
 		page.btnByeAmmo.onClick.Invoke();
 		Assert.Equal("350", Child(scout, 2));
 		Click(grenade);
 		page.btnBye.onClick.Invoke();
-		Assert.Equal(new[] { "5", "1" }, new[] { Child(grenade, 2), Child(grenade, 5, 2) });
+		Assert.Equal(new[] { "5", "3" }, new[] { Child(grenade, 2), Child(grenade, 5, 2) });
 		Assert.Equal(30f, grenade.transform.GetChild(5).GetComponent<Slider>().maxValue);
 		Assert.Equal(3500 - 300 - 100 - 300, SaveData.Coin);
 
