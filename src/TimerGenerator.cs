@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -53,7 +54,7 @@ public class TimerGenerator : MonoBehaviour
         timerGen = 0;
         generateItems = 0;
         PlayerPrefs.SetFloat($"TimerGenerator_{key}_timerGen", timerGen);
-        PlayerPrefs.SetString($"TimerGenerator_{key}_startTimer", now.ToString());
+        PlayerPrefs.SetString($"TimerGenerator_{key}_startTimer", now.ToString("o"));
         PlayerPrefs.Save();
     }
 
@@ -77,18 +78,22 @@ public class TimerGenerator : MonoBehaviour
 
         if (PlayerPrefs.HasKey($"TimerGenerator_{key}_startTimer"))
         {
-            startTimer = System.DateTime.Parse(PlayerPrefs.GetString($"TimerGenerator_{key}_startTimer"));
+            // Stored in the round-trip format, whatever the device culture; a value stored in the
+            // culture's own format by an older version is read in the current culture.
+            if (!System.DateTime.TryParseExact(PlayerPrefs.GetString($"TimerGenerator_{key}_startTimer"), "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out startTimer))
+                startTimer = System.DateTime.Parse(PlayerPrefs.GetString($"TimerGenerator_{key}_startTimer"));
         }
         else
         {
             startTimer = serverTimer;
-            PlayerPrefs.SetString($"TimerGenerator_{key}_startTimer", startTimer.ToString());
+            PlayerPrefs.SetString($"TimerGenerator_{key}_startTimer", startTimer.ToString("o"));
             PlayerPrefs.Save();
         }
 
         if (PlayerPrefs.HasKey($"TimerGenerator_{key}_closeTimer"))
         {
-            closeTimer = System.DateTime.Parse(PlayerPrefs.GetString($"TimerGenerator_{key}_closeTimer"));
+            if (!System.DateTime.TryParseExact(PlayerPrefs.GetString($"TimerGenerator_{key}_closeTimer"), "o", CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out closeTimer))
+                closeTimer = System.DateTime.Parse(PlayerPrefs.GetString($"TimerGenerator_{key}_closeTimer"));
         }
         else
         {
@@ -116,7 +121,7 @@ public class TimerGenerator : MonoBehaviour
             this.generateItems += (int)(timerGen / perSecounds);
             timerGen = timerGen % perSecounds;
             PlayerPrefs.SetFloat($"TimerGenerator_{key}_timerGen", timerGen);
-            PlayerPrefs.SetString($"TimerGenerator_{key}_startTimer", now.ToString());
+            PlayerPrefs.SetString($"TimerGenerator_{key}_startTimer", now.ToString("o"));
             PlayerPrefs.Save();
         }
     }
@@ -136,7 +141,7 @@ public class TimerGenerator : MonoBehaviour
         // OnDestroy and OnApplicationQuit can both run, and either one stores the latest close
         // time. The next Start counts offline time from that moment.
         closeTimer = now;
-        PlayerPrefs.SetString($"TimerGenerator_{key}_closeTimer", closeTimer.ToString());
+        PlayerPrefs.SetString($"TimerGenerator_{key}_closeTimer", closeTimer.ToString("o"));
         PlayerPrefs.SetFloat($"TimerGenerator_{key}_timerGen", timerGen);
         PlayerPrefs.Save();
     }

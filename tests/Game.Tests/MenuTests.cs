@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -208,7 +209,9 @@ public class MenuTests : GameTest, IDisposable
 
 		Tap("btnPlay");
 		Assert.Equal((2, "2"), (SaveData.Current_Energy, Scenes.Energy.txtEnergy.text));
+		CultureInfo.CurrentCulture = new CultureInfo("fa-IR");   // closed in one culture, opened in another
 		Host.Run(0.1f);
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Assert.Equal("Jungle", Active);
 
 		Menu();
