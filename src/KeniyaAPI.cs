@@ -77,14 +77,13 @@ public class KeniyaAPI : MonoBehaviour
         form.AddField("BestScore", SaveData.BestScore(SaveData.Level) - StartTotalKill);
 
 
-        using (var w = UnityWebRequest.Post(Url, form))
-        {
-            w.SetRequestHeader("Content-Type", "application/json");
-            w.SetRequestHeader("Accept", "application/json");
-            w.SetRequestHeader("gameId", "com.examplestudio.infinitywar");
-            w.SetRequestHeader("Authorization", "Bearer <jwt-user-token-read-from-sharedprefs-here>");
-            w.SendWebRequest();
-        }
+        var w = UnityWebRequest.Post(Url, form);
+        w.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
+        w.SetRequestHeader("Accept", "application/json");
+        w.SetRequestHeader("gameId", "com.examplestudio.infinitywar");
+        w.SetRequestHeader("Authorization", "Bearer <jwt-user-token-read-from-sharedprefs-here>");
+        // Disposed once done: disposing a request still under way would abort it.
+        w.SendWebRequest().completed += op => w.Dispose();
     }
 
     public void OnApplicationPause(bool pause)

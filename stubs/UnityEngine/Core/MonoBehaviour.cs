@@ -109,7 +109,10 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		internal void Complete() { done = true; }
+		Action<AsyncOperation> onCompleted;
+		/// <summary>As in Unity, a handler added once the operation is done runs at once.</summary>
+		public event Action<AsyncOperation> completed { add { if (done) value(this); else onCompleted += value; } remove { onCompleted -= value; } }
+		internal void Complete() { done = true; onCompleted?.Invoke(this); }
 	}
 
 	public sealed class Coroutine : YieldInstruction
