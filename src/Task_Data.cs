@@ -53,7 +53,7 @@ public class Task_Data : MonoBehaviour
         {
             get
             {
-                if (this.currentTask._countTask <= this.Valuetask)
+                if (this.currentTask != null && this.currentTask._countTask <= this.Valuetask)
                 {
                     return true;
                 }
@@ -75,6 +75,7 @@ public class Task_Data : MonoBehaviour
 
         public void GetReward()
         {
+            if (this.currentTask == null) return;
             this.Valuetask -= this.currentTask._countTask;
             this.Index++;
         }
