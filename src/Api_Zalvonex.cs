@@ -230,6 +230,10 @@ public class Api_Zalvonex : MonoBehaviour {
                 SaveData.Mobile = Number;
                 SceneManager.LoadScene("MainMenus");
             }
+            else
+            {
+                Message.Instance.Show_Message("کد تائید صحیح  نمی باشد", "تائید", 1, 0);
+            }
 
         }
     }

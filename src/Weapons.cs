@@ -164,8 +164,10 @@ public class Weapons : MonoBehaviour
         {
             if (GameData.instance.weapons_menu.weapon[_id].IsOwned == true)
             {
-                btnUpgarade.gameObject.SetActive(true);
-                txtUpgrade.text = GameData.instance.weapons_menu.weapon[_id].UpgradeCost.ToString();
+                // The upgrade list's last step is the top level: past it no upgrade is offered.
+                btnUpgarade.gameObject.SetActive(GameData.instance.weapons_menu.weapon[_id].CurrentUpgrade + 1 < GameData.instance.weapons_menu.weapon[_id].Object_weapon.Upgrade.Length);
+                if (btnUpgarade.gameObject.activeSelf)
+                    txtUpgrade.text = GameData.instance.weapons_menu.weapon[_id].UpgradeCost.ToString();
                 btnBye.gameObject.SetActive(false);
 
                 btnByeAmmo.gameObject.SetActive(true);

@@ -112,6 +112,11 @@ public class ShopTests : MenuTest
 		Assert.Equal(1, Task_Data.P.taskGroup.Single(g => g.type == Task_Data.type_tasks.UWeapon1).Valuetask);
 		Assert.Equal(1, Task_Data.P.taskGroup.Single(g => g.type == Task_Data.type_tasks.BEquipment1).Valuetask);
 
+		// At the last step of its upgrade list the Scout offers no upgrade.
+		GameData.instance.weapons_menu.weapon[0].CurrentUpgrade = 9;
+		Click(scout);
+		Assert.False(page.btnUpgarade.gameObject.activeSelf);
+
 		// Coins short: the shop opens instead and nothing changes.
 		SaveData.Coin = 50;
 		Click(scout);
