@@ -152,12 +152,6 @@ public class Car : MilitaryObject {
         // Summed over all physics steps since the last LateUpdate, which resets it; wheel spin
         // thus follows the distance covered per rendered frame.
         forwadSpeed_lateUpdate += forwadSpeed_fixedUpdate;
-        float blockY = Mathf.Max(new[] {
-            setup.fl.root.position.y,
-            setup.fr.root.position.y,
-            setup.bl.root.position.y,
-            setup.br.root.position.y
-        });
         transform.position += setup.bodyBone.forward * speed * Time.fixedDeltaTime;
         // Turns about the rear axle midpoint, so the rear wheels act as the pivot; turn rate is
         // speed times steer over two, in degrees per second.
@@ -272,8 +266,6 @@ public class Car : MilitaryObject {
                         bodyPos.z = playerPos.z;
                         bodyPos.y = bodySuspentionPosFinalValue.y;
                         setup.bodyBone.position = bodyPos;
-                        var r = bodySuspentionFinalValue;
-
 
                         // Tilt is applied first, then the car's yaw is added about the body's new
                         // up axis so the heading is kept.

@@ -43,7 +43,6 @@ public class DamageCollider : MonoBehaviour {
                 Gizmos.color = new Color(1, 0.5f, 0, 0.3f);
             }
 
-            float scale_m = transform.lossyScale.magnitude;
             Gizmos.DrawSphere(transform.TransformPoint(sphereCollider.center), sphereCollider.radius);
         }
     }

@@ -329,7 +329,6 @@ public class FPSAnimSystem : MonoBehaviour
 
             //腕のルートポジション
             Vector3 xA = yAngleBone.transform.up;
-            Vector3 yA = yAngleBone.transform.forward;
             Vector3 zA = yAngleBone.transform.right;
             animatorRoot.position = yAngleBone.transform.position;
             // The hand offset rotation and position fade out as aim alignment rises, so at full

@@ -1061,7 +1061,6 @@ public class FPSPlayer : Actor {
 
     void AimAssistant(float dt, float detectAngle) {
         Vector3 nearestPoint = transform.position;
-        Vector3 rot = transform.eulerAngles;
         Vector3 fwd = transform.forward;
         Vector3 storeFwd = camLink.transform.forward;
         float nCount = DamageCollider.assitantDamageCollider.Count;

@@ -278,9 +278,6 @@ public class Human : Actor
         }
         else
         {
-            //GET NEW POSITION
-            Vector3 newPos = navMeshAgnet.nextPosition;
-
             //DIR
             Vector3 fDir = transform.forward;
             Vector3 rDir = transform.right;
@@ -296,12 +293,6 @@ public class Human : Actor
             // at 0 m and 40 per second from 0.6 m on. At 0.3 m the rate is 25, so about 0.5 of the
             // gap closes per 0.02 s step.
             myPositionF = Vector3.Lerp(myPositionF, ai_dir, Time.fixedDeltaTime * Mathf.Lerp(10, 40, Mathf.InverseLerp(0, 0.6f, distInterval)));
-
-            //MOVE VELOCITY TO TARGET
-            Vector3 fixTarget = targetMove.position;
-            Vector3 npPos = newPos;
-            fixTarget.y = 0;
-            npPos.y = 0;
 
             //DASH SPEED
             navMeshAgnet.speed = 5;
@@ -1944,7 +1935,6 @@ public class Human : Actor
         Vector3 pos = transform.position;
         Actor me = this;
         Vector3 forward = transform.forward;
-        Vector3 headPos = headJoint.position;
 
         // How much the player is favoured rises with difficulty. It is random each call, from 0.1
         // to 0.4 on easy up to 0.3 to 1 on hard.

@@ -394,14 +394,8 @@ public class Tank : MilitaryObject
         if (Physics.Raycast(pos0 + upDir * (raycastHeight * 2f), -upDir, out hit, 200f, ShareResources.instacnce.carGroundLayerMask))
         {
             Vector3 pos2 = hit.point + upDir * wheel.radius;
-            Vector3 pos3;
 
-            pos3.x = pos2.x;
-            pos3.y = pos2.y;
-
-            pos3.z = pos2.z;
-
-            wheel.chain.position = pos3;
+            wheel.chain.position = pos2;
 
 
 
