@@ -712,7 +712,7 @@ public class Human : Actor
                                 animator.SetIKPosition(AvatarIKGoal.RightHand, currentWeapon.mainHandPoint.position + currentWeapon.transform.TransformDirection(weaponSetup.offsetRightHandPosition));
                                 animator.SetIKPositionWeight(AvatarIKGoal.RightHand, finalState.rightHandIkWeight);
                                 Quaternion lookt = Quaternion.Euler(currentWeapon.mainHandPoint.eulerAngles + weaponSetup.offsetRightHandRotation + new Vector3(0, 0, -90));
-                                @animator.SetIKRotation(AvatarIKGoal.RightHand, lookt);
+                                animator.SetIKRotation(AvatarIKGoal.RightHand, lookt);
                                 animator.SetIKRotationWeight(AvatarIKGoal.RightHand, finalState.rightHandIkWeight);
                             }
                         }
@@ -745,7 +745,7 @@ public class Human : Actor
                             animator.SetIKPosition(AvatarIKGoal.LeftHand, currentWeapon.secHandPoint.position + currentWeapon.transform.TransformDirection(weaponSetup.offsetLeftHandPosition));
                             animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, finalState.leftHandIkWeight);
                             Quaternion look2 = currentWeapon.secHandPoint.rotation * Quaternion.Euler(weaponSetup.offsetLeftHandRotation + new Vector3(0, 90, 180));
-                            @animator.SetIKRotation(AvatarIKGoal.LeftHand, look2);
+                            animator.SetIKRotation(AvatarIKGoal.LeftHand, look2);
                             animator.SetIKRotationWeight(AvatarIKGoal.LeftHand, finalState.leftHandIkWeight);
                         }
 
@@ -1075,7 +1075,7 @@ public class Human : Actor
     void OnLand()
     {
         // The shadow shows on landing only when not riding a payload.
-        shadowRenderer.enabled = true && !hasPayload;
+        shadowRenderer.enabled = !hasPayload;
     }
     void OnFall()
     {
