@@ -14,7 +14,7 @@ public class InputSystem : MonoBehaviour
     public InputSystem.Type type;
     public bool PcInput;
 
-    private bool e;
+    private bool inputActive;
     public static InputSystem p;
     public static int ControlMode;
     public static float InputDeltaX { get; private set; }
@@ -28,7 +28,7 @@ public class InputSystem : MonoBehaviour
     private void Awake()
     {
         InputSystem.p = this;
-        this.e = true;
+        this.inputActive = true;
         // Mobile builds always use the Mobile type, whatever was set in the inspector, so the
         // mouse and gamepad branch never runs on them.
         if (Application.isMobilePlatform)
@@ -95,7 +95,7 @@ public class InputSystem : MonoBehaviour
         }
         // Tilt eases toward the accelerometer x at rate 20 per second, or toward 0 while input is
         // off.
-        InputSystem.Tilt = Mathf.Lerp(InputSystem.Tilt, (!this.e) ? 0f : Input.acceleration.x, Time.deltaTime * 20f);
+        InputSystem.Tilt = Mathf.Lerp(InputSystem.Tilt, (!this.inputActive) ? 0f : Input.acceleration.x, Time.deltaTime * 20f);
 
     }
 
@@ -116,14 +116,14 @@ public class InputSystem : MonoBehaviour
     /// </summary>
     public static bool CanWork()
     {
-        return InputSystem.p.e && !HUD_Swipe.IsWorking();
+        return InputSystem.p.inputActive && !HUD_Swipe.IsWorking();
     }
 
     public static bool isEnable
     {
         get
         {
-            return InputSystem.p.e;
+            return InputSystem.p.inputActive;
         }
     }
 
@@ -135,11 +135,11 @@ public class InputSystem : MonoBehaviour
         return InputSystem.p.PcInput && Application.isEditor;
     }
 
-    public static void SetInputActive(bool e)
+    public static void SetInputActive(bool active)
     {
         if (InputSystem.p)
         {
-            InputSystem.p.e = e;
+            InputSystem.p.inputActive = active;
         }
     }
 
