@@ -235,14 +235,14 @@ public class Human : Actor
         {
             if (g.renderers.Length > 0)
             {
-                var gameObjectI = g.materials.Length > 0 ? g.materials[UnityEngine.Random.Range(0, g.materials.Length)] : null;
+                var material = g.materials.Length > 0 ? g.materials[UnityEngine.Random.Range(0, g.materials.Length)] : null;
                 bool active = UnityEngine.Random.Range(0, 100) < g.existPersent;
                 foreach (var comp in g.renderers)
                 {
                     if (comp)
                     {
                         comp.enabled = active;
-                        if (gameObjectI) comp.material = gameObjectI;
+                        if (material) comp.material = material;
                     }
                 }
             }
@@ -1672,10 +1672,10 @@ public class Human : Actor
                         // character then faces the marker's forward unless it has a live enemy.
                         var dist = GetDistanceXZ(transform.position, moveTo_job.command._transformValue.position);
                         //DIR LOOK AT
-                        v = Vector3.Lerp(v, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
+                        smoothMoveDir = Vector3.Lerp(smoothMoveDir, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
                         if (enamy == null||enamy.isDeath)
                         {
-                            targetLook.position = headJoint.position + (v.normalized * 4);
+                            targetLook.position = headJoint.position + (smoothMoveDir.normalized * 4);
 
                         }
 
@@ -1787,7 +1787,7 @@ public class Human : Actor
                     var dist = GetDistanceXZ(transform.position, currentCover.transform.position);
 
                     //DIR LOOK AT
-                    v = Vector3.Lerp(v, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
+                    smoothMoveDir = Vector3.Lerp(smoothMoveDir, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
 
                     // Cover is reached within 0.4 m. The claim is then released and the character
                     // crouches facing out along the cover's forward.
@@ -1806,7 +1806,7 @@ public class Human : Actor
             yield return AI_END();
         }
     }
-    Vector3 v;
+    Vector3 smoothMoveDir;
     AICommandJob moveTo_job = new AICommandJob();
     AICommandJob fireTo_job = new AICommandJob();
 
@@ -2063,9 +2063,9 @@ public class Human : Actor
     {
         // Line of sight is cast from the right hand, not the head. Any hit on the eye mask blocks
         // it.
-        var head = rightHandJoint.position;
+        var from = rightHandJoint.position;
         RaycastHit hit;
-        if (Physics.Linecast(head, pos, out hit, GameManager.P.eyeLayerMask))
+        if (Physics.Linecast(from, pos, out hit, GameManager.P.eyeLayerMask))
         {
             return false;
         }
