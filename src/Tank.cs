@@ -126,18 +126,18 @@ public class Tank : MilitaryObject
 
         if (craft.status == Craft.Status.PlayMode)
         {
-            var position = craft.GetChannel(0);
-            transform.position = position.localPosition;
+            var positionChannel = craft.GetChannel(0);
+            transform.position = positionChannel.localPosition;
             if (craft.playerControl)
             {
                 // Lateral offset lets the player nudge a replayed path sideways by steerInput
                 // units.
-                transform.position += position.right * craft.steerInput;
+                transform.position += positionChannel.right * craft.steerInput;
             }
-            transform.rotation = position.rotation;
+            transform.rotation = positionChannel.rotation;
 
-            var acceleration = craft.GetChannel(1);
-            this.acceleration = acceleration.position;
+            var accelerationChannel = craft.GetChannel(1);
+            this.acceleration = accelerationChannel.position;
 
             if (craft.playerControl)
             {
@@ -145,8 +145,8 @@ public class Tank : MilitaryObject
                 this.acceleration *= Mathf.Abs(craft.speedInput);
             }
 
-            var steer = craft.GetChannel(2);
-            this.steer = steer.position.x;
+            var steerChannel = craft.GetChannel(2);
+            this.steer = steerChannel.position.x;
 
             craft.forwadVelocity = forwadSpeed_fixedUpdate;
         }
