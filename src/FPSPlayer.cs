@@ -1264,19 +1264,19 @@ public class FPSPlayer : Actor {
         if (isDeath)
             return;
         if(cNode) {
-            bool dy = false;
+            bool done = false;
             switch (cNode.command) {
                 case GameCommands.State_Crouch:
                     ToCrouch();
-                    dy = true;
+                    done = true;
                 break;
                 case GameCommands.State_Stand:
                     ToStand();
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.Death:
                     Death();
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.SetHealth:
                     // Value_Infinity keeps current health; a number replaces it and ends infinite
@@ -1288,7 +1288,7 @@ public class FPSPlayer : Actor {
                         health = cNode._numberValue;
                         infinityHealth = false;
                     }
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.Use:
                     if(cNode._objectValue != null && cNode._objectValue is GameObject) {
@@ -1300,7 +1300,7 @@ public class FPSPlayer : Actor {
                             }
                         }
                     }
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.UnUse:
                     if (cNode._objectValue != null && cNode._objectValue is GameObject) {
@@ -1312,10 +1312,10 @@ public class FPSPlayer : Actor {
                             }
                         }
                     }
-                    dy = true;
+                    done = true;
                     break;
             }
-            if (dy)
+            if (done)
                 cNode.DoneCommand(gameObject);
         }
     }
