@@ -19,17 +19,17 @@ public class scInGamePowerItems : MonoBehaviour
         int i = 0;
         slots = GetComponentsInChildren<scInGamePowerItem>(true);
         int c = GameClass.current.EquipmentList.Count;
-        foreach (scInGamePowerItem I in slots)
+        foreach (scInGamePowerItem slot in slots)
         {
             if (i < c)
             {
                 GameData.Weapons_Menu.Equipments e = GameClass.current.EquipmentList[i];
-                I.Bind(e);
-                I.gameObject.SetActive(true);
+                slot.Bind(e);
+                slot.gameObject.SetActive(true);
             }
             else
             {
-                I.gameObject.SetActive(false);
+                slot.gameObject.SetActive(false);
             }
             i++;
         }
@@ -39,7 +39,7 @@ public class scInGamePowerItems : MonoBehaviour
     public static void DeActiveAll()
     {
         if (P != null && P.slots != null)
-            foreach (scInGamePowerItem I in P.slots)
-                I.DeActive();
+            foreach (scInGamePowerItem slot in P.slots)
+                slot.DeActive();
     }
 }
