@@ -1061,7 +1061,6 @@ public class FPSPlayer : Actor {
 
     void AimAssistant(float dt, float detectAngle) {
         Vector3 nearestPoint = transform.position;
-        Vector3 rot = transform.eulerAngles;
         Vector3 fwd = transform.forward;
         Vector3 storeFwd = camLink.transform.forward;
         float nCount = DamageCollider.assitantDamageCollider.Count;
@@ -1265,19 +1264,19 @@ public class FPSPlayer : Actor {
         if (isDeath)
             return;
         if(cNode) {
-            bool dy = false;
+            bool done = false;
             switch (cNode.command) {
                 case GameCommands.State_Crouch:
                     ToCrouch();
-                    dy = true;
+                    done = true;
                 break;
                 case GameCommands.State_Stand:
                     ToStand();
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.Death:
                     Death();
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.SetHealth:
                     // Value_Infinity keeps current health; a number replaces it and ends infinite
@@ -1289,7 +1288,7 @@ public class FPSPlayer : Actor {
                         health = cNode._numberValue;
                         infinityHealth = false;
                     }
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.Use:
                     if(cNode._objectValue != null && cNode._objectValue is GameObject) {
@@ -1301,7 +1300,7 @@ public class FPSPlayer : Actor {
                             }
                         }
                     }
-                    dy = true;
+                    done = true;
                     break;
                 case GameCommands.UnUse:
                     if (cNode._objectValue != null && cNode._objectValue is GameObject) {
@@ -1313,10 +1312,10 @@ public class FPSPlayer : Actor {
                             }
                         }
                     }
-                    dy = true;
+                    done = true;
                     break;
             }
-            if (dy)
+            if (done)
                 cNode.DoneCommand(gameObject);
         }
     }

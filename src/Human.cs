@@ -235,14 +235,14 @@ public class Human : Actor
         {
             if (g.renderers.Length > 0)
             {
-                var gameObjectI = g.materials.Length > 0 ? g.materials[UnityEngine.Random.Range(0, g.materials.Length)] : null;
+                var material = g.materials.Length > 0 ? g.materials[UnityEngine.Random.Range(0, g.materials.Length)] : null;
                 bool active = UnityEngine.Random.Range(0, 100) < g.existPersent;
                 foreach (var comp in g.renderers)
                 {
                     if (comp)
                     {
                         comp.enabled = active;
-                        if (gameObjectI) comp.material = gameObjectI;
+                        if (material) comp.material = material;
                     }
                 }
             }
@@ -278,9 +278,6 @@ public class Human : Actor
         }
         else
         {
-            //GET NEW POSITION
-            Vector3 newPos = navMeshAgnet.nextPosition;
-
             //DIR
             Vector3 fDir = transform.forward;
             Vector3 rDir = transform.right;
@@ -296,12 +293,6 @@ public class Human : Actor
             // at 0 m and 40 per second from 0.6 m on. At 0.3 m the rate is 25, so about 0.5 of the
             // gap closes per 0.02 s step.
             myPositionF = Vector3.Lerp(myPositionF, ai_dir, Time.fixedDeltaTime * Mathf.Lerp(10, 40, Mathf.InverseLerp(0, 0.6f, distInterval)));
-
-            //MOVE VELOCITY TO TARGET
-            Vector3 fixTarget = targetMove.position;
-            Vector3 npPos = newPos;
-            fixTarget.y = 0;
-            npPos.y = 0;
 
             //DASH SPEED
             navMeshAgnet.speed = 5;
@@ -721,7 +712,7 @@ public class Human : Actor
                                 animator.SetIKPosition(AvatarIKGoal.RightHand, currentWeapon.mainHandPoint.position + currentWeapon.transform.TransformDirection(weaponSetup.offsetRightHandPosition));
                                 animator.SetIKPositionWeight(AvatarIKGoal.RightHand, finalState.rightHandIkWeight);
                                 Quaternion lookt = Quaternion.Euler(currentWeapon.mainHandPoint.eulerAngles + weaponSetup.offsetRightHandRotation + new Vector3(0, 0, -90));
-                                @animator.SetIKRotation(AvatarIKGoal.RightHand, lookt);
+                                animator.SetIKRotation(AvatarIKGoal.RightHand, lookt);
                                 animator.SetIKRotationWeight(AvatarIKGoal.RightHand, finalState.rightHandIkWeight);
                             }
                         }
@@ -754,7 +745,7 @@ public class Human : Actor
                             animator.SetIKPosition(AvatarIKGoal.LeftHand, currentWeapon.secHandPoint.position + currentWeapon.transform.TransformDirection(weaponSetup.offsetLeftHandPosition));
                             animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, finalState.leftHandIkWeight);
                             Quaternion look2 = currentWeapon.secHandPoint.rotation * Quaternion.Euler(weaponSetup.offsetLeftHandRotation + new Vector3(0, 90, 180));
-                            @animator.SetIKRotation(AvatarIKGoal.LeftHand, look2);
+                            animator.SetIKRotation(AvatarIKGoal.LeftHand, look2);
                             animator.SetIKRotationWeight(AvatarIKGoal.LeftHand, finalState.leftHandIkWeight);
                         }
 
@@ -1084,7 +1075,7 @@ public class Human : Actor
     void OnLand()
     {
         // The shadow shows on landing only when not riding a payload.
-        shadowRenderer.enabled = true && !hasPayload;
+        shadowRenderer.enabled = !hasPayload;
     }
     void OnFall()
     {
@@ -1681,10 +1672,10 @@ public class Human : Actor
                         // character then faces the marker's forward unless it has a live enemy.
                         var dist = GetDistanceXZ(transform.position, moveTo_job.command._transformValue.position);
                         //DIR LOOK AT
-                        v = Vector3.Lerp(v, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
+                        smoothMoveDir = Vector3.Lerp(smoothMoveDir, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
                         if (enamy == null||enamy.isDeath)
                         {
-                            targetLook.position = headJoint.position + (v.normalized * 4);
+                            targetLook.position = headJoint.position + (smoothMoveDir.normalized * 4);
 
                         }
 
@@ -1796,7 +1787,7 @@ public class Human : Actor
                     var dist = GetDistanceXZ(transform.position, currentCover.transform.position);
 
                     //DIR LOOK AT
-                    v = Vector3.Lerp(v, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
+                    smoothMoveDir = Vector3.Lerp(smoothMoveDir, navMeshAgnet.desiredVelocity.normalized, Time.fixedDeltaTime * 4f);
 
                     // Cover is reached within 0.4 m. The claim is then released and the character
                     // crouches facing out along the cover's forward.
@@ -1815,7 +1806,7 @@ public class Human : Actor
             yield return AI_END();
         }
     }
-    Vector3 v;
+    Vector3 smoothMoveDir;
     AICommandJob moveTo_job = new AICommandJob();
     AICommandJob fireTo_job = new AICommandJob();
 
@@ -1944,7 +1935,6 @@ public class Human : Actor
         Vector3 pos = transform.position;
         Actor me = this;
         Vector3 forward = transform.forward;
-        Vector3 headPos = headJoint.position;
 
         // How much the player is favoured rises with difficulty. It is random each call, from 0.1
         // to 0.4 on easy up to 0.3 to 1 on hard.
@@ -2073,9 +2063,9 @@ public class Human : Actor
     {
         // Line of sight is cast from the right hand, not the head. Any hit on the eye mask blocks
         // it.
-        var head = rightHandJoint.position;
+        var from = rightHandJoint.position;
         RaycastHit hit;
-        if (Physics.Linecast(head, pos, out hit, GameManager.P.eyeLayerMask))
+        if (Physics.Linecast(from, pos, out hit, GameManager.P.eyeLayerMask))
         {
             return false;
         }
