@@ -128,7 +128,7 @@ public class Task_Data : MonoBehaviour
 
     public Task_Data.Task_Group[] taskGroup;
 
-    private Dictionary<Task_Data.type_tasks, List<Action<int>>> _galvazoList = new Dictionary<Task_Data.type_tasks, List<Action<int>>>();
+    private Dictionary<Task_Data.type_tasks, List<Action<int>>> _gainHandlers = new Dictionary<Task_Data.type_tasks, List<Action<int>>>();
 
     private void Awake()
     {
@@ -139,20 +139,20 @@ public class Task_Data : MonoBehaviour
     {
         foreach (Task_Group g in taskGroup)
         {
-            if (!this._galvazoList.ContainsKey(g.type))
+            if (!this._gainHandlers.ContainsKey(g.type))
             {
-                this._galvazoList.Add(g.type, new List<Action<int>>());
+                this._gainHandlers.Add(g.type, new List<Action<int>>());
             }
-            this._galvazoList[g.type].Add(new Action<int>(g.OnGain));
+            this._gainHandlers[g.type].Add(new Action<int>(g.OnGain));
         }
 
     }
 
     public void OnGain(type_tasks type, int num)
     {
-        if (this._galvazoList.ContainsKey(type))
+        if (this._gainHandlers.ContainsKey(type))
         {
-            foreach (Action<int> a in this._galvazoList[type])
+            foreach (Action<int> a in this._gainHandlers[type])
             {
                 a(num);
             }
