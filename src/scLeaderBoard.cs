@@ -33,12 +33,11 @@ public class scLeaderBoard : MonoBehaviour
                         if (l.rank - RowPref.rank > 1)
                             CreateTempItem();
 
-                    GameObject g = (GameObject)Instantiate(item.gameObject);
-                    RectTransform parentRT = (RectTransform)g.GetComponent<RectTransform>();
+                    GameObject g = Instantiate(item.gameObject);
+                    RectTransform rowRT = g.GetComponent<RectTransform>();
                     g.transform.SetParent(content);
-                    Vector2 pivot = new Vector2(0, 0);
-                    parentRT.localPosition = Vector2.zero;
-                    parentRT.localScale = Vector2.one;
+                    rowRT.localPosition = Vector2.zero;
+                    rowRT.localScale = Vector2.one;
                     g.transform.GetComponent<scContentItem>().Owner.SetActive(l.isOwner);
                     g.transform.GetComponent<scContentItem>().Rank.text = l.rank.ToString();
                     g.transform.GetComponent<scContentItem>().User.text = Fa.Fix(l.nickname.ToString());
@@ -75,12 +74,11 @@ public class scLeaderBoard : MonoBehaviour
                         if (l.rank - RowPref.rank > 1)
                             CreateTempItem();
 
-                    GameObject g = (GameObject)Instantiate(item.gameObject);
-                    RectTransform parentRT = (RectTransform)g.GetComponent<RectTransform>();
+                    GameObject g = Instantiate(item.gameObject);
+                    RectTransform rowRT = g.GetComponent<RectTransform>();
                     g.transform.SetParent(content);
-                    Vector2 pivot = new Vector2(0, 0);
-                    parentRT.localPosition = Vector2.zero;
-                    parentRT.localScale = Vector2.one;
+                    rowRT.localPosition = Vector2.zero;
+                    rowRT.localScale = Vector2.one;
                     g.transform.GetComponent<scContentItem>().Owner.SetActive(l.isOwner);
                     g.transform.GetComponent<scContentItem>().Rank.text = l.rank.ToString();
                     g.transform.GetComponent<scContentItem>().User.text = Fa.Fix(l.nickname.ToString());
@@ -117,12 +115,11 @@ public class scLeaderBoard : MonoBehaviour
                         if (l.rank - RowPref.rank > 1)
                             CreateTempItem();
 
-                    GameObject g = (GameObject)Instantiate(item.gameObject);
-                    RectTransform parentRT = (RectTransform)g.GetComponent<RectTransform>();
+                    GameObject g = Instantiate(item.gameObject);
+                    RectTransform rowRT = g.GetComponent<RectTransform>();
                     g.transform.SetParent(content);
-                    Vector2 pivot = new Vector2(0, 0);
-                    parentRT.localPosition = Vector2.zero;
-                    parentRT.localScale = Vector2.one;
+                    rowRT.localPosition = Vector2.zero;
+                    rowRT.localScale = Vector2.one;
                     g.transform.GetComponent<scContentItem>().Owner.SetActive(l.isOwner);
                     g.transform.GetComponent<scContentItem>().Rank.text = l.rank.ToString();
                     g.transform.GetComponent<scContentItem>().User.text = Fa.Fix(l.nickname.ToString());
@@ -145,12 +142,11 @@ public class scLeaderBoard : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            GameObject g = (GameObject)Instantiate(item.gameObject);
-            RectTransform parentRT = (RectTransform)g.GetComponent<RectTransform>();
+            GameObject g = Instantiate(item.gameObject);
+            RectTransform rowRT = g.GetComponent<RectTransform>();
             g.transform.SetParent(content);
-            Vector2 pivot = new Vector2(0, 0);
-            parentRT.localPosition = Vector2.zero;
-            parentRT.localScale = Vector2.one;
+            rowRT.localPosition = Vector2.zero;
+            rowRT.localScale = Vector2.one;
             g.transform.GetComponent<scContentItem>().Owner.SetActive(false);
             g.transform.GetComponent<scContentItem>().Rank.text = string.Empty;
             g.transform.GetComponent<scContentItem>().User.text = "....";
