@@ -331,6 +331,4 @@ public class SaveData {
         }
    }
 
-    static System.Action<AMGAPI.Status> ga;
-
 }
