@@ -44,8 +44,7 @@ public class Ctrl_Profile : MonoBehaviour
                 break;
         }
         inName.text = SaveData.UserName;
-        string name = inName.text;
-        txtShowName.text = Fa.Fix(name);
+        txtShowName.text = Fa.Fix(inName.text);
         Mobile.text = SaveData.Mobile;
         Email.text = SaveData.Email;
     }
