@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 5 and 14: the profile page and the store accounts (MCI sign-up, MTN subscription, Keniya report, analytics).</summary>
+/// <summary>The profile page and the store accounts (MCI sign-up, MTN subscription, Keniya report, analytics).</summary>
 public class AccountTests : MenuTest
 {
 	const string Offline = "http://127.0.0.1:9/";   // a closed port

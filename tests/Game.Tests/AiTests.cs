@@ -4,7 +4,7 @@ using UnityEngine.AI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Job 19: AI soldiers (Human) in the Jungle level, ordered by CommandNodes, finding enemies and cover,
+/// <summary>AI soldiers (Human) in the Jungle level, ordered by CommandNodes, finding enemies and cover,
 /// shooting, reloading and dying. Also holds the level and node helpers VehicleTests uses.</summary>
 public class AiTests : GameTest
 {

@@ -55,7 +55,7 @@ static class JungleLevel
 	}
 }
 
-/// <summary>Job 22: the HUD parts show what the game tells them.</summary>
+/// <summary>The HUD parts show what the game tells them.</summary>
 public class HudTests : GameTest
 {
 	[Fact]

@@ -11,7 +11,7 @@ using static MenuTest;
 using States = MenuManager.States;
 using Store = SaveData.Publish_Mode;
 
-/// <summary>Main menu jobs 2-4 and 10-13: panel, pages, settings, energy, daily reward, messages, starting a mission.</summary>
+/// <summary>Main menu: panel, pages, settings, energy, daily reward, messages, starting a mission.</summary>
 public class MenuTests : GameTest, IDisposable
 {
 	static string Active => SceneManager.GetActiveScene().name;

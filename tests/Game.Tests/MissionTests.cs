@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Job 15: NodeSystem starts the level and mission, missions chain by id, LoadScene and LevelDone.</summary>
+/// <summary>NodeSystem starts the level and mission, missions chain by id, LoadScene and LevelDone.</summary>
 public class MissionTests : GameTest
 {
 	/// <summary>A Level (id) under the NodeSystem's Levels, as the scene holds it (build inside a scene builder).</summary>

@@ -24,7 +24,7 @@ public static class Nodes
 	}
 }
 
-/// <summary>Job 16: each node type does its step and passes on, in chains under the Jungle mission.</summary>
+/// <summary>Each node type does its step and passes on, in chains under the Jungle mission.</summary>
 public class NodeTests : GameTest
 {
 	/// <summary>Loads the Jungle level as the menu does, builds the chain that the mission's Start node lines to, and runs the first frame.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using Xunit;
 
-/// <summary>Job 23: pause menu, results and difficulty; job 24: camera and image effects.</summary>
+/// <summary>Pause menu, results and difficulty; camera and image effects.</summary>
 public class PauseCameraTests : GameTest, IDisposable
 {
 	void IDisposable.Dispose()

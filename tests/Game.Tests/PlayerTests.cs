@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>The player in the Jungle level: shooting with the loadout (job 17), taking damage, death and
-/// revive (job 18) and the cheat codes drawn by drags (job 26).</summary>
+/// <summary>The player in the Jungle level: shooting with the loadout, taking damage, death and
+/// revive and the cheat codes drawn by drags.</summary>
 public class PlayerTests : GameTest
 {
 	/// <summary>Starts the level as the menu does: a fresh GameClass with the loadout, then the Jungle scene.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The power-item buttons of the level's HUD (job 21): bound from the loadout's equipment, each tap
+/// <summary>The power-item buttons of the level's HUD: bound from the loadout's equipment, each tap
 /// spends one and runs its effect for its time, and the revive stops them all.</summary>
 public class PowerItemTests : GameTest
 {

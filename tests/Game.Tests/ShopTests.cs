@@ -64,7 +64,7 @@ public abstract class MenuTest : GameTest, IDisposable
 	}
 }
 
-/// <summary>Jobs 6-9: weapons and equipment, the gold shop per store, tasks, leaderboard.</summary>
+/// <summary>Weapons and equipment, the gold shop per store, tasks, leaderboard.</summary>
 public class ShopTests : MenuTest
 {
 	[Fact]

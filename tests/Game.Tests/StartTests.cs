@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 1: Logo (internet check, logos) → FirstVideo on the first launch → MainMenus; Loader between scenes.</summary>
+/// <summary>Logo (internet check, logos) → FirstVideo on the first launch → MainMenus; Loader between scenes.</summary>
 public class StartTests : GameTest
 {
 	static string Active => SceneManager.GetActiveScene().name;

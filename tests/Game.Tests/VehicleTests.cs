@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-/// <summary>Job 20: vehicles and mounted guns in the Jungle level. They are not in the scene, so each test builds
+/// <summary>Vehicles and mounted guns in the Jungle level. They are not in the scene, so each test builds
 /// the one it needs with the fields its scripts read, on ground (a huge sphere on the Ground layer).</summary>
 public class VehicleTests : GameTest
 {
