@@ -43,9 +43,9 @@ public class CheatManager : MonoBehaviour
 	{
 		// Repeated frames in the same direction add one letter only, so a long drag right gives
 		// "R", not "RRR".
-		if (this.lastSwipeChar != (float)swipeChar)
+		if (this.lastSwipeChar != swipeChar)
 		{
-			this.lastSwipeChar = (float)swipeChar;
+			this.lastSwipeChar = swipeChar;
 			this.lastSwipeTime = Time.time;
 			this.enterdCode += swipeChar;
 		}

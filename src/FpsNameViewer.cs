@@ -19,7 +19,7 @@ public class FpsNameViewer : MonoBehaviour
             RaycastHit hit;
             // Trigger colliders are ignored and only layers in the name viewer mask within 90
             // units count.
-            if (Physics.Raycast(testRay, out hit, 90.0f,(int)GameManager.P.nameViewerMask, QueryTriggerInteraction.Ignore))
+            if (Physics.Raycast(testRay, out hit, 90.0f,GameManager.P.nameViewerMask, QueryTriggerInteraction.Ignore))
             {
                 DamageCollider damageCollider = hit.collider.GetComponent<DamageCollider>();
                 if (damageCollider)

@@ -58,7 +58,7 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			return Mathf.Clamp01(this.difficultyBase + this.difficultyChange + ShareResources.instacnce.waveToDifficulty.Evaluate((float)this.currentWave));
+			return Mathf.Clamp01(this.difficultyBase + this.difficultyChange + ShareResources.instacnce.waveToDifficulty.Evaluate(this.currentWave));
 		}
 	}
 
@@ -136,7 +136,7 @@ public class GameManager : MonoBehaviour
 		// scale, so slow motion lowers it.
 		Time.timeScale = this.timeScale * ((!this.pause) ? 1 : 0);
 		ShareResources.instacnce.mainMixer.SetFloat("pitchFx", Time.timeScale);
-		ShareResources.instacnce.mainMixer.SetFloat("pitchMusic", (float)((!this.pause) ? 1 : 0));
+		ShareResources.instacnce.mainMixer.SetFloat("pitchMusic", (!this.pause) ? 1 : 0);
 	}
 
 	public static float GetElaplsedTime()
@@ -236,7 +236,7 @@ public class GameManager : MonoBehaviour
 									GameCamera.Shake(Vector3.up, 30f, 30f, 2f);
 									// Pitch rises 0.2 per combo step, capped at 0.6 above 0.95:
 									// combo 1 gives 0.95, combo 4 or more gives 1.55.
-									SoundFxManager.Play(ShareResources.instacnce.headShotAudioFx, 0.95f + Mathf.Min((float)(GameManager.P.combo - 1) * 0.2f, 0.6f));
+									SoundFxManager.Play(ShareResources.instacnce.headShotAudioFx, 0.95f + Mathf.Min((GameManager.P.combo - 1) * 0.2f, 0.6f));
 								}
 							}
 							else

@@ -51,8 +51,8 @@ public class scPauseMenu : MonoBehaviour
     {
         bool isOn = Sound.isOn;
         PlayerPrefs.SetInt(SaveData.KeySoundOnState, Convert.ToInt32(isOn));
-        audioGameHud.SetFloat("volumeFX", (float)(isOn ? 0 : -80));
-        audioGameMain.SetFloat("volumeFX", (float)(isOn ? 0 : -80));
+        audioGameHud.SetFloat("volumeFX", isOn ? 0 : -80);
+        audioGameMain.SetFloat("volumeFX", isOn ? 0 : -80);
 
     }
 
@@ -60,8 +60,8 @@ public class scPauseMenu : MonoBehaviour
     {
         bool isOn = Music.isOn;
         PlayerPrefs.SetInt(SaveData.KeyMusicOnState, Convert.ToInt32(isOn));
-        audioGameHud.SetFloat("volumeMusic", (float)(isOn ? 0 : -80));
-        audioGameMain.SetFloat("volumeMusic", (float)(isOn ? 0 : -80));
+        audioGameHud.SetFloat("volumeMusic", isOn ? 0 : -80);
+        audioGameMain.SetFloat("volumeMusic", isOn ? 0 : -80);
         this.musicMenu.mute = !isOn;
 
     }
