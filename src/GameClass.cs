@@ -59,8 +59,7 @@ public class GameClass
 
     public static float GetDefenceValue()
     {
-        float _Percent = 0;
-        return _Percent;
+        return 0;
     }
 
     public static void StartGame()

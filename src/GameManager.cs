@@ -259,7 +259,7 @@ public class GameManager : MonoBehaviour
 							component2.target = component.actor.headPoint;
 							// A head shot kill gives 3 XP; any other bonus kill gives 1.
 							int num = (!flag) ? 1 : 3;
-							component2.SetXp((!flag) ? 1 : 3);
+							component2.SetXp(num);
 							GameClass.IncreaseXP(num);
 						}
 					}

@@ -34,12 +34,9 @@ public class scPauseMenu : MonoBehaviour
 
 	private void Awake()
 	{
-		bool flag = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeyMusicOnState));
-		Music.isOn = flag;
-		bool flag2 = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeySoundOnState));
-		Sound.isOn = flag2;
-		float num = PlayerPrefs.GetFloat(SaveData.KeyCameraSensitivity);
-		CameraSensitivityImage.value = num;
+		Music.isOn = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeyMusicOnState));
+		Sound.isOn = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeySoundOnState));
+		CameraSensitivityImage.value = PlayerPrefs.GetFloat(SaveData.KeyCameraSensitivity);
     }
 
     public void Resume()
