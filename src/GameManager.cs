@@ -174,7 +174,7 @@ public class GameManager : MonoBehaviour
 		// percent, so hitting a lot keeps the game easier.
 		GameManager.P.difficultyChange = Mathf.Lerp(GameManager.P.difficultyChange, 0f, 0.2f);
 		RaycastHit raycastHit;
-		bool flag = false;
+		bool headShotKill = false;
 		if (Physics.Raycast(ray, out raycastHit, 400f, GameManager.P.fireLayerMask))
 		{
 			if (raycastHit.collider)
@@ -195,8 +195,8 @@ public class GameManager : MonoBehaviour
 						GameObject hitParticlePerfab = ShareResources.GetHitParticlePerfab(raycastHit.transform.tag);
 						if (hitParticlePerfab)
 						{
-							GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(hitParticlePerfab, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
-							gameObject.transform.SetParent(raycastHit.transform, true);
+							GameObject hitParticle = UnityEngine.Object.Instantiate<GameObject>(hitParticlePerfab, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
+							hitParticle.transform.SetParent(raycastHit.transform, true);
 						}
 						raycastHit.collider.SendMessage("OnHitBullet", SendMessageOptions.DontRequireReceiver);
 						GameManager.P.difficultyChange = Mathf.Lerp(GameManager.P.difficultyChange, 0f, 0.6f);
@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour
 									if (component.actor.isDeath)
 									{
 										GameClass.current.kill++;
-										flag = true;
+										headShotKill = true;
 										GameManager.P.combo++;
 										GameClass.current.headShot++;
 									}
@@ -254,13 +254,13 @@ public class GameManager : MonoBehaviour
 						}
 						if (component.actor.isDeath && component.HasBonus)
 						{
-							GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(ShareResources.instacnce.xpSourcePerfab, component.actor.GetHeadPoint() + Vector3.up * 0.4f, Quaternion.identity);
-							HUD_Xp component2 = gameObject2.GetComponent<HUD_Xp>();
-							component2.target = component.actor.headPoint;
+							GameObject xpSource = UnityEngine.Object.Instantiate<GameObject>(ShareResources.instacnce.xpSourcePerfab, component.actor.GetHeadPoint() + Vector3.up * 0.4f, Quaternion.identity);
+							HUD_Xp hudXp = xpSource.GetComponent<HUD_Xp>();
+							hudXp.target = component.actor.headPoint;
 							// A head shot kill gives 3 XP; any other bonus kill gives 1.
-							int num = (!flag) ? 1 : 3;
-							component2.SetXp(num);
-							GameClass.IncreaseXP(num);
+							int xp = (!headShotKill) ? 1 : 3;
+							hudXp.SetXp(xp);
+							GameClass.IncreaseXP(xp);
 						}
 					}
 				}
@@ -283,7 +283,7 @@ public class GameManager : MonoBehaviour
 			GameClass.current.useBullet++;
 		}
 		// A head shot that did not kill through the head resets the combo, including misses.
-		if (headShot && !flag)
+		if (headShot && !headShotKill)
 		{
 			GameManager.P.combo = 0;
 		}
@@ -296,34 +296,34 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public Vector3 Fire(Ray ray, Actor from, float persent, string friendlyFire, float damage)
 	{
-		Vector3 vector = ray.origin + ray.direction * 1000f;
+		Vector3 endPoint = ray.origin + ray.direction * 1000f;
 		Debug.DrawRay(ray.origin, ray.direction * 100f, Color.green, 0.2f);
 		RaycastHit raycastHit;
 		if (UnityEngine.Random.Range(0f, 1f) < persent && Physics.Raycast(ray, out raycastHit) && raycastHit.collider)
 		{
-			vector = raycastHit.point;
+			endPoint = raycastHit.point;
 			DamageCollider component = raycastHit.collider.GetComponent<DamageCollider>();
 			if (component && component.actor && !component.actor.actorTag.Equals(friendlyFire))
 			{
-				float num;
+				float damageScale;
 				if (from.actorTag == "Khareji")
 				{
 					// For this tag, damage rises from 0.25 to 0.8 times as difficulty goes up; for
 					// the next tag it falls from 0.7 to 0.4.
-					num = Mathf.Lerp(0.25f, 0.8f, GameManager.P.reslutDifficulty);
+					damageScale = Mathf.Lerp(0.25f, 0.8f, GameManager.P.reslutDifficulty);
 				}
 				else if (from.actorTag == "Irani")
 				{
-					num = Mathf.Lerp(0.7f, 0.4f, GameManager.P.reslutDifficulty);
+					damageScale = Mathf.Lerp(0.7f, 0.4f, GameManager.P.reslutDifficulty);
 				}
 				else
 				{
-					num = 1f;
+					damageScale = 1f;
 				}
 				component.actor.Damage(new Bullet
 				{
 					ray = ray,
-					damage = damage * num,
+					damage = damage * damageScale,
 					from = from,
 					damageCollider = component
 				});
@@ -331,7 +331,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		EventManager.Fight();
-		return vector;
+		return endPoint;
 	}
 
 	public static int GetCombo()

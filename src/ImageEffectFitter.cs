@@ -17,8 +17,8 @@ public class ImageEffectFitter : MonoBehaviour
 	{
 		if (this.imgCamera != null)
 		{
-			float num = (float)Screen.width / Screen.height;
-			base.transform.localScale = new Vector3(this.imgCamera.orthographicSize * 2f * num + 0.01f, this.imgCamera.orthographicSize * 2f + 0.01f, 1f);
+			float aspect = (float)Screen.width / Screen.height;
+			base.transform.localScale = new Vector3(this.imgCamera.orthographicSize * 2f * aspect + 0.01f, this.imgCamera.orthographicSize * 2f + 0.01f, 1f);
 		}
 	}
 }

@@ -46,9 +46,9 @@ public class ImageEffectManager : MonoBehaviour
 		{
 			// Blood grows as health drops: full health gives value 0, zero health gives 1, with a
 			// pulse of 0.25 plus or minus 0.05 added on top.
-			float num = Mathf.Clamp01(FPSPlayer.GetHealth());
-			this.screenBlood.value = Mathf.Lerp(1f, 0f, num);
-			this.screenBlood.additive = Mathf.Lerp(0.25f + Mathf.Sin(Time.time * 5f) * 0.05f, 0f, num);
+			float health = Mathf.Clamp01(FPSPlayer.GetHealth());
+			this.screenBlood.value = Mathf.Lerp(1f, 0f, health);
+			this.screenBlood.additive = Mathf.Lerp(0.25f + Mathf.Sin(Time.time * 5f) * 0.05f, 0f, health);
 		}
 		// Runs in edit mode too, so the profile effects can be previewed without playing;
 		// CameraEffectSystem.instance must exist even then.
@@ -66,15 +66,15 @@ public class ImageEffectManager : MonoBehaviour
 		this.motionBlur.intensity = currentStateAreaEffect.motionBlur.intensity;
 		// A band is hidden when its colour sum times its alpha is at or below 0.0001, so fully
 		// transparent or black bands never draw.
-		Color upColor = currentStateAreaEffect.screenColor.upColor;
+		Color color = currentStateAreaEffect.screenColor.upColor;
 		this.upColorSpriteRenderer.color = currentStateAreaEffect.screenColor.upColor;
-		this.upColorSpriteRenderer.enabled = (this.Intencity(upColor) > 0.0001f);
-		upColor = currentStateAreaEffect.screenColor.midColor;
+		this.upColorSpriteRenderer.enabled = (this.Intencity(color) > 0.0001f);
+		color = currentStateAreaEffect.screenColor.midColor;
 		this.midColorSpriteRenderer.color = currentStateAreaEffect.screenColor.midColor;
-		this.midColorSpriteRenderer.enabled = (this.Intencity(upColor) > 0.0001f);
-		upColor = currentStateAreaEffect.screenColor.downColor;
+		this.midColorSpriteRenderer.enabled = (this.Intencity(color) > 0.0001f);
+		color = currentStateAreaEffect.screenColor.downColor;
 		this.downColorSpriteRenderer.color = currentStateAreaEffect.screenColor.downColor;
-		this.downColorSpriteRenderer.enabled = (this.Intencity(upColor) > 0.0001f);
+		this.downColorSpriteRenderer.enabled = (this.Intencity(color) > 0.0001f);
 	}
 
 	/// <summary>

@@ -25,13 +25,13 @@ public class MusicManager : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = Audio_DialogueManager.P.IsPlaying();
+		bool dialoguePlaying = Audio_DialogueManager.P.IsPlaying();
 		foreach (AudioSource audioSource in this.layers)
 		{
 			if (audioSource == this.current)
 			{
 				// Volume moves at 1 per second of unscaled time, so fades still run while paused.
-				audioSource.volume = Mathf.MoveTowards(audioSource.volume, ((!flag) ? 1f : 0.3f) * this.volume, Time.unscaledDeltaTime);
+				audioSource.volume = Mathf.MoveTowards(audioSource.volume, ((!dialoguePlaying) ? 1f : 0.3f) * this.volume, Time.unscaledDeltaTime);
 			}
 			else
 			{
@@ -55,10 +55,10 @@ public class MusicManager : MonoBehaviour
 	{
 		if (clip != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(MusicManager.instance.musicTemp, MusicManager.instance.transform);
-			gameObject.SetActive(true);
-			MusicManager.instance.current = gameObject.GetComponent<AudioSource>();
-			gameObject.name = clip.name;
+			GameObject layer = UnityEngine.Object.Instantiate<GameObject>(MusicManager.instance.musicTemp, MusicManager.instance.transform);
+			layer.SetActive(true);
+			MusicManager.instance.current = layer.GetComponent<AudioSource>();
+			layer.name = clip.name;
 			MusicManager.instance.current.clip = clip;
 			MusicManager.instance.current.volume = 1f;
 			MusicManager.instance.current.loop = loop;

@@ -67,9 +67,9 @@ public class NodeSystem : MonoBehaviour{
 		LoadMission (level, mission);
 	}
 	static void LoadMission(int level, int mission){
-		var lll = instance.transform.GetComponentInChildren<Levels>(true);
-		if (lll != null) {
-			lll.LoadLevel (level, mission);
+		var levels = instance.transform.GetComponentInChildren<Levels>(true);
+		if (levels != null) {
+			levels.LoadLevel (level, mission);
 		}
 
 	}
