@@ -101,18 +101,18 @@ public class NodeBase : MonoBehaviour {
 	protected void EndProcessSRndCall () {
 		endedTime = Time.time;
 		isWorking = false;
-		var nexts = nextLines.FindAll (i => i.node != null && !i.sodo).ToList ();
+		var nexts = nextLines.FindAll (i => i.node != null && !i.used).ToList ();
 		// Shuffle without repeats: once every connected line is used, all flags reset and a new
 		// round starts.
 		if(nexts.Count == 0){
 			foreach(var n in nextLines){
-				n.sodo = false;
+				n.used = false;
 			}
-			nexts = nextLines.FindAll (i => i.node != null && !i.sodo).ToList ();
+			nexts = nextLines.FindAll (i => i.node != null && !i.used).ToList ();
 		}
 		if (nexts.Count > 0) {
 			var n = nexts[UnityEngine.Random.Range (0, nexts.Count)];
-			n.sodo = true;
+			n.used = true;
 			n.node.Call (this);
 			n._transFloat = 1;
 		}
@@ -210,7 +210,7 @@ public class NextLineNode {
 	public NodeBase node;
 	public float _transFloat;
 	[NonSerialized]
-	public bool sodo;
+	public bool used;
 }
 [System.Serializable]
 public class FormulaVal{
