@@ -34,12 +34,9 @@ public class scPauseMenu : MonoBehaviour
 
 	private void Awake()
 	{
-		bool flag = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeyMusicOnState));
-		Music.isOn = flag;
-		bool flag2 = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeySoundOnState));
-		Sound.isOn = flag2;
-		float num = PlayerPrefs.GetFloat(SaveData.KeyCameraSensitivity);
-		CameraSensitivityImage.value = num;
+		Music.isOn = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeyMusicOnState));
+		Sound.isOn = Convert.ToBoolean(PlayerPrefs.GetInt(SaveData.KeySoundOnState));
+		CameraSensitivityImage.value = PlayerPrefs.GetFloat(SaveData.KeyCameraSensitivity);
     }
 
     public void Resume()
@@ -51,8 +48,8 @@ public class scPauseMenu : MonoBehaviour
     {
         bool isOn = Sound.isOn;
         PlayerPrefs.SetInt(SaveData.KeySoundOnState, Convert.ToInt32(isOn));
-        audioGameHud.SetFloat("volumeFX", (float)(isOn ? 0 : -80));
-        audioGameMain.SetFloat("volumeFX", (float)(isOn ? 0 : -80));
+        audioGameHud.SetFloat("volumeFX", isOn ? 0 : -80);
+        audioGameMain.SetFloat("volumeFX", isOn ? 0 : -80);
 
     }
 
@@ -60,8 +57,8 @@ public class scPauseMenu : MonoBehaviour
     {
         bool isOn = Music.isOn;
         PlayerPrefs.SetInt(SaveData.KeyMusicOnState, Convert.ToInt32(isOn));
-        audioGameHud.SetFloat("volumeMusic", (float)(isOn ? 0 : -80));
-        audioGameMain.SetFloat("volumeMusic", (float)(isOn ? 0 : -80));
+        audioGameHud.SetFloat("volumeMusic", isOn ? 0 : -80);
+        audioGameMain.SetFloat("volumeMusic", isOn ? 0 : -80);
         this.musicMenu.mute = !isOn;
 
     }
